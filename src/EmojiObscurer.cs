@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class EmojiObscurer : MonoBehaviour {
+
+	public EmojiWheel EmojiWheel;
+
+	/// <summary>
+	/// Active only in online mode; while enabled it holds one reference on the emote wheel,
+	/// released in OnDisable.
+	/// </summary>
+	void OnEnable()
+	{
+		if(GeneralManager.Instance == null || !GeneralManager.Instance.IsInOnlineMode)
+		{
+			enabled = false;
+			return;
+		}
+		if(EmojiWheel != null)
+		{
+			EmojiWheel.ChangeReferenceUp();
+		}
+	}
+
+	void OnDisable()
+	{
+		if(EmojiWheel != null)
+		{
+			EmojiWheel.ChangeReferenceDown();
+		}
+	}
+}
