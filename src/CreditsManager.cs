@@ -51,7 +51,7 @@ public class CreditsManager : MonoBehaviour {
 
     // TRY LOAD SPRITES FROM LOCALIZATION BUNDLE
     if (SceneManager.GetActiveScene().name == "Credits") {
-      if (GeneralManager.Instance.GameLanguage != NGameConstants.EGameLanguage.ENGLISH) {
+      if (GeneralManager.Instance.GameLanguage != NGameConstants.ELanguage.English) {
         if (!LocalizationBundleLoader.LoadLocalizationBundle_Credits()) {
           GeneralManager.Instance.LogToFileOrConsole("ERROR LOADING LOCALIZATION TEXTURES!", true, false);
         }

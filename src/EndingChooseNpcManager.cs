@@ -139,7 +139,7 @@ public class EndingChooseNpcManager : MonoBehaviour
 				mCurrentNpcPromButtonsColliders[i] = NpcPromButtons_DlcST[i].GetComponent<Collider>();
 			}
 		}
-		else if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Main)
+		else if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 		{
 			mCurrentNpcPromSprites = new CNpcPromSprite[NpcPromSprites.Length];
 			for (int i = 0; i < NpcPromSprites.Length; i++)

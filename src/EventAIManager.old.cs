@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Ookii.Dialogs;
 
 public partial class EventManagerEditor_Helper : MonoBehaviour {
 
@@ -541,7 +540,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 
 				// Every language gets an empty entry first so the indexer writes in
 				// SetTextByLanguage always find a key.
-				for(int j = 0; j < (int)NGameConstants.ELanguage.Max; j++)
+				for(int j = 0; j < (int)NGameConstants.ELanguage.COUNT; j++)
 				{
 					lChallengesList[lChallengesList.Count - 1].TextLines[lutLines].Add((NGameConstants.ELanguage)j, string.Empty);
 				}
@@ -675,7 +674,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 					break;
 				}
 
-				for(int j = 0; j < (int)NGameConstants.ELanguage.Max; j++)
+				for(int j = 0; j < (int)NGameConstants.ELanguage.COUNT; j++)
 				{
 					lAwardEntry.TextLines.Add((NGameConstants.ELanguage)j, string.Empty);
 				}
@@ -797,10 +796,10 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 			Debug.Log(":::: " + lEvent.EventName);		//shows all events count after debug
 
 			//Stat 2. Events by Npc
-			if(	lEvent.EventType != NGameConstants.EEventType.Lobby &&
+			if(	lEvent.EventType != NGameConstants.EEventType.Standard &&
 				lEvent.EventType != NGameConstants.EEventType.Special)
 			{
-				// Lobby and special events are not counted per character.
+				// Standard and special events are not counted per character.
 				List<string> loNpcs = aEventManager.GetAllLoversForEvent(i);
 				for(int j = 0; j < loNpcs.Count; j++)
 				{
@@ -824,7 +823,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 			}
 
 			//Stat 2. Stats required in choices count
-			if(	lEvent.EventType != NGameConstants.EEventType.Lobby &&
+			if(	lEvent.EventType != NGameConstants.EEventType.Standard &&
 				lEvent.EventType != NGameConstants.EEventType.Special &&
 				lEvent.EventType != NGameConstants.EEventType.Cafeteria)
 			{
@@ -871,7 +870,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 			}
 
 			//Stat 6. Stats modification count
-			if(lEvent.EventType != NGameConstants.EEventType.Lobby)
+			if(lEvent.EventType != NGameConstants.EEventType.Standard)
 			{
 				for(int j = 0; j < lEvent.EventScenes.Length; j++)
 				{

@@ -7,7 +7,7 @@ public partial class EventManager : MonoBehaviour
 	{
 		// Solo scenes check the single illustration; other layouts check the one picked by
 		// WhoSpeaksSprite.
-		if(EventsToUseRuntime[mEventIndexActive].EventScenes[mEventSceneCounter].SceneLayout == NGameConstants.EEventSceneLayout.Solo)
+		if(EventsToUseRuntime[mEventIndexActive].EventScenes[mEventSceneCounter].SceneLayout == NGameConstants.EEventLayoutType.Solo)
 		{
 			return EventsToUseRuntime[mEventIndexActive].EventScenes[mEventSceneCounter].Illustration_NPC_Solo_1.name.Contains("host");
 		}

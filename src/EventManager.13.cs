@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NGameConstants;
-using EventElementsAsFlags;
-using JW_Serialization;
 using System.Linq;
-using Ookii.Dialogs;
 using System.Windows.Forms;
 
 

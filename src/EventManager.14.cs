@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Timers;
 using NGameConstants;
-using Tween;
 using UnityEngine;
 
 public partial class EventManager : MonoBehaviour

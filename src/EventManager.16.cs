@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Random = UnityEngine.Random;
-using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public partial class EventManager : MonoBehaviour
 {

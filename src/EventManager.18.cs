@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Ookii.Dialogs;
 
 /// <summary>
 /// Event manager. Main game interface. Allows changing actual scene, updating different GUI, handling visual resources, etc.

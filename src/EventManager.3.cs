@@ -490,11 +490,11 @@ public partial class EventManager : MonoBehaviour
                             // Depending on the later turns, we need to figure out what tier to choose since the player will be penalized for going preemptively
 
                             int tCounterTurnTypesBesideTalk = 0;
-                            // Counts future Talk turns only, even though the name says otherwise.
+                            // Counts future School turns, the ones beside the cafeteria talks.
                             // Those are the turns a continuity could be played on.
                             for (int i = GameManager.Instance.CurrentTurn + 1; i < GameManager.Instance.TurnsCount; i++)
                             {
-                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.Talk)
+                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.School)
                                 {
                                     tCounterTurnTypesBesideTalk++;
                                 }
@@ -554,7 +554,7 @@ public partial class EventManager : MonoBehaviour
                             int tCounterTurnTypesBesideTalk = 0;
                             for (int i = GameManager.Instance.CurrentTurn + 1; i < GameManager.Instance.TurnsCount; i++)
                             {
-                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.Talk)
+                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.School)
                                 {
                                     tCounterTurnTypesBesideTalk++;
                                 }
@@ -761,7 +761,7 @@ public partial class EventManager : MonoBehaviour
                             int tCounterTurnTypesBesideTalk = 0;
                             for (int i = GameManager.Instance.CurrentTurn + 1; i < GameManager.Instance.TurnsCount; i++)
                             {
-                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.Talk)
+                                if (GameManager.Instance.TurnRoadmap[i] == ETurnType.School)
                                 {
                                     tCounterTurnTypesBesideTalk++;
                                 }

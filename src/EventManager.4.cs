@@ -147,9 +147,9 @@ public partial class EventManager : MonoBehaviour {
             AchievementsWrapper.SetAchievement(NGameConstants.EAchievement.ULTIMATE_LORE);
         }
 
-        // Special and CoinFlip events are never recorded as seen. The coven and hunter records
+        // Special and Standard events are never recorded as seen. The coven and hunter records
         // below do not check this type test, so they only skip mod events.
-        if (EventsToUseRuntime[aEventEnded].EventType != NGameConstants.EEventType.Special && EventsToUseRuntime[aEventEnded].EventType != NGameConstants.EEventType.CoinFlip) {
+        if (EventsToUseRuntime[aEventEnded].EventType != NGameConstants.EEventType.Special && EventsToUseRuntime[aEventEnded].EventType != NGameConstants.EEventType.Standard) {
             // register events as seen in progress
             if (!mUseModEvents) {
                 NGameConstants.EExpansionActive sEventRegisteredExpansion = NGameConstants.EExpansionActive.Vanilla;

@@ -44,7 +44,7 @@ public partial class EventManager : MonoBehaviour
 
 		// On non-normal turns the suitable lists stay empty; cafeteria turns rely on
 		// mCafeteriaEventsChosenForThisTurn instead of this scan.
-		if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Normal)	//Normal turn
+		if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)	//Normal turn
 		{
 			for (int i = LastStandardEvent + 1; i < GetEventIndexLimitToCheck(); i++)
 			{
@@ -192,7 +192,7 @@ public partial class EventManager : MonoBehaviour
 						lEventToPlay = GetNormalEventForCurrentPlayerLockedInterest(lSuitableEvents);
 					}
 				}
-				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Normal)
+				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)
 				{
 					//Get item starting event
 					lEventToPlay = TryGetItemStartingEvent(lSuitableEvents);
@@ -264,7 +264,7 @@ public partial class EventManager : MonoBehaviour
 						lEventToPlay = GetNormalEventForCurrentPlayerLockedInterest(lSuitableEvents);
 					}
 				}
-				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Normal)
+				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)
 				{
 					//Get item starting event
 					lEventToPlay = TryGetItemStartingEvent(lSuitableEvents);
@@ -383,7 +383,7 @@ public partial class EventManager : MonoBehaviour
 						lEventToPlay = GetNormalEventForCurrentPlayerLockedInterest(lSuitableEvents);
 					}
 				}
-				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Normal)
+				else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)
 				{
 					//Get item starting event
 					lEventToPlay = TryGetItemStartingEvent(lSuitableEvents);
@@ -509,7 +509,7 @@ public partial class EventManager : MonoBehaviour
 			return -1;	//Not needed to check
 		
 		// Continuities are only handed out on normal turns; cafeteria turns leave them pending.
-		if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Normal)	//Normal turn
+		if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)	//Normal turn
 		{
 			if (mActiveContinuities.Count > 0)	//There are continuities running
 			{

@@ -162,7 +162,7 @@ public partial class EventManager : MonoBehaviour
                         NGameConstants.EPlayerColor aPlayer1 = GameManager.Instance.ActivePlayers[0];
                         NGameConstants.EPlayerColor aPlayer2 = GameManager.Instance.ActivePlayers[0];
 
-                        int tEventToPlay = GetInteractive_C_Event(aCurrentEventPool, ref aPlayer, ref aPlayer1, ref aPlayer2);
+                        tEventToPlay = GetInteractive_C_Event(aCurrentEventPool, ref aPlayer, ref aPlayer1, ref aPlayer2);
                         aEventChosen = tEventToPlay;
                         aEnumPlayerToPlay = (int)aPlayer;
                         aEnumInteractivePlayer1 = (int)aPlayer1;
@@ -205,7 +205,6 @@ public partial class EventManager : MonoBehaviour
                         NGameConstants.EPlayerColor aPlayer2 = GameManager.Instance.ActivePlayers[0];
 
                         // First, we try one A, 4P event
-                        int tEventToPlay;
                         tEventToPlay = GetInteractive_A_Event(aCurrentEventPool, ref aPlayer, ref aPlayer1, ref aPlayer2);
                         if (tEventToPlay != LastStandardEvent + 1)
                         {

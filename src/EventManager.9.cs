@@ -21,7 +21,7 @@ public partial class EventManager : MonoBehaviour
         // ending-choice queries below. Without it no line can be ranked.
         if (GameManager.Instance == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR! Epilogue lines can only be chosen in InGame_School scene!", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR! Epilogue lines can only be chosen in InGame_School scene!");
             return;
         }
 
@@ -73,7 +73,7 @@ public partial class EventManager : MonoBehaviour
         // still stops here, and all three slots stay deleted.
         if (lEpilogueIndexes_Filler.Count <= 0)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR. No Epilogue events!", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR. No Epilogue events!");
             return;
         }
 
@@ -103,7 +103,7 @@ public partial class EventManager : MonoBehaviour
             string[] lData = EventsToUseRuntime[lEpilogueIndexes_Specific[i]].ArgumentTags[0].Split(aSplitChars);
             if (lData.Length <= 1)
             {
-                GeneralManager.Instance.LogToFileOrConsole("ERROR with Specific Epilogue conditions. " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName + " ::: " + lData[0], forceLog: true);
+                GeneralManager.Instance.LogToFileOrConsole("ERROR with Specific Epilogue conditions. " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName + " ::: " + lData[0]);
                 return;
             }
 
@@ -126,7 +126,7 @@ public partial class EventManager : MonoBehaviour
                 if (lMinorNpc == string.Empty)
                 {
                     //this is not a minor npc
-                    GeneralManager.Instance.LogToFileOrConsole("ERROR Specific Epilogue condition; Minor NPC unrecognized: " + lData[1] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName, forceLog: true);
+                    GeneralManager.Instance.LogToFileOrConsole("ERROR Specific Epilogue condition; Minor NPC unrecognized: " + lData[1] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName);
                     return;
                 }
                 else
@@ -144,7 +144,7 @@ public partial class EventManager : MonoBehaviour
                         string[] lEpilogueNpcs = GetEpilogueLineNpcs(lData[0]);
                         if (lEpilogueNpcs == null)
                         {
-                            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName, forceLog: true);
+                            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName);
                             return;
                         }
                         lEventsWithPriority7_Npcs.Add(lEpilogueNpcs);
@@ -176,7 +176,7 @@ public partial class EventManager : MonoBehaviour
                 if (evIndex == -1)
                 {
                     //this event wasn't found
-                    GeneralManager.Instance.LogToFileOrConsole("ERROR condition event not found! " + recData[0] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName, forceLog: true);
+                    GeneralManager.Instance.LogToFileOrConsole("ERROR condition event not found! " + recData[0] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName);
                     return;
                 }
 
@@ -209,7 +209,7 @@ public partial class EventManager : MonoBehaviour
                     }
                     catch
                     {
-                        GeneralManager.Instance.LogToFileOrConsole("ERROR condition path not recognized. " + recData[1] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName, forceLog: true);
+                        GeneralManager.Instance.LogToFileOrConsole("ERROR condition path not recognized. " + recData[1] + " in " + EventsToUseRuntime[lEpilogueIndexes_Specific[i]].EventName);
                         return;
                     }
                 }
@@ -231,7 +231,7 @@ public partial class EventManager : MonoBehaviour
             string[] lNpcs = GetEpilogueLineNpcs(EventsToUseRuntime[lEpilogueIndexes_Filler[i]].ArgumentTags[0]);
             if (lNpcs == null)
             {
-                GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[lEpilogueIndexes_Filler[i]].EventName, forceLog: true);
+                GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[lEpilogueIndexes_Filler[i]].EventName);
                 return;
             }
 
@@ -239,7 +239,7 @@ public partial class EventManager : MonoBehaviour
             // picks to choose its tier.
             if (lNpcs.Length <= 0 || lNpcs.Length > 1)
             {
-                GeneralManager.Instance.LogToFileOrConsole("ERROR, invalid data on epilogue event (only 1 npc allowed in filler lines) " + EventsToUseRuntime[lEpilogueIndexes_Filler[i]].EventName, forceLog: true);
+                GeneralManager.Instance.LogToFileOrConsole("ERROR, invalid data on epilogue event (only 1 npc allowed in filler lines) " + EventsToUseRuntime[lEpilogueIndexes_Filler[i]].EventName);
                 return;
             }
 
@@ -624,7 +624,7 @@ public partial class EventManager : MonoBehaviour
         // it does not stop the calculation.
         if (lNpcs == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[aEpilogueIndex].EventName, forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data on epilogue event (npcs missing) " + EventsToUseRuntime[aEpilogueIndex].EventName);
             return;
         }
 
@@ -695,7 +695,7 @@ public partial class EventManager : MonoBehaviour
         string[] lData = aArgumentData.Split(aSplitChars);
         if (lData.Length < 2)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data " + aArgumentData, forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR, not enough data " + aArgumentData);
             return null;
         }
 
@@ -719,7 +719,7 @@ public partial class EventManager : MonoBehaviour
 
             if (!lFound)
             {
-                GeneralManager.Instance.LogToFileOrConsole("ERROR, unrecognised npc in epilogue line " + lNpcs[i], forceLog: true);
+                GeneralManager.Instance.LogToFileOrConsole("ERROR, unrecognised npc in epilogue line " + lNpcs[i]);
                 return null;
             }
         }
@@ -815,7 +815,7 @@ public partial class EventManager : MonoBehaviour
 
         if (lNpcChosen == string.Empty)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR not enough final endings!", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR not enough final endings!");
             return 0;
         }
 
@@ -844,7 +844,7 @@ public partial class EventManager : MonoBehaviour
 
         if (lFillerEpisWithNpcs.Count <= 0)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR not enough final endings fillers!", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR not enough final endings fillers!");
             return 0;
         }
 
@@ -858,7 +858,7 @@ public partial class EventManager : MonoBehaviour
         string lLineEvent = PlayerPrefs.GetString("Custom" + aLineCount, string.Empty);
         if (lLineEvent == string.Empty)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR. Not found epilogue line", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR. Not found epilogue line");
             StartEpilogueEventOutro();
             yield break;
         }
@@ -867,7 +867,7 @@ public partial class EventManager : MonoBehaviour
 
         if (!StartEventByName(lLineEvent))
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR. Not found epilogue line", forceLog: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR. Not found epilogue line");
             StartEpilogueEventOutro();
         }
     }
@@ -920,7 +920,7 @@ public partial class EventManager : MonoBehaviour
     public void StartEpilogueEvent()
     {
         //start from the intro event
-        if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Normal)
+        if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
         {
             //try loading the regular epilogue
             int IntroEp = GetIndexForEpilogue("EPILOGUE_INTRO");
@@ -960,14 +960,14 @@ public partial class EventManager : MonoBehaviour
             } 
         }
 
-        GeneralManager.Instance.LogToFileOrConsole("ERROR, Epilogue intro event not found.", forceLog: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR, Epilogue intro event not found.");
         StartEpilogueEventOutro();
     }
 
     public void StartEpilogueEventOutro()
     {
         //start from the outro event
-        if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Normal)
+        if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
         {
             //try loading the regular epilogue
             int IntroEp = GetIndexForEpilogue("EPILOGUE_OUTRO");
@@ -1008,8 +1008,8 @@ public partial class EventManager : MonoBehaviour
         }
         // With no outro event, the event container is hidden and the credits video is started
         // directly, so the sequence still finishes.
-        GeneralManager.Instance.LogToFileOrConsole("ERROR, Epilogue outro event not found.", forceLog: true);
-        SetEventContainerActive(false);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR, Epilogue outro event not found.");
+        SetEventContainerActive(false, true);
         if (CreditsManager.Instance != null)
         {
             CreditsManager.Instance.FinishEpilogueEventAndPlayVideo();
@@ -1089,12 +1089,12 @@ public partial class EventManager : MonoBehaviour
         //while not opaque
         while (lAlpha < 1f)
         {
-            SetAllSpritesAlpha(lAlpha);
+            SetAllSpritesAlpha(lAlpha, false, false);
 
             lAlpha += mFadeInSpeed * Time.deltaTime;
             yield return null;
         }
         //make it for sure fully opaque
-        SetAllSpritesAlpha(1f);
+        SetAllSpritesAlpha(1f, false, false);
     }
 }

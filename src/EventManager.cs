@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Ookii.Dialogs;
 using UnityEngine;
 
 
@@ -432,13 +431,13 @@ public partial class EventManager : MonoBehaviour
 
 
 	// speakers history variables
-	NGameConstants.EEventLayoutType                                    mPreviousSceneLayout       = NGameConstants.EEventLayoutType.PlayerSoloLayout;
+	NGameConstants.EEventLayoutType                                    mPreviousSceneLayout       = NGameConstants.EEventLayoutType.Solo;
 	List<string>                                                       mSpeakersInThisScene;
     int                                                                mInteractiveEventIndexChosen                = 0;
-    NGameConstants.EPlayerColor                                        mInteractive_PlayerToPlay                   = NGameConstants.EPlayerColor.Zero;
-    NGameConstants.EPlayerColor                                        mInteractive_Player1                        = NGameConstants.EPlayerColor.Zero;
-    NGameConstants.EPlayerColor                                        mInteractive_Player2                        = NGameConstants.EPlayerColor.Zero;
-    NGameConstants.EPlayerColor                                        mInteractive_PreviousPlayerToPlay2P         = NGameConstants.EPlayerColor.Zero;
+    NGameConstants.EPlayerColor                                        mInteractive_PlayerToPlay                   = NGameConstants.EPlayerColor.Blue;
+    NGameConstants.EPlayerColor                                        mInteractive_Player1                        = NGameConstants.EPlayerColor.Blue;
+    NGameConstants.EPlayerColor                                        mInteractive_Player2                        = NGameConstants.EPlayerColor.Blue;
+    NGameConstants.EPlayerColor                                        mInteractive_PreviousPlayerToPlay2P         = NGameConstants.EPlayerColor.Blue;
 	List<string>                                                       mPreviousSceneSpeakers;
 
 

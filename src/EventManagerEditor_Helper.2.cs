@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using NGameConstants;
-using Ookii.Dialogs;
 
 public partial class EventManagerEditor_Helper : MonoBehaviour
 {
@@ -124,8 +123,8 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                 lNotDoneCleaned = true;
                 for( int i = 0; i < aEventManager.Events.Length; i++ )
                 {
-                    // Events typed Nothing are never deleted by this pass.
-                    if( aEventManager.Events[i].EventType == EEventType.Nothing )
+                    // Events still typed Standard (the default) are never deleted by this pass.
+                    if( aEventManager.Events[i].EventType == EEventType.Standard )
                     {
                         continue;
                     }
@@ -359,7 +358,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                     {
                         // The type may be set only once per event. A second EVENT_TYPE row is
                         // logged and the first value is kept.
-                        if( aEventManager.Events[lIndexEventWritten].EventType == EEventType.Nothing )
+                        if( aEventManager.Events[lIndexEventWritten].EventType == EEventType.Standard )
                         {
                             aEventManager.Events[lIndexEventWritten].EventType = (EEventType)Enum.Parse( typeof( EEventType ), cells[1], true );
                         }

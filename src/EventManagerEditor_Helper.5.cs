@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -24,10 +23,10 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
         bool aVerboseOnConclusion
     )
     {
-        // Undefined type stops the event before any other check. This method only ever sets
+        // A type left at Standard (the default) stops the event before any other check. This method only ever sets
         // rProcessWithoutErrors to false and never back to true, so the caller can run it across
         // many events and read one combined result.
-        if (aEventManager.Events[aEventIndex].EventType == NGameConstants.EEventType.Undefined)
+        if (aEventManager.Events[aEventIndex].EventType == NGameConstants.EEventType.Standard)
         {
             Debug.LogError("Error! (Non-standard) Event type undefined " + aEventName);
             rProcessWithoutErrors = false;

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using towne.engine;
-using Town_Program_Files.event_management;
-using UnityEditor;
 using UnityEngine;
 
 public partial class EventManagerEditor_Helper : MonoBehaviour

@@ -336,7 +336,7 @@ public class FaderManager : MonoBehaviour
         Application.Quit();
     }
 
-    public void FadeOutAndLoadScene(float aSpeed, string aScene, bool aAlsoStopTimeScale, bool aAlsoStopMusic = false)
+    public void FadeOutAndLoadScene(float aSpeed, string aScene, bool aAlsoStopTimeScale = false, bool aAlsoStopMusic = false)
     {
         EndPreviousFadings();
 

@@ -1,4 +1,3 @@
-using MyLib;
 using UnityEngine;
 
 

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using MEC;
-using Ookii.Dialogs;
 
 #if UNITY_WEBGL
 	using UnityEngine.Networking;

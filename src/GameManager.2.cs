@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using NGameConstants;
-using TMPro;
 
 public partial class GameManager : MonoBehaviour
 {

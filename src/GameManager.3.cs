@@ -324,7 +324,7 @@ public partial class GameManager : MonoBehaviour
     }
     public bool SomeoneHasItem(string aItemName)
     {
-        EPlayerColor lItemOwner = EPlayerColor.UNASSIGNED;
+        EPlayerColor lItemOwner = EPlayerColor.Invalid;
         // Only active players are checked, so items held by inactive players are ignored.
         for (int i = 0; i < ActivePlayers.Count; i++)
         {
@@ -335,7 +335,7 @@ public partial class GameManager : MonoBehaviour
             }
         }
 
-        return (lItemOwner != EPlayerColor.UNASSIGNED);
+        return (lItemOwner != EPlayerColor.Invalid);
     }
     public bool DoesPlayerHaveNarrativeItem(EPlayerColor aPlayer)
     {

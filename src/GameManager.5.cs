@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using NGameConstants;
-using NGameContainers;
-using NPsy;
 
 public partial class GameManager : MonoBehaviour
 {
@@ -224,7 +222,7 @@ public partial class GameManager : MonoBehaviour
             else
             {
                 //End of the run!
-                GeneralManager.Instance.LogToFileOrConsole("RUN ENDED", isError: false, forceLog: false);
+                GeneralManager.Instance.LogToFileOrConsole("RUN ENDED");
 
             }
         }
@@ -251,7 +249,7 @@ public partial class GameManager : MonoBehaviour
             else
             {
                 //End of the run!
-                GeneralManager.Instance.LogToFileOrConsole("RUN ENDED", isError: false, forceLog: false);
+                GeneralManager.Instance.LogToFileOrConsole("RUN ENDED");
             }
 
             yield return new WaitForSeconds(aDelay);
@@ -616,7 +614,7 @@ public partial class GameManager : MonoBehaviour
             }
         }
 
-        GeneralManager.Instance.LogToFileOrConsole("ERROR! Player not found! " + aPlayerColor, isError: true, forceLog: false);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR! Player not found! " + aPlayerColor, true);
 
         StartCoroutine(CoNewGlobalTurnCallback(ActivePlayers));
     }
@@ -628,7 +626,7 @@ public partial class GameManager : MonoBehaviour
     /// <summary>
     /// Stores the current player's pick, replacing any earlier one, so each colour keeps exactly
     /// one entry. Then it moves on to the next player, or after the last player it resets the event
-    /// as the final turn and ends the global turn.
+    /// keeping its background, and ends the global turn.
     /// </summary>
     public void AdvanceTurnEndingChooseNpc(string aNpcChosen)
     {
@@ -645,7 +643,7 @@ public partial class GameManager : MonoBehaviour
         }
         else
         {
-            EventManager.Instance.ResetEvent(finalTurn: true);
+            EventManager.Instance.ResetEvent(true);
 
             StartCoroutine(CoNewGlobalTurn(0.50f));
         }

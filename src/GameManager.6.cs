@@ -241,7 +241,7 @@ public partial class GameManager : MonoBehaviour
                 if (highestRivalPoints == ownPoints)
                 {
                     keepsNpc = true;
-                    ApplyLoveModificatorsForPlayer(secretEndingPlayers[secretIndex], new string[1] { activeNpc }, aChangeState: true, NGameConstants.EEventType.LoveChoice);
+                    ApplyLoveModificatorsForPlayer(secretEndingPlayers[secretIndex], new string[1] { activeNpc }, aIsSuccess: true, NGameConstants.EEventType.LoveChoice);
                 }
                 if (!keepsNpc)
                 {
@@ -348,7 +348,7 @@ public partial class GameManager : MonoBehaviour
                 if (highestSuccessRivalPoints == ownSuccessPoints)
                 {
                     keepsSuccessNpc = true;
-                    ApplyLoveModificatorsForPlayer(successPlayers[successIndex], new string[1] { activeNpc2 }, aChangeState: true, NGameConstants.EEventType.LoveChoice);
+                    ApplyLoveModificatorsForPlayer(successPlayers[successIndex], new string[1] { activeNpc2 }, aIsSuccess: true, NGameConstants.EEventType.LoveChoice);
                 }
                 if (!keepsSuccessNpc)
                 {

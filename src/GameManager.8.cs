@@ -61,8 +61,8 @@ public partial class GameManager : MonoBehaviour
 			{
 				bool resultIsTrue = false;
 				
-				// OfferedToDance passes when the chosen NPC is any one of the listed names.
-				if(EventManager.Instance.SecretEndingsConditionsToUseRuntime[x].cNpcRestriction == NGameConstants.ESecretEndingNpcRestriction.OfferedToDance)
+				// Normal passes when the chosen NPC is any one of the listed names.
+				if(EventManager.Instance.SecretEndingsConditionsToUseRuntime[x].cNpcRestriction == NGameConstants.ESecretEndingNpcRestriction.Normal)
 				{
 					for(int z = 0; z < EventManager.Instance.SecretEndingsConditionsToUseRuntime[x].cNpcsChosenForProm.Length; z++)
 					{

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using System.Linq;
 
-using NSteamMultiplayer;
 
 public partial class GameManager : MonoBehaviour
 {

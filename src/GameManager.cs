@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using JsonFx.Json;
-using Ookii.Dialogs;
 
 
 public partial class GameManager : MonoBehaviour
@@ -594,7 +592,7 @@ public partial class GameManager : MonoBehaviour
 
         // Localization textures are loaded only for non-English languages. A failure is only
         // logged, and the game goes on.
-        if (GeneralManager.Instance.GameLanguage != ELanguage.English && !LocalizationBundleLoader.LoadLocalizationBundle_InGameSchool())
+        if (GeneralManager.Instance.GameLanguage != NGameConstants.ELanguage.English && !LocalizationBundleLoader.LoadLocalizationBundle_InGameSchool())
         {
             GeneralManager.Instance.LogToFileOrConsole("ERROR LOADING LOCALIZATION TEXTURES!", true);
         }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.Networking;
-using Ookii.Dialogs;
 
 /*****
  * Summary: Class to handle the loading of a scene. Used for Credits, Logo, and most important, game levels.

@@ -448,7 +448,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             // to the nearest server and lists again there.
             if (mLastUnityServerChecked == UnityNearestMatchmakingServer)
             {
-                GeneralManager.Instance.LogToFileOrConsole ("ERROR RETRIEVING SERVERS LIST: " + extendedInfo, bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("ERROR RETRIEVING SERVERS LIST: " + extendedInfo);
 
                 if (PopupHelper.Instance != null)
                 {
@@ -459,7 +459,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             }
             else
             {
-                GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, TRYING LOCAL REGION... : " + extendedInfo, bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, TRYING LOCAL REGION... : " + extendedInfo);
                 mLastUnityServerChecked = UnityNearestMatchmakingServer;
                 SetMatchHost (mLastUnityServerChecked, base.matchPort, true);
 
@@ -485,7 +485,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         // The player is warned that the match is visible only in the local region.
         if (mLastUnityServerChecked == UnityNearestMatchmakingServer)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, MATCH CREATED ONLY WITHIN LOCAL REGION: " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, MATCH CREATED ONLY WITHIN LOCAL REGION: " + extendedInfo);
             if (PopupHelper.Instance != null)
             {
                 PopupHelper.Instance.ShowPopupId ("regionerror");
@@ -524,13 +524,32 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         return result;
     }
 
+    /// <summary>
+    /// Picks a 4-digit id that no listed match of this game holds (the lists hold "#id#ver#lang"),
+    /// and creates the match as prefix#id#version#language.
+    /// </summary>
+    private void ChooseMatchNameIdAndCreateMatch ()
+    {
+        string tMatchNameId;
+        do
+        {
+            tMatchNameId = GenerateRandomMatchNameId (4);
+        } while (mExistingMatchesToCheck.Exists (aName => aName.StartsWith ("#" + tMatchNameId + "#")));
+
+        string tMatchNamePostfix = "#" + tMatchNameId + "#" + mMatchIDPostfixVer + "#" + mMatchIDPostfixLang;
+        mCreatedMatchAtHost = mMatchIDPrefix + tMatchNamePostfix;
+        mIsCurrentOperationHost = true;
+
+        matchMaker.CreateMatch (mMatchPrefix + tMatchNamePostfix, 4, true, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchCreate);
+    }
+
     public void JoinMatchByNameId(string aMatchName)
     {
         // A valid id has 3 to 5 characters. "..." is rejected as well, because it is the
         // placeholder text in the input field.
         if (aMatchName.Length < 3 || aMatchName.Length > 5 || aMatchName == "...")
         {
-            GeneralManager.Instance.LogToFileOrConsole ("MATCH ID NOT SET", bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("MATCH ID NOT SET");
             if (PopupHelper.Instance != null)
             {
                 PopupHelper.Instance.ShowPopupId ("invalidmatch");
@@ -550,10 +569,10 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         }
         catch
         {
-            GeneralManager.Instance.LogToFileOrConsole ("INVALID MATCH ID: " + aMatchName, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("INVALID MATCH ID: " + aMatchName);
             if (PopupHelper.Instance != null)
             {
-                PopupHelper.Instance.ShowPopupId ("invalidmatch", fString: ": " + aMatchName);
+                PopupHelper.Instance.ShowPopupId ("invalidmatch", aExtraInfo: ": " + aMatchName);
             }
 
             mPendingContainer = ELobbyContainer.NONE;
@@ -591,7 +610,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
     {
         if (!success)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, TRYING NEXT REGION... : " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("COULD NOT ACCESS SERVER FROM OTHER REGIONS, TRYING NEXT REGION... : " + extendedInfo);
         }
 
         if (success && matches.Count == 1)
@@ -649,7 +668,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             {
                 // On a mismatch, the popup shows the version parsed from the match name. If that
                 // text could not be parsed, it shows v0.0.
-                PopupHelper.Instance.ShowPopupId ("versionmismatch", fString: string.Format (" v{0}.{1}", matchMajorVersion, matchMinorVersion));
+                PopupHelper.Instance.ShowPopupId ("versionmismatch", aExtraInfo: string.Format (" v{0}.{1}", matchMajorVersion, matchMinorVersion));
                 CancelClientOperation ();
             }
             else if (!hasLangMatch)
@@ -667,7 +686,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
                         break;
                 }
 
-                PopupHelper.Instance.ShowPopupId ("languagemismatch", fString: " " + langText);
+                PopupHelper.Instance.ShowPopupId ("languagemismatch", aExtraInfo: " " + langText);
                 CancelClientOperation ();
             }
             else
@@ -680,11 +699,11 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         }
         else if (success && matches.Count > 1)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("CONFLICTING MATCHES: " + mLastMatchSearched, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("CONFLICTING MATCHES: " + mLastMatchSearched);
 
             if (PopupHelper.Instance != null)
             {
-                PopupHelper.Instance.ShowPopupId ("matchconflict", fString: ": " + mLastMatchSearched);
+                PopupHelper.Instance.ShowPopupId ("matchconflict", aExtraInfo: ": " + mLastMatchSearched);
             }
 
             CancelClientOperation ();
@@ -716,10 +735,10 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
                 }
                 else
                 {
-                    GeneralManager.Instance.LogToFileOrConsole ("MATCH NOT FOUND: " + mLastMatchSearched, bDisplayToPlayer: true);
+                    GeneralManager.Instance.LogToFileOrConsole ("MATCH NOT FOUND: " + mLastMatchSearched);
                     if (PopupHelper.Instance != null)
                     {
-                        PopupHelper.Instance.ShowPopupId ("matchnotfound", fString: ": " + mLastMatchSearched);
+                        PopupHelper.Instance.ShowPopupId ("matchnotfound", aExtraInfo: ": " + mLastMatchSearched);
                     }
 
                     // The match host is set back to the nearest server, so later matchmaker calls
@@ -737,16 +756,26 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
 
     }
 
+    /// <summary>
+    /// The joined name is kept like a created one, so OnMatchJoined shows its id.
+    /// </summary>
+    private void JoinMatch (NetworkID aNetworkId, string aMatchName)
+    {
+        mIsMatchClient = true;
+        mCreatedMatchAtHost = aMatchName;
+        matchMaker.JoinMatch (aNetworkId, string.Empty, string.Empty, string.Empty, 0, 0, OnMatchJoined);
+    }
+
     public override void OnMatchJoined(bool success, string extendedInfo, MatchInfo matchInfo)
     {
         base.OnMatchJoined(success, extendedInfo, matchInfo);
 
         if (!success)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("ERROR JOINING MATCH: " + mLastMatchSearched + " : " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("ERROR JOINING MATCH: " + mLastMatchSearched + " : " + extendedInfo);
             if (PopupHelper.Instance != null)
             {
-                PopupHelper.Instance.ShowPopupId ("joinmatcherror", fString: ": " + mLastMatchSearched);
+                PopupHelper.Instance.ShowPopupId ("joinmatcherror", aExtraInfo: ": " + mLastMatchSearched);
             }
 
             CancelClientOperation();
@@ -804,7 +833,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             Debug.Log ("Still in match " + matchInfo.address.ToString ());
             if (lTriesCount >= 10)
             {
-                GeneralManager.Instance.LogToFileOrConsole ("ERROR RETRIEVING PLAYERS", bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("ERROR RETRIEVING PLAYERS");
                 if (PopupHelper.Instance != null)
                 {
                     PopupHelper.Instance.ShowPopupId ("playerserror");
@@ -848,6 +877,16 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         }
     }
 
+    /// <summary>
+    /// Leaves any match and tears the lobby down; OnStopHost or OnStopClient then starts CoDestroy,
+    /// which loads the main menu.
+    /// </summary>
+    public void ReturnToMainMenu ()
+    {
+        mDestroying = true;
+        ExitFromMatch (true);
+    }
+
     private IEnumerator CoPropagateExitFromMatch()
     {
         if (mLocalLobbyPlayer != null)
@@ -872,7 +911,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
 
         if (!success)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("ERROR CREATING MATCH: " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("ERROR CREATING MATCH: " + extendedInfo);
             if (PopupHelper.Instance != null)
             {
                 PopupHelper.Instance.ShowPopupId ("creatematcherror");
@@ -1016,7 +1055,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         }
 
         UnreadyAllPlayers();
-        GeneralManager.Instance.LogToFileOrConsole("ERROR REMOVING PLAYER", bDisplayToPlayer: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR REMOVING PLAYER");
     }
 
     /// <summary>
@@ -1043,7 +1082,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         // isLocalPlayer from this null reference.
         if (tFoundLobbyObject == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("LOBBYPLAYER NOT FOUND!!", bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("LOBBYPLAYER NOT FOUND!!");
         }
 
         for (int i = 0; i < mPlayerContainers.Length; i++)
@@ -1074,7 +1113,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         }
         if (iFreeSlot == -1)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR ADDING PLAYER", bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR ADDING PLAYER");
             if (PopupHelper.Instance != null)
             {
                 PopupHelper.Instance.ShowPopupId("addplayererror");
@@ -1133,7 +1172,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
                 }
             }
         }
-        GeneralManager.Instance.LogToFileOrConsole("ERROR SETTING PLAYER READY: " + aNetId + ", " + aIsReady, bDisplayToPlayer: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR SETTING PLAYER READY: " + aNetId + ", " + aIsReady);
     }
 
     /// <summary>
@@ -1350,7 +1389,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         {
             if (_currentMatchID == 0)
             {
-                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match", bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match");
             
                 if (PopupHelper.Instance != null)
                 {
@@ -1379,7 +1418,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         {
             if (_currentMatchID == 0)
             {
-                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match.", bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match.");
 
                 if (PopupHelper.Instance != null)
                 {
@@ -1414,7 +1453,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         {
             if (_currentMatchID == 0)
             {
-                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match.", bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole ("ERROR: Unkown match.");
             
                 if (PopupHelper.Instance != null)
                 {
@@ -1435,7 +1474,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
     {
         if (!success)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("ERROR starting match: " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("ERROR starting match: " + extendedInfo);
 
             if (PopupHelper.Instance != null)
             {
@@ -1458,7 +1497,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
 
     public void KickedMessageHandler(NetworkMessage netMsg)
     {
-        GeneralManager.Instance.LogToFileOrConsole("KICKED FROM MATCH", bDisplayToPlayer: true);
+        GeneralManager.Instance.LogToFileOrConsole("KICKED FROM MATCH");
 
         if (PopupHelper.Instance != null)
         {
@@ -1481,7 +1520,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             InputManager.Instance.ForceOverrideSetInputAllowed ();
             if (!GeneralManager.Instance.GameEnding && !GameCancel)
             {
-                GeneralManager.Instance.LogToFileOrConsole("ERROR: DISCONNECTED", bDisplayToPlayer: true);
+                GeneralManager.Instance.LogToFileOrConsole("ERROR: DISCONNECTED");
                 if (PopupHelper.Instance != null && !PopupHelper.Instance.IsPopupShowed())
                 {
                     PopupHelper.Instance.ShowPopupId ("disconnected");
@@ -1507,7 +1546,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         InputManager.Instance.ForceOverrideSetInputAllowed();
         if (!GeneralManager.Instance.GameEnding && !GameCancel)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("ERROR: DISCONNECTED", bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("ERROR: DISCONNECTED");
             if (PopupHelper.Instance != null && !PopupHelper.Instance.IsPopupShowed ())
             {
                 PopupHelper.Instance.ShowPopupId ("disconnected");
@@ -1529,7 +1568,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
 
         if (!GeneralManager.Instance.GameEnding && !GameCancel)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("UNSUPPORTED ERROR: " + errorCode, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("UNSUPPORTED ERROR: " + errorCode);
             if (PopupHelper.Instance != null)
             {
                 PopupHelper.Instance.ShowPopupString ("UNSUPPORTED ERROR: " + errorCode);
@@ -1675,7 +1714,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             {
                 if (_currentMatchID == 0)
                 {
-                    GeneralManager.Instance.LogToFileOrConsole("ERROR: Unkown match.", bDisplayToPlayer: true);
+                    GeneralManager.Instance.LogToFileOrConsole("ERROR: Unkown match.");
 
                     if (PopupHelper.Instance != null)
                     {
@@ -1699,7 +1738,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
     {
         if (!success)
         {
-            GeneralManager.Instance.LogToFileOrConsole ("ERROR starting match: " + extendedInfo, bDisplayToPlayer: true);
+            GeneralManager.Instance.LogToFileOrConsole ("ERROR starting match: " + extendedInfo);
 
             if (PopupHelper.Instance != null)
             {
@@ -1855,6 +1894,29 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
                 mPendingContainer = ELobbyContainer.NONE;
             }
         }
+    }
+
+    /// <summary>
+    /// A created match is destroyed first, and OnDestroyMatch stops the matchmaker and the host;
+    /// with no match yet the host is stopped here.
+    /// </summary>
+    public void StopHost_Cancel ()
+    {
+        if (_isMatchmaking && _currentMatchID != 0)
+        {
+            _disconnectServer = true;
+            matchMaker.DestroyMatch ((NetworkID)_currentMatchID, 0, OnDestroyMatch);
+        }
+        else
+        {
+            StopHost ();
+
+            if (_isMatchmaking)
+            {
+                StopMatchMaker ();
+            }
+        }
+        _isMatchmaking = false;
     }
 
     public void CancelClientOperation ()

@@ -1412,7 +1412,7 @@ public class LogoMosaicManager : MonoBehaviour
 
     public void FadeOutAndQuit()
     {
-        FaderManager.Instance.FadeOutAndQuit();
+        FaderManager.Instance.FadeOutAndQuit(2.0f, false);
     }
 
     public void IncreaseVolumeMusic()

@@ -459,7 +459,7 @@ public partial class MapNavigation : MonoBehaviour {
     yield return new WaitForSeconds( ShopItemInfoTween.delay + ShopItemInfoTween.duration + 0.1f );
 
     if( !GameManager.Instance.IsCurrentPlayerLast() ) {
-      if( GameManager.Instance.GetCurrentTurnType() == ETurnType.Normal ) {
+      if( GameManager.Instance.GetCurrentTurnType() == ETurnType.School ) {
         SetNavigationMode( ENavigationMode.School );
       }
       else if( GameManager.Instance.GetCurrentTurnType() == ETurnType.Cafeteria ) {
@@ -472,7 +472,7 @@ public partial class MapNavigation : MonoBehaviour {
 
   public void SafeCheckAndCloseShop() {
     if( mNavigationMode == ENavigationMode.Shop || ShopContainer.activeInHierarchy ) {
-      if( GameManager.Instance.GetCurrentTurnType() == ETurnType.Normal ) {
+      if( GameManager.Instance.GetCurrentTurnType() == ETurnType.School ) {
         SetNavigationMode( ENavigationMode.School );
       }
       else if( GameManager.Instance.GetCurrentTurnType() == ETurnType.Cafeteria ) {

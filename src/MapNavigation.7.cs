@@ -154,11 +154,11 @@ public partial class MapNavigation : MonoBehaviour
 		{
 			if (!EventManager.Instance.SecretEndingsConditions[i].cSecretEndingName.Contains("_EXTRA"))
 			{
-				// The base game counts only endings tagged NONE, while DlcST counts every
+				// The base game counts only endings tagged Vanilla, while DlcST counts every
 				// non-extra ending.
-				if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+				if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 				{
-					if (EventManager.Instance.SecretEndingsConditions[i].cExpansion == EExpansionActive.NONE)
+					if (EventManager.Instance.SecretEndingsConditions[i].cExpansion == EExpansionActive.Vanilla)
 					{
 						lTotalSecretEndings++;
 					}
@@ -221,12 +221,12 @@ public partial class MapNavigation : MonoBehaviour
 							lSeenSecretEndings++;
 						}
 					}
-					else if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+					else if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 					{
 						// The expansion list is read at the same index as the event-name list, so
 						// both lists must have equal length. Every other ending entry is counted
 						// once per entry.
-						if (GeneralManager.Instance.Progress_SecretEndingsSeenAllTime_Expansion[i] == EExpansionActive.NONE)
+						if (GeneralManager.Instance.Progress_SecretEndingsSeenAllTime_Expansion[i] == EExpansionActive.Vanilla)
 						{
 							lSeenSecretEndings++;
 						}
@@ -239,7 +239,7 @@ public partial class MapNavigation : MonoBehaviour
 			}
 		}
 		// Calculate and if applies, set achievements related to Secret Endings
-		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 		{
 			if (lSeenSecretEndings >= lTotalSecretEndings)
 			{
@@ -264,13 +264,13 @@ public partial class MapNavigation : MonoBehaviour
 		// ////////////////////////////////////////////////////////////
 		int lTotalEvents = 0;
 		// Counts events from LastStandardEvent + 1 up to, but not including,
-		// GetEventIndexLimitToCheck(). Mod events and the Special and Undefined types are left
+		// GetEventIndexLimitToCheck(). Mod events and the Special and Standard types are left
 		// out. The outcome total below walks the same range with the same filters.
 		for (int i = EventManager.Instance.LastStandardEvent + 1; i < EventManager.Instance.GetEventIndexLimitToCheck(); i++)
 		{
 			if (!EventManager.Instance.IsIndexModEvent(i))
 			{
-				if (EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Special && EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Undefined)
+				if (EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Special && EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Standard)
 				{
 					lTotalEvents++;
 				}
@@ -281,11 +281,11 @@ public partial class MapNavigation : MonoBehaviour
 		// the total is also 0.
 		if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion != null)
 		{
-			if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+			if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 			{
 				for (int i = 0; i < GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion.Count; i++)
 				{
-					if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion[i] == EExpansionActive.NONE)
+					if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion[i] == EExpansionActive.Vanilla)
 					{
 						lSeenEvents++;
 					}
@@ -298,7 +298,7 @@ public partial class MapNavigation : MonoBehaviour
 			}
 		}
 		// Calculate and if applies, set achievements related to Events
-		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 		{
 			if (lSeenEvents >= lTotalEvents)
 			{
@@ -326,7 +326,7 @@ public partial class MapNavigation : MonoBehaviour
 		{
 			if (!EventManager.Instance.IsIndexModEvent(i))
 			{
-				if (EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Special && EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Undefined)
+				if (EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Special && EventManager.Instance.EventsToUseRuntime[i].EventType != EEventType.Standard)
 				{
 					// These three types have two outcomes each and all other types have four. Ten
 					// events, three of them of these types, give 3 × 2 + 7 × 4 = 34 outcomes.
@@ -347,9 +347,9 @@ public partial class MapNavigation : MonoBehaviour
 			for (int i = 0; i < GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion.Count; i++)
 			{
 				bool lContinue = false;
-				if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+				if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 				{
-					if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion[i] == EExpansionActive.NONE)
+					if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion[i] == EExpansionActive.Vanilla)
 					{
 						lContinue = true;
 					}
@@ -373,7 +373,7 @@ public partial class MapNavigation : MonoBehaviour
 			}
 		}
 		// Calculate and if applies, set achievements related to Outcomes
-		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.NONE)
+		if (GeneralManager.Instance.ActiveExpansion == EExpansionActive.Vanilla)
 		{
 			if (lSeenOutcomes >= lTotalOutcomes)
 			{

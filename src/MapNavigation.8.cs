@@ -411,7 +411,7 @@ public partial class MapNavigation : MonoBehaviour
             CafeteriaTables_TweenTable4.ResetToBeginning();
             CafeteriaTables_TweenTable5.ResetToBeginning();
         }
-        else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.Map)
+        else if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School)
         {
             // Reset locations key navigation
             ResetLocationKeyNavigations();
@@ -610,7 +610,7 @@ public partial class MapNavigation : MonoBehaviour
         else
         {
             // Shop already finished, leave shop
-            SetShopWaitingForAction(false);
+            SetShopWaitingForAction(false, false);
         }
     }
 
@@ -775,7 +775,7 @@ public partial class MapNavigation : MonoBehaviour
         mPreviousPlayerIconDesiredPosition = mDesiredPlayerIconPosition + Vector2.right * auxBackdoorFactorX;
 
         // Check first if player is in the map (this can contain all user input, so fix everything inside here
-        if (mNavigationMode == ENavigationMode.Map)
+        if (mNavigationMode == ENavigationMode.School)
         {
             // Need to use a delayed clock to be able to detect a state at least in the same frame, so the OnClick from the UIButton class can execute safely
 

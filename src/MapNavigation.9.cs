@@ -197,8 +197,8 @@ public partial class MapNavigation : MonoBehaviour {
 		case NGameConstants.ESchoolLocation.Library:
 			return mLibraryPosition.position;
 
-		// DEBUG_Starting and any location without its own case fall back to the starting spot.
-		case NGameConstants.ESchoolLocation.DEBUG_Starting:
+		// None and any location without its own case fall back to the starting spot.
+		case NGameConstants.ESchoolLocation.None:
 		default:
 			return mStartingPosition.position;
 		}

@@ -3,16 +3,6 @@ using UnityEngine;
 
 public partial class MapNavigation : MonoBehaviour
 {
-	/// <summary>
-	/// Map states. ResetPlayerTurn and ResetGlobalTurn only pick School or Cafeteria.
-	/// </summary>
-	public enum ENavigationMode
-	{
-		Intro,
-		School,
-		Cafeteria,
-		City
-	}
 	
 	public static MapNavigation Instance;
 	

@@ -297,9 +297,9 @@ public class ModController
         return eventNames;
     }
 
-    internal EvriViaConstants.EEventType GetEventType(string eventName)
+    internal NGameConstants.EEventType GetEventType(string eventName)
     {
-        EvriViaConstants.EEventType eventType = EvriViaConstants.EEventType.Normal;
+        NGameConstants.EEventType eventType = NGameConstants.EEventType.Normal;
         ModEvent currentEvent = GetEvent(eventName);
         if (currentEvent != null)
         {
@@ -367,7 +367,7 @@ public class ModController
         for (int i = 0; i < modEvents.Count; i++)
         {
             var xEvent = modEvents[i];
-            if (xEvent.EventType != EvriViaConstants.EEventType.Item)
+            if (xEvent.EventType != NGameConstants.EEventType.Item)
             {
                 continue;
             }
@@ -396,7 +396,7 @@ public class ModController
                 continue;
             }
 
-            if (xEvent.EventType != EvriViaConstants.EEventType.Normal)
+            if (xEvent.EventType != NGameConstants.EEventType.Normal)
             {
                 continue;
             }
@@ -455,7 +455,7 @@ public class ModController
         }
         else
         {
-            scene = xEvent.EventScenes[sceneIdx];
+            scene = (ModScene) xEvent.EventScenes[sceneIdx];
             return scene;
         }
     }

@@ -597,7 +597,7 @@ public static class ModHelpers
         }
 
         /// <summary>
-        /// Only lovable characters change outfit by location: Gym gives "02", Shower gives "03",
+        /// Only lovable characters change outfit by location: Gym gives "02", Bathrooms gives "03",
         /// anywhere else "00". Everyone else always gets "00".
         /// </summary>
         private static string ApplyAutoOutfitLocation(NGameConstants.ESchoolLocation location, string characterName)
@@ -608,7 +608,7 @@ public static class ModHelpers
                 if (location == NGameConstants.ESchoolLocation.Gym)
                     return "02";
 
-                if (location == NGameConstants.ESchoolLocation.Shower)
+                if (location == NGameConstants.ESchoolLocation.Bathrooms)
                     return "03";
 
                 return "00";

@@ -43,7 +43,7 @@ using UnityEngine;
         /// Large characters get a wider sprite with a different aspect ratio. The values must match
         /// the illustration sizes.
         /// </summary>
-        public static void FixSpriteSize(UI2DSprite sprite, bool isLarge)
+        public static void FixSpriteSize(UI2DSprite sprite, bool isLarge = false)
         {
             if (isLarge)
             {

@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 using System;
 using System.Collections.Generic;
 using System.IO;

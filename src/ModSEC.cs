@@ -1,4 +1,4 @@
-using EventManager;
+using static EventManager;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -15,7 +15,7 @@ public class ModSEC : CSecretEndingConditions {
     /// Starts with no index, no NPCs and no choices; the required event index is -1 until
     /// SetEventRequirementIdx sets it.
     /// </summary>
-    public ModSEC (string name) : base(name, -1, null, null, null, NGameConstants.ESecretEndingNpcRestriction.Normal, 0, 0, NGameConstants.EExpansionActive.Vanilla) {
+    public ModSEC (string name) : base(name, -1, null, (CSecretEndingChoices[])null, null, NGameConstants.ESecretEndingNpcRestriction.Normal, 0, 0, NGameConstants.EExpansionActive.Vanilla) {
         this.requiredEvent = string.Empty;
         this.cEventsRequiredIndex = new int[] { -1 };
     }

@@ -19,16 +19,15 @@ public class ModToolMainMenu : MonoBehaviour {
     }
 
     public void FadeOutAndLoadTitle() {
-        // All three loaders pass 2 as the first argument and skip both the post-fade wait and the
-        // load screen, so only the scene name differs.
-        FaderManager.Instance.FadeOutAndLoadScene(2, "Logo", waitAfterFade: false, showLoadScreen: false);
+        // All three loaders fade at speed 2, so only the scene name differs.
+        FaderManager.Instance.FadeOutAndLoadScene(2, "Logo");
     }
 
     public void FadeOutAndLoadModLoader() {
-        FaderManager.Instance.FadeOutAndLoadScene(2, "ModTool_Loader", waitAfterFade: false, showLoadScreen: false);
+        FaderManager.Instance.FadeOutAndLoadScene(2, "ModTool_Loader");
     }
 
     public void FadeOutAndLoadModCreator() {
-        FaderManager.Instance.FadeOutAndLoadScene(2, "ModTool_Creator", waitAfterFade: false, showLoadScreen: false);
+        FaderManager.Instance.FadeOutAndLoadScene(2, "ModTool_Creator");
     }
 }

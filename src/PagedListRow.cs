@@ -382,7 +382,7 @@ public class PagedListRow : MonoBehaviour
     {
         UIButton uiButton = importSprite.GetComponent<UIButton>();
 
-        if (rowData.canBeImported == CanImportType.CAN_BE_IMPORTED)
+        if (rowData.canBeImported == CanImportType.Yes)
         {
             SetButton(importLabel, uiButton, ModText.IMPORT_BUTTON_IMPORT, greenDefault, greenHover, greenPressed);
         }

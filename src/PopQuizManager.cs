@@ -377,7 +377,7 @@ public class PopQuizManager : MonoBehaviour
             SetStickers();
         }
 
-        if (GeneralManager.Instance.GameLanguage != ELanguage.ENGLISH)
+        if (GeneralManager.Instance.GameLanguage != ELanguage.English)
         {
             if (!LocalizationBundleLoader.LoadLocalizationBundle_PopQuiz())
             {
@@ -1808,7 +1808,6 @@ public class PopQuizManager : MonoBehaviour
     {
         switch (this.mPlayersPlaying[this.mPlayerIndex])
         {
-            case EPlayerColor.Black:
             default:
                 return this.SpriteOptionDialogBox_Black;
             case EPlayerColor.Blue:

@@ -27,7 +27,7 @@ public class PopQuizManager_Intro : MonoBehaviour
     void Start()
     {
         // Load special localization/textures
-        if (GeneralManager.Instance.GameLanguage != GeneralManager.eGameLanguage.English)
+        if (GeneralManager.Instance.GameLanguage != NGameConstants.ELanguage.English)
         {
             if (LocalizationBundleLoader.LoadLocalizationBundle_PopQuizIntro() == false)
             {

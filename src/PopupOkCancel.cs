@@ -51,7 +51,7 @@ public class PopupOkCancel : MonoBehaviour
         if (isHiding) return;
 
         // The pause key counts as cancel, and it works in cinematics too.
-        if (InputManager.Instance.IsPauseKeyDown(allowInCinematic: true))
+        if (InputManager.Instance.IsPauseKeyDown(false))
         {
             ConfirmCancel();
             AudioController.Play("UI_MenuGoBack");

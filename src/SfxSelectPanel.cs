@@ -60,7 +60,7 @@ public class SfxSelectPanel : PagedListHandler
 
 		// Found at runtime when needed; the panel keeps no reference to the menu.
 		ModCreatorMenu modCreatorMenu = Object.FindObjectOfType<ModCreatorMenu>();
-		modCreatorMenu.ShowSfxEditor(markSceneForTransition:true);
+		modCreatorMenu.ShowSfxEditor(true);
 	}
 
 	public void OnClickBack()

@@ -289,7 +289,7 @@ public class ShopManager : MonoBehaviour {
             }
         }
         // Special items in the shop that some players don't like to have
-        else if (GeneralManager.Instance.ActiveExpansion == NGameConstants.EExpansionActive.Base)
+        else if (GeneralManager.Instance.ActiveExpansion == NGameConstants.EExpansionActive.Vanilla)
         {
             for (int i = lTempItems.Count - 1; i >= 0; i--)
             {
@@ -856,7 +856,7 @@ public class ShopManager : MonoBehaviour {
         mSelectedIntemIndex = int.Parse(aItemGO.name.Substring(4));
         if (mActiveItems[mSelectedIntemIndex] == null || mActiveItems[mSelectedIntemIndex].smallSprite == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR. Selecting non existing item", isError: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR. Selecting non existing item", true);
             SetSelectedItemNone();
             return;
         }
@@ -892,7 +892,7 @@ public class ShopManager : MonoBehaviour {
                 return;
             }
         }
-        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force setting non existing item: " + aItemName, isError: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force setting non existing item: " + aItemName, true);
     }
     public void ForceSetItemDialogue(string aItemName)
     {
@@ -907,7 +907,7 @@ public class ShopManager : MonoBehaviour {
                 return;
             }
         }
-        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force setting non existing item: " + aItemName, isError: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force setting non existing item: " + aItemName, true);
     }
     public void ForcePlayerGotItem(string aItemName)
     {
@@ -922,7 +922,7 @@ public class ShopManager : MonoBehaviour {
                 return;
             }
         }
-        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force getting non existing item: " + aItemName, isError: true);
+        GeneralManager.Instance.LogToFileOrConsole("ERROR. Force getting non existing item: " + aItemName, true);
     }
     public void ConfirmSelectedItem(GameObject aItemGO)
     {
@@ -944,7 +944,7 @@ public class ShopManager : MonoBehaviour {
         }
         if (mActiveItems[lItemIndex] == null || mActiveItems[lItemIndex].smallSprite == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR. Purchasing non existing item", isError: true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR. Purchasing non existing item", true);
             ExitShopWithoutBuying();
             return;
         }
@@ -984,7 +984,7 @@ public class ShopManager : MonoBehaviour {
         StatsManager.Instance.DecreaseStat(GameManager.Instance.CurrentPlayerColor, NGameConstants.EStat.Money, mActiveItems[lItemIndex].price);
         MapNavigation.Instance.SetCurrentPlayerShopCash();
         // Let the map know we are waiting for an action after shop
-        MapNavigation.Instance.SetShopWaitingForAction();
+        MapNavigation.Instance.SetShopWaitingForAction(true, true);
         if (mActiveItems[lItemIndex].itemName == "present")
         {
             MapNavigation.Instance.SetShopWaitingForPresent();
@@ -1020,7 +1020,7 @@ public class ShopManager : MonoBehaviour {
         {
             AudioController.Play("SKex_eyeroll");
         }
-        MapNavigation.Instance.SetShopWaitingForAction();
+        MapNavigation.Instance.SetShopWaitingForAction(true, true);
         // The final line requires the secret shopkeeper unlock: taken from the online flag when
         // online, from local progress otherwise.
         if ((GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.IsOnlineShopkeeperUnlocked()) ||
@@ -1127,7 +1127,7 @@ public class ShopManager : MonoBehaviour {
                 }
                 else
                 {
-                    GeneralManager.Instance.LogToFileOrConsole("ERROR. Non existing item", isError: true);
+                    GeneralManager.Instance.LogToFileOrConsole("ERROR. Non existing item", true);
                     ItemInfoNameLabel.text = string.Empty;
                 }
                 break;
@@ -1147,7 +1147,7 @@ public class ShopManager : MonoBehaviour {
                     }
                     else
                     {
-                        GeneralManager.Instance.LogToFileOrConsole("ERROR. Non existing item", isError: true);
+                        GeneralManager.Instance.LogToFileOrConsole("ERROR. Non existing item", true);
                         ItemInfoNameLabel.text = string.Empty;
                     }
                 }
@@ -1634,7 +1634,7 @@ public class ShopManager : MonoBehaviour {
         // Do it only if a mod exists
         if (ModEventManager.Instance == null)
         {
-            GeneralManager.Instance.LogToFileOrConsole("ERROR, ModEventManager not present!", isError:true);
+            GeneralManager.Instance.LogToFileOrConsole("ERROR, ModEventManager not present!", true);
             mUseModItems = false;
             ItemsToUseRuntime = Items;
             return;

@@ -1222,9 +1222,9 @@ public class StatsManager : MonoBehaviour {
 				// The cheat sheet opens once per show-all period. mCheatSheetTweenFlag blocks
 				// replaying the tween and the sound every frame.
 				if (!mCheatSheetTweenFlag) {
-					// The school section appears only on Schedule turns while the map sprite is
+					// The school section appears only on School turns while the map sprite is
 					// not the city map.
-					if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETimeSlotType.Schedule &&
+					if (GameManager.Instance.GetCurrentTurnType() == NGameConstants.ETurnType.School &&
 						MapUiSprite.sprite2D != MapNavigation.Instance.MapCity) {
 
 						CheatSheetSchoolParent.SetActive(true);

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using I2.Loc;		//For the Localization
 
 /// <summary>
 /// Swaps the button's state sprites for the Chinese set when the game language is Chinese; any

@@ -1,7 +1,4 @@
 using UnityEngine;
-#if !UNITY_WII
-using I2.Loc;		//For the Localization
-#endif
 
 public class TextureByLanguage_UiSprite : MonoBehaviour {
 

@@ -1,4 +1,3 @@
-using Ookii.Dialogs;
 using Steamworks;
 using UnityEngine;
 

@@ -114,6 +114,10 @@ namespace NGameConstants
         Green,
         Red,
         Yellow,
+        /// <summary>
+        /// No player. Last (4), so the colours keep 0 to 3.
+        /// </summary>
+        Invalid,
     }
 
     public enum ESchoolLocation : int

@@ -1,0 +1,45 @@
+// Stand-in for the UI plug-in's EventDelegate: a callback, or a method named on a target, that
+// lists of handlers run in order.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	private Callback	mCallback;
+
+	public EventDelegate(Callback aCallback)
+	{
+		mCallback = aCallback;
+	}
+
+	/// <summary>
+	/// Runs the target's method of that name, which takes no arguments.
+	/// </summary>
+	public EventDelegate(MonoBehaviour aTarget, string aMethodName)
+	{
+		mCallback = delegate () { aTarget.GetType().GetMethod(aMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(aTarget, null); };
+	}
+
+	public void Execute()
+	{
+		mCallback();
+	}
+
+	/// <summary>
+	/// Runs every delegate of the list; a handler may change the list while it runs.
+	/// </summary>
+	public static void Execute(List<EventDelegate> aList)
+	{
+		if (aList == null)
+			return;
+		for (int i = 0; i < aList.Count; i++)
+			aList[i].Execute();
+	}
+
+	public static void Add(List<EventDelegate> aList, Callback aCallback)
+	{
+		aList.Add(new EventDelegate(aCallback));
+	}
+}

@@ -1,0 +1,160 @@
+// Stand-in for UNet's NetworkIdentity and NetworkBehaviour. This one process is the host: the
+// server's copy of an object and its local client's copy are the same object, found by netId.
+// Commands and RPCs are encoded by the caller into a NetworkWriter; the send decodes those bytes
+// and runs the delegate registered for the message's hash on the object the netId names.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Networking
+{
+	public sealed class NetworkIdentity : MonoBehaviour
+	{
+		private static uint mLastNetId;
+		private static readonly Dictionary<uint, NetworkIdentity> mSpawned = new Dictionary<uint, NetworkIdentity>();
+
+		private NetworkInstanceId mNetId;
+		internal NetworkConnection mConnectionToClient;
+		internal bool mIsLocalPlayer;
+
+		public NetworkInstanceId netId { get { return mNetId; } }
+
+		internal bool isServer			{ get { return NetworkServer.active && mNetId.Value != 0; } }
+		internal bool isLocalPlayer		{ get { return mIsLocalPlayer; } }
+		internal bool hasAuthority		{ get { return mIsLocalPlayer || (isServer && mConnectionToClient == null); } }
+
+		private void Awake()
+		{
+			if (NetworkServer.active)
+			{
+				Spawn();
+			}
+		}
+
+		private void OnDestroy()
+		{
+			mSpawned.Remove(mNetId.Value);
+			if (mConnectionToClient != null)
+			{
+				mConnectionToClient.mPlayers.Remove(this);
+			}
+		}
+
+		/// <summary>
+		/// Gives the object its netId on the server; the server spawns scene objects when it starts
+		/// and objects made while it runs as they wake.
+		/// </summary>
+		internal void Spawn()
+		{
+			if (mNetId.Value == 0)
+			{
+				mNetId = new NetworkInstanceId(++mLastNetId);
+			}
+			mSpawned[mNetId.Value] = this;
+		}
+
+		internal static void SpawnSceneObjects()
+		{
+			foreach (NetworkIdentity tIdentity in FindObjectsOfType<NetworkIdentity>())
+			{
+				tIdentity.Spawn();
+			}
+		}
+
+		internal static void ClearSpawned()
+		{
+			mSpawned.Clear();
+		}
+
+		/// <summary>
+		/// Reads the frame header a sender wrote (size placeholder, message type, hash, netId) and
+		/// runs the registered delegate on the named object with the reader left at the arguments.
+		/// </summary>
+		internal static void Dispatch(NetworkWriter aWriter, short aMsgType, Dictionary<(Type, int), NetworkBehaviour.CmdDelegate> aTable, string aName)
+		{
+			NetworkReader tReader = new NetworkReader(aWriter.ToArray());
+			tReader.ReadInt16();
+			short tMsgType = tReader.ReadInt16();
+			int tHash = (int)tReader.ReadPackedUInt32();
+			uint tNetId = tReader.ReadNetworkId().Value;
+
+			NetworkIdentity tIdentity;
+			if (tMsgType == aMsgType && mSpawned.TryGetValue(tNetId, out tIdentity) && tIdentity != null)
+			{
+				// The table is keyed by (class, hash): the first behaviour on the object whose class,
+				// or a base of it, registered this hash gets the message.
+				foreach (NetworkBehaviour tBehaviour in tIdentity.GetComponents<NetworkBehaviour>())
+				{
+					for (Type tType = tBehaviour.GetType(); tType != typeof(NetworkBehaviour); tType = tType.BaseType)
+					{
+						NetworkBehaviour.CmdDelegate tInvoke;
+						if (aTable.TryGetValue((tType, tHash), out tInvoke))
+						{
+							tInvoke(tBehaviour, tReader);
+							return;
+						}
+					}
+				}
+			}
+			Debug.LogError("Found no receiver for " + aName + " (type " + tMsgType + ", hash " + tHash + ", netId " + tNetId + ")");
+		}
+	}
+
+	[RequireComponent(typeof(NetworkIdentity))]
+	public class NetworkBehaviour : MonoBehaviour
+	{
+		public delegate void CmdDelegate(NetworkBehaviour obj, NetworkReader reader);
+
+		private static readonly Dictionary<(Type, int), CmdDelegate> mCommands	= new Dictionary<(Type, int), CmdDelegate>();
+		private static readonly Dictionary<(Type, int), CmdDelegate> mRpcs		= new Dictionary<(Type, int), CmdDelegate>();
+
+		private NetworkIdentity identity { get { return GetComponent<NetworkIdentity>(); } }
+
+		public bool isServer							{ get { return identity != null && identity.isServer; } }
+		public bool isLocalPlayer						{ get { return identity != null && identity.isLocalPlayer; } }
+		public bool hasAuthority						{ get { return identity != null && identity.hasAuthority; } }
+		public NetworkConnection connectionToClient		{ get { return identity != null ? identity.mConnectionToClient : null; } }
+
+		public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
+		public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
+
+		protected static void RegisterCommandDelegate(Type invokeClass, int cmdHash, CmdDelegate func)
+		{
+			mCommands[(invokeClass, cmdHash)] = func;
+		}
+
+		protected static void RegisterRpcDelegate(Type invokeClass, int cmdHash, CmdDelegate func)
+		{
+			mRpcs[(invokeClass, cmdHash)] = func;
+		}
+
+		/// <summary>
+		/// A command goes from this client to the server's copy of the object.
+		/// </summary>
+		protected void SendCommandInternal(NetworkWriter writer, int channelId, string cmdName)
+		{
+			if (!NetworkClient.active || !NetworkServer.active)
+			{
+				Debug.LogError("Command " + cmdName + " sent with no connection to a server");
+				return;
+			}
+			NetworkIdentity.Dispatch(writer, MsgType.Command, mCommands, cmdName);
+		}
+
+		/// <summary>
+		/// An RPC goes from the server to the object's copy on every client; the only client here
+		/// is the host's own.
+		/// </summary>
+		protected void SendRPCInternal(NetworkWriter writer, int channelId, string rpcName)
+		{
+			if (!NetworkServer.active)
+			{
+				Debug.LogError("RPC " + rpcName + " sent with no server running");
+				return;
+			}
+			if (NetworkClient.active)
+			{
+				NetworkIdentity.Dispatch(writer, MsgType.Rpc, mRpcs, rpcName);
+			}
+		}
+	}
+}

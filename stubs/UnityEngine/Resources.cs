@@ -1,0 +1,118 @@
+// Stand-in for Unity's Resources and AssetBundle. A prefab path gives what the host registered
+// (EngineLoop.RegisterPrefab); a text asset is read from the Resources folder beside the running
+// program; the art is not shipped, so art types give a blank placeholder of the asked type.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, GameObject>	sPrefabs	= new Dictionary<string, GameObject>();
+		internal static readonly Dictionary<string, Object>		sLoaded		= new Dictionary<string, Object>();
+		static readonly string[]								kText		= { ".txt", ".tsv", ".csv", ".json", ".xml", ".bytes" };
+
+		static string Folder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"); } }
+
+		public static Object Load(string aPath) { return Load(aPath, typeof(Object)); }
+		public static T Load<T>(string aPath) where T : Object { return (T)Load(aPath, typeof(T)); }
+
+		public static Object Load(string aPath, Type aType)
+		{
+			if (sPrefabs.TryGetValue(aPath, out GameObject tPrefab) && tPrefab)
+			{
+				return aType.IsInstanceOfType(tPrefab) ? tPrefab : tPrefab.mComponents.Find(aType.IsInstanceOfType);
+			}
+			string tKey = aType.FullName + ":" + aPath;
+			if (!sLoaded.TryGetValue(tKey, out Object tAsset))
+			{
+				if (aType.IsAssignableFrom(typeof(TextAsset)))
+				{
+					foreach (string tExtension in kText)
+					{
+						string tFile = Path.Combine(Folder, aPath + tExtension);
+						if (tAsset == null && File.Exists(tFile))
+						{
+							tAsset = new TextAsset(File.ReadAllText(tFile));
+						}
+					}
+				}
+				else if (!typeof(GameObject).IsAssignableFrom(aType) && !typeof(Component).IsAssignableFrom(aType))
+				{
+					tAsset = Placeholder(aType);
+				}
+				if (tAsset != null)
+				{
+					tAsset.mName	= Path.GetFileName(aPath);
+					sLoaded[tKey]	= tAsset;
+				}
+			}
+			return tAsset;
+		}
+
+		internal static Object Placeholder(Type aType)
+		{
+			try
+			{
+				return (Object)Activator.CreateInstance(aType, true);
+			}
+			catch (MissingMethodException)
+			{
+				return ((Object)FormatterServices.GetUninitializedObject(aType)).ShallowCopy();
+			}
+		}
+
+		// Everything loadable directly in a folder: registered prefabs, and files by their name.
+		public static T[] LoadAll<T>(string aFolder) where T : Object
+		{
+			List<string> tPaths = new List<string>();
+			foreach (string tPath in sPrefabs.Keys)
+			{
+				if (Path.GetDirectoryName(tPath).Replace('\\', '/') == aFolder)
+				{
+					tPaths.Add(tPath);
+				}
+			}
+			if (Directory.Exists(Path.Combine(Folder, aFolder)))
+			{
+				foreach (string tFile in Directory.GetFiles(Path.Combine(Folder, aFolder)))
+				{
+					tPaths.Add(aFolder + "/" + Path.GetFileNameWithoutExtension(tFile));
+				}
+			}
+			List<T> tList = new List<T>();
+			foreach (string tPath in tPaths)
+			{
+				if (Load(tPath, typeof(T)) is T tAsset && !tList.Contains(tAsset))
+				{
+					tList.Add(tAsset);
+				}
+			}
+			return tList.ToArray();
+		}
+
+		// Also inactive objects, prefabs and their parts.
+		public static Object[] FindObjectsOfTypeAll(Type aType) { return EngineLoop.Collect(aType, true); }
+	}
+
+	// A bundle file cannot be read here: a bundle that exists yields placeholders for art and no text.
+	public class AssetBundle : Object
+	{
+		public static AssetBundle LoadFromFile(string aPath) { return File.Exists(aPath) ? new AssetBundle { mName = Path.GetFileName(aPath) } : null; }
+
+		public Object LoadAsset(string aName, Type aType)
+		{
+			if (typeof(TextAsset).IsAssignableFrom(aType) || typeof(GameObject).IsAssignableFrom(aType) || typeof(Component).IsAssignableFrom(aType))
+			{
+				return null;
+			}
+			Object tBlank	= Resources.Placeholder(aType);
+			tBlank.mName	= aName;
+			return tBlank;
+		}
+
+		public T LoadAsset<T>(string aName) where T : Object { return (T)LoadAsset(aName, typeof(T)); }
+	}
+}
