@@ -471,6 +471,8 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 
 	private void WriteUnlockablesConditionsArray(EventManager aEventManager, List<GeneralManager.CUnlockableConditions> aListToWrite)
 	{
+		// The conditions are kept on the scene's GeneralManager, replacing whatever array it held.
+		FindObjectOfType<GeneralManager>().UnlockablesConditions = aListToWrite.ToArray();
 	}
 
 	//TEST - STATS
@@ -568,6 +570,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 			//Write list
 			for(int i = 0; i < lChallengesList.Count; i++)
 				aEventManager.Challenges[i] = lChallengesList[i];
+			aEventManager.LastVanillaChallenge = lChallengesList.Count - 1;
 		}
 		else
 		{
@@ -693,6 +696,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 			//Write list
 			for(int i = 0; i < lAwardsList.Count; i++)
 				aEventManager.Awards[i] = lAwardsList[i];
+			aEventManager.LastVanillaAward = lAwardsList.Count - 1;
 		}
 		else
 		{

@@ -371,11 +371,11 @@ public partial class EventManager : MonoBehaviour
 	public void EndForcedEventByName(string aEventName)
 	{
 		int tEventIndexToEnd = -1;
-		for(int i = 0; i < Events.Length; i++)
+		for(int i = 0; i < EventsToUseRuntime.Length; i++)
 		{
 			// The first six characters of each event name are skipped before a case-insensitive
 			// compare, so names shorter than six characters throw here.
-			if(Events[i].EventName.Substring(6).ToUpper() == aEventName.ToUpper())
+			if(EventsToUseRuntime[i].EventName.Substring(6).ToUpper() == aEventName.ToUpper())
 			{
 				tEventIndexToEnd = i;
 				break;

@@ -48,7 +48,7 @@ public partial class EventManager : MonoBehaviour
 			// Substring(6) drops the first six characters of every event name before the
 			// case-insensitive compare. Any name shorter than six characters throws here, and the
 			// name passed in must not carry that prefix.
-			if (Events[i].EventName.Substring(6).ToUpper() == aEventName.ToUpper())
+			if (EventsToUseRuntime[i].EventName.Substring(6).ToUpper() == aEventName.ToUpper())
 			{
 				foundEventIndex = i;
 				break;

@@ -1047,13 +1047,28 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
     {
         bool lIsBuilding = ParseUnlockablesConditions(aEventManager);
 
+        // The EventsSeen requirements are percentages of the events that can be recorded as seen:
+        // vanilla up to LastVanillaEvent, DlcST after it.
+        GeneralManager lGeneralManager = FindObjectOfType<GeneralManager>();
+        lGeneralManager.EventsTotalCountForUnlockables_Vanilla = lGeneralManager.EventsTotalCountForUnlockables_DlcST = 0;
+        for (int i = 0; i < aEventManager.Events.Length; i++)
+        {
+            if (aEventManager.Events[i].EventType != EEventType.Special && aEventManager.Events[i].EventType != EEventType.Standard)
+            {
+                if (i > aEventManager.LastVanillaEvent)
+                    lGeneralManager.EventsTotalCountForUnlockables_DlcST++;
+                else
+                    lGeneralManager.EventsTotalCountForUnlockables_Vanilla++;
+            }
+        }
+
         if (lIsBuilding)
         {
             Debug.Log("<color=green>UNLOCKABLES CONDITIONS WRITTEN CORRECTLY!</color>");
         }
         else
         {
-            aEventManager.SecretEndingsConditions = null;
+            FindObjectOfType<GeneralManager>().UnlockablesConditions = null;
 
             Debug.LogError("<color=red>FAILURE WRITING UNLOCKABLES CONDITIONS.</color>");
         }

@@ -1142,13 +1142,20 @@ public class GeneralManager : MonoBehaviour
 	}
 	public void ChangeLanguageEnglish()
 	{
+		GameLanguage = NGameConstants.ELanguage.English;
+		PlayerPrefs.SetString("GameLanguage", GameLanguage.ToString());
+		CheckChangeSceneLabelsTextByLanguage(SceneManager.GetActiveScene().name, false);
 	}
 	public void ChangeLanguageChinese()
 	{
+		GameLanguage = NGameConstants.ELanguage.Chinese;
+		PlayerPrefs.SetString("GameLanguage", GameLanguage.ToString());
+		CheckChangeSceneLabelsTextByLanguage(SceneManager.GetActiveScene().name, false);
 	}
 	/// <summary>
 	/// Deletes the main save folder if present, otherwise the alternate folder two levels above
-	/// dataPath. SaveProgress then writes fresh files.
+	/// dataPath, and empties the progress in memory, which SaveProgress would otherwise write back.
+	/// SaveProgress then writes fresh files.
 	/// </summary>
 	public void DeleteProgress()
 	{
@@ -1165,6 +1172,15 @@ public class GeneralManager : MonoBehaviour
 				Directory.Delete(lSavedFilesPath, true);
 			}
 		}
+		foreach(System.Reflection.FieldInfo lField in typeof(GeneralManager).GetFields())
+		{
+			if(lField.Name.StartsWith("Progress_"))
+			{
+				lField.SetValue(this, lField.FieldType.IsValueType ? System.Activator.CreateInstance(lField.FieldType) : null);
+			}
+		}
+		IsPresentValerieUnlocked = false;
+		IsPresentBonestormUnlocked = false;
 		
 		SaveDataManager.SaveProgress(); // since everything was deleted this will create empty required files
 	}
@@ -3578,8 +3594,7 @@ public class GeneralManager : MonoBehaviour
 							return false;
 						}
 						// Percentage of all vanilla events. Example: 150 seen of 300 is 50, so a
-						// requirement of 50 passes. A total of 0 gives infinity, which passes any
-						// threshold.
+						// requirement of 50 passes.
 						float lCurrentCountPercent = ((float)lCountEvents * 100f) / (float)EventsTotalCountForUnlockables_Vanilla;
 						if(lCurrentCountPercent < aRequirements[i].cUnlockableRequirementNumericalData)
 						{

@@ -1516,10 +1516,18 @@ public class LogoMosaicManager : MonoBehaviour
 
     public void ChangeLanguageEnglish()
     {
+        GeneralManager.Instance.ChangeLanguageEnglish();
+        LanguageSettingLabel.text = "ENGLISH";
+        ChineseDLCNotice.SetActive(false);
+        UpdateTexturesByLanguage();
     }
 
     public void ChangeLanguageChinese()
     {
+        GeneralManager.Instance.ChangeLanguageChinese();
+        LanguageSettingLabel.text = "简体中文";
+        ChineseDLCNotice.SetActive(CheckDlcWrapper.HasDlcInstalled_ST());
+        UpdateTexturesByLanguage();
     }
 
     /// <summary>

@@ -226,7 +226,7 @@ public class ModCharacter
 	{
 		// Unlike RenameMood, an unknown id does not stop the rename, and the character is always
 		// marked dirty.
-		ModController.instance.RenameOutfit(name, fromName, toName);
+		ModController.instance.RenameOutfit(name.ToLower(), fromName, toName);
 		int idx = outfitIds.FindIndex(x => x == fromName);
 		if (idx >= 0)
 		{

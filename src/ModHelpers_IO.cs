@@ -252,7 +252,7 @@ using Object = UnityEngine.Object;
                 // Keeps everything up to the last underscore. For example "npc_amy_00_sad.png"
                 // renamed from sad to happy becomes "npc_amy_00_happy.png". Existing targets are
                 // skipped.
-                var mask = "*_" + oldName + ".png";
+                var mask = "*_" + oldName.ToLower() + ".png";
                 var files = Directory.GetFiles(basePath, mask, SearchOption.AllDirectories);
                 var separatorChars = new[] {'/', '\\'};
                 for (var i = 0; i < files.Length; i++)
@@ -269,7 +269,7 @@ using Object = UnityEngine.Object;
                         continue;
 
                     var filename = full.Substring(0, filenameIndex + 1);
-                    var newFileName = Path.Combine(fileDirectory, filename + newName + ".png");
+                    var newFileName = Path.Combine(fileDirectory, filename + newName.ToLower() + ".png");
                     if (FileSystem.ExistsFile(newFileName)) continue;
 
                     FileSystem.RenameFile(files[i], newFileName);
@@ -302,7 +302,7 @@ using Object = UnityEngine.Object;
                     if (0 >= underlineIndex) continue;
 
                     var moodName = files[i].Substring(underlineIndex);
-                    var newName2 = Path.Combine(basePath, lowerCharacterName + newName + moodName);
+                    var newName2 = Path.Combine(basePath, lowerCharacterName + newName.ToLower() + moodName);
                     FileSystem.RenameFile(files[i], newName2);
                 }
             }

@@ -1318,7 +1318,7 @@ public class ModParser
         }
 
         tmpNPCs.Clear();
-        if (!ModHelpers.GetRequiredNPCs(line[1], ref tmpNPCs))
+        if (line[1] != ModTag.TAG_NONE_UPPER && !ModHelpers.GetRequiredNPCs(line[1], ref tmpNPCs))
         {
             Debug.LogError("ERROR: Invalid required NPCs (" + line[1] + ") found at line: " + currLineNumber);
             errorDetected = true;
@@ -1565,11 +1565,11 @@ public class ModParser
             if (outfitName != ModTag.TAG_AUTOOUTFIT)
             {
                 // Only forced outfits are listed; returning to the auto outfit removes the name.
-                tmpForcedOutfits.Add(characterName); 
+                tmpForcedOutfits.Add(characterName.ToUpper());
             }
             else
             {
-                tmpForcedOutfits.Remove(characterName);
+                tmpForcedOutfits.Remove(characterName.ToUpper());
             }
         }
         else

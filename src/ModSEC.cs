@@ -53,12 +53,25 @@ public class ModSEC : CSecretEndingConditions {
     }
 
     /// <summary>
-    /// Both are empty, so removing or renaming a character leaves these conditions unchanged.
+    /// NPC names match ignoring case: a removed character leaves the NPC list, a renamed one is
+    /// stored upper case under its new name. Either change marks the conditions dirty.
     /// </summary>
     internal void RemoveCharacter(string characterName) {
+        this.RenameCharacter(characterName, null);
     }
 
     internal void RenameCharacter(string oldName, string newName) {
+        int idx = (this.cNpcsChosenForProm == null) ? -1 : Array.FindIndex(this.cNpcsChosenForProm, x => x.ToUpper() == oldName.ToUpper());
+        if (idx < 0) {
+            return;
+        }
+        List<string> npcs = new List<string>(this.cNpcsChosenForProm);
+        npcs.RemoveAt(idx);
+        if (newName != null) {
+            npcs.Insert(idx, newName.ToUpper());
+        }
+        this.cNpcsChosenForProm = npcs.ToArray();
+        ModController.instance.SetDirtyConditionsFlag();
     }
 
     /// <summary>

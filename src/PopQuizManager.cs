@@ -239,7 +239,7 @@ public class PopQuizManager : MonoBehaviour
         int MusicVolume = PlayerPrefs.GetInt("MusicVolume", -1);
         int SfxVolume = PlayerPrefs.GetInt("SfxVolume", -1);
         int VoiceVolume = PlayerPrefs.GetInt("VoiceVolume", -1);
-        bool VoiceEnabled = (PlayerPrefs.GetInt("VoiceEnabled", 0) == 0) ? false : true;
+        int VoiceEnabled = PlayerPrefs.GetInt("VoiceEnabled", -1);
 
         int WindowedModeCheck = PlayerPrefs.GetInt("WindowedMode", -1);
         int WindowedModeW = PlayerPrefs.GetInt("WindowedMode_W", -1);
@@ -327,11 +327,9 @@ public class PopQuizManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("VoiceVolume", VoiceVolume);
         }
-        // VoiceEnabled is only rewritten when it was on. A stored 0 is left absent, and reading it
-        // with a default of 0 gives the same result.
-        if (VoiceEnabled)
+        if (VoiceEnabled != -1)
         {
-            PlayerPrefs.SetInt("VoiceEnabled", 1);
+            PlayerPrefs.SetInt("VoiceEnabled", VoiceEnabled);
         }
         if (WindowedModeCheck != -1)
         {

@@ -76,10 +76,10 @@ public class PopupHelper : MonoBehaviour
 							YesNoCallbackFunction aNoFunction = null,
 							string aExtraInfo = "")
 	{
+		if (!mInitialized)													{ Awake(); }
+		
 		// Guard against popup ids that doesn't exist in the localized text
 		if (!mPopupMessages.ContainsKey(aMessageId))						{ return; }
-		
-		if (!mInitialized)													{ Awake(); }
 		
 		ShowPopupString(mPopupMessages[aMessageId][GeneralManager.Instance.GameLanguage] + aExtraInfo, aYesFunction, aNoFunction);
 	}

@@ -210,9 +210,7 @@ public class PrepareGameManager : MonoBehaviour
 		int lPrevMusicVolume = PlayerPrefs.GetInt("MusicVolume", -1);
 		int lPrevSfxVolume = PlayerPrefs.GetInt("SfxVolume", -1);
 		int lPrevVoiceVolume = PlayerPrefs.GetInt("VoiceVolume", -1);
-		// Only a nonzero VoiceEnabled is restored. A stored 0 comes back as a missing key, which
-		// reads the same through GetInt(…, 0).
-		bool lPrevVoiceEnabled = PlayerPrefs.GetInt("VoiceEnabled", 0) != 0;
+		int lPrevVoiceEnabled = PlayerPrefs.GetInt("VoiceEnabled", -1);
 		int lPrevWindowedMode = PlayerPrefs.GetInt("WindowedMode", -1);
 		int lPrevWindowedMode_W = PlayerPrefs.GetInt("WindowedMode_W", -1);
 		int lPrevWindowedMode_H = PlayerPrefs.GetInt("WindowedMode_H", -1);
@@ -259,9 +257,9 @@ public class PrepareGameManager : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("VoiceVolume", lPrevVoiceVolume);
 		}
-		if (lPrevVoiceEnabled)
+		if (lPrevVoiceEnabled != -1)
 		{
-			PlayerPrefs.SetInt("VoiceEnabled", 1);
+			PlayerPrefs.SetInt("VoiceEnabled", lPrevVoiceEnabled);
 		}
 		if (lPrevWindowedMode != -1)
 		{

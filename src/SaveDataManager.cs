@@ -115,9 +115,6 @@ public class SaveDataManager
         // therefore never drops what an earlier save wrote.
         if (!LoadProgress(true))
         {
-            GeneralManager.Instance.Progress_RunsFinished = 0;
-            GeneralManager.Instance.Progress_RunsFinished_DlcST = 0;
-
             if (GeneralManager.Instance.Progress_EventsSeenAllTime_EventName == null) { GeneralManager.Instance.Progress_EventsSeenAllTime_EventName = new List<string>(); }
             if (GeneralManager.Instance.Progress_EventsSeenAllTime_Choices == null) { GeneralManager.Instance.Progress_EventsSeenAllTime_Choices = new List<bool[]>(); }
             if (GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion == null) { GeneralManager.Instance.Progress_EventsSeenAllTime_Expansion = new List<NGameConstants.EExpansionActive>(); }
@@ -157,13 +154,6 @@ public class SaveDataManager
 
             if (GeneralManager.Instance.Progress_GalleryImagesSeen == null) { GeneralManager.Instance.Progress_GalleryImagesSeen = new List<string>(); }
             if (GeneralManager.Instance.Progress_GalleryImagesUnlocked == null) { GeneralManager.Instance.Progress_GalleryImagesUnlocked = new List<string>(); }
-
-            GeneralManager.Instance.IsPresentValerieUnlocked = false;
-            GeneralManager.Instance.IsPresentBonestormUnlocked = false;
-
-            GeneralManager.Instance.Progress_IsNarratorPlotlineCurrentlyUnlocked = false;
-            GeneralManager.Instance.Progress_NarratorPlotline_BlockedWaiting = false;
-            GeneralManager.Instance.Progress_NarratorPlotline_Penalty = 0;
         }
 
         if (!Directory.Exists(mSavedFilesPath))

@@ -3,9 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// The prologue's skip prompt, offered only to whoever has watched the prologue of the active
-/// expansion before. CheckShowSkip shows it after a delay, CheckHideSkip takes it away. Its
-/// button calls Skip, which ends the running prologue event as if it had been read through; the
-/// prompt stays up until CheckHideSkip, so each prologue event can be skipped in turn. This
+/// expansion before. CheckShowSkip shows it after a delay, CheckHideSkip takes it away. This
 /// object stays active; SkipPrompt is the prompt itself.
 /// </summary>
 public class SkipPrologueHelper : MonoBehaviour
@@ -40,11 +38,6 @@ public class SkipPrologueHelper : MonoBehaviour
 	{
 		StopAllCoroutines();
 		SkipPrompt.SetActive(false);
-	}
-
-	public void Skip()
-	{
-		EventManager.Instance.SafeCheckAndEndAnyActiveEvent();
 	}
 
 	void OnDestroy()

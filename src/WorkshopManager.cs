@@ -77,6 +77,12 @@ public class WorkshopManager : MonoBehaviour
 		loader.LateUpdate();
 	}
 
+	private void OnDestroy() {
+		if( OnShutdown != null ) {
+			OnShutdown();
+		}
+	}
+
 	internal void CreateItem( ModDescriptor descriptor ) {
 		if( !IsSteamAvailable() ) {
 			return;

@@ -12,6 +12,12 @@ public static class TestSupport
 
 	public static void NewEngine()
 	{
+		// A manager left on an inactive holder gets no OnDisable: its open log file is closed here.
+		if (GeneralManager.Instance is GeneralManager tOld)
+		{
+			Get<System.IO.StreamWriter>(tOld, "lAutoSpeedTestEventsWriter")?.Close();
+			Set(tOld, "lAutoSpeedTestEventsWriter", null);
+		}
 		EngineLoop.Reset();
 	}
 
@@ -23,6 +29,19 @@ public static class TestSupport
 	public static void Set(object aOwner, string aField, object aValue)
 	{
 		aOwner.GetType().GetField(aField, cAny).SetValue(aOwner, aValue);
+	}
+
+	// Links each named field of aOwner as its scene would: to a new object of that name, or to a
+	// new component of the field's type on it.
+	public static void Link(object aOwner, params string[] aFields)
+	{
+		foreach (string tField in aFields)
+		{
+			FieldInfo	tInfo	= aOwner.GetType().GetField(tField, cAny);
+			GameObject	tGo		= new GameObject(tField);
+			tInfo.SetValue(aOwner, tInfo.FieldType == typeof(GameObject) ? tGo : tInfo.FieldType == typeof(Transform) ? tGo.transform
+				: typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(tInfo.FieldType).Invoke(tGo, null));
+		}
 	}
 
 	public static object Call(object aOwner, string aMethod, params object[] aArgs)

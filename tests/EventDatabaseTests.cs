@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// C1, C2: the event database built from the events script (refused with a structural or a
+// content error), and the statistics report made from it.
+public class EventDatabaseTests
+{
+	const string cScript =
+		">>>\t0001__Hello\n>EVENT_TYPE\tSpecial\n>LOCATION\tClass\nNARRATOR\t\tHello.\n" +
+		">>>\t0002__Bye\n>EVENT_TYPE\tSpecial\n>LOCATION\tGym\nNARRATOR\t\tBye.\n";
+
+	Debug_EventsCheckerHelper mChecker;
+
+	// The checker scene: its events manager (asleep), the helper that builds and a log viewer.
+	EventManager Prepare(string aScript)
+	{
+		TestSupport.NewEngine();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("DEBUG_EventsChecker");
+		EngineLoop.RunFrame();
+		ModToolSupport.Managers();
+		File.WriteAllText(Path.Combine(Application.dataPath, "..", "events.tsv"), aScript);
+		GameObject tHolder			= new GameObject("Events");
+		tHolder.SetActive(false);
+		mChecker					= new GameObject("Checker").AddComponent<Debug_EventsCheckerHelper>();
+		mChecker.mEventManager		= tHolder.AddComponent<EventManager>();
+		mChecker.mEventChecker		= mChecker.gameObject.AddComponent<EventManagerEditor_Helper>();
+		new GameObject("Log").AddComponent<Reporter>();
+		EventManager.CEventFlow tStandard	= new EventManager.CEventFlow();
+		tStandard.EventName					= "0000__Standard";
+		tStandard.EventScenes				= new EventManager.CEventFlow.CEventScene[0];
+		mChecker.mEventManager.Events		= new[] { tStandard };
+		return mChecker.mEventManager;
+	}
+
+	static string Logged(Action aAction)
+	{
+		TextWriter tOut = Console.Out, tError = Console.Error;
+		StringWriter tLog = new StringWriter();
+		Console.SetOut(tLog);
+		Console.SetError(tLog);
+		try
+		{
+			aAction();
+		}
+		finally
+		{
+			Console.SetOut(tOut);
+			Console.SetError(tError);
+		}
+		return tLog.ToString();
+	}
+
+	[Fact]
+	public void ScriptIsCheckedThenWrittenIntoTheDatabase()
+	{
+		EventManager tEvents = Prepare(cScript);
+		Assert.Contains("EVENTS CORRECT!", Logged(mChecker.CheckEvents));
+		Assert.Single(tEvents.Events);
+
+		mChecker.mEventChecker.Safe_CheckAndWriteEvents(tEvents, "events", false, true);
+
+		Assert.Equal(new[] { "0000__Standard", "0001__Hello", "0002__Bye" }, Array.ConvertAll(tEvents.Events, x => x.EventName));
+		Assert.Equal(NGameConstants.ESchoolLocation.Gym, tEvents.Events[2].Location);
+		Assert.Equal("Bye.", tEvents.Events[2].EventScenes[0].Text[NGameConstants.ELanguage.English]);
+	}
+
+	[Fact]
+	public void StructuralOrContentErrorLeavesTheDatabaseAsItWas()
+	{
+		foreach (string tScript in new[] { cScript.Replace(">>>\t0002__Bye", ">>>"), cScript.Replace(">LOCATION\tGym", ">LOCATION\tMoon") })
+		{
+			EventManager tEvents = Prepare(tScript);
+			Assert.Contains("EVENTS HAVE ERRORS.", Logged(mChecker.CheckEvents));
+			mChecker.mEventChecker.Safe_CheckAndWriteEvents(tEvents, "events", false, true);
+			Assert.Single(tEvents.Events);
+		}
+	}
+
+	[Fact]
+	public void StatisticsReportCountsTheEventsByType()
+	{
+		EventManager tEvents	= Prepare(cScript);
+		string tFolder			= Path.GetFullPath(Path.Combine(Application.dataPath, ".."));
+		foreach (string tOld in Directory.GetFiles(tFolder, "EventsStatisticReport_*"))
+		{
+			File.Delete(tOld);
+		}
+
+		mChecker.GenerateEventsStatisticReport();
+
+		string tReport = File.ReadAllText(Assert.Single(Directory.GetFiles(tFolder, "EventsStatisticReport_*")));
+		Assert.Contains("Events count: 2", tReport);
+		Assert.Contains("- Special :: 2", tReport);
+		Assert.Equal(3, tEvents.Events.Length);
+	}
+}

@@ -1,0 +1,124 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// A20: the pause menu and quitting to the main menu; A21: the emoji wheel online; A22: input.
+public class PauseEmojiInputTests
+{
+	static UIButton Button(string aName)
+	{
+		UIButton tButton = new GameObject(aName).AddComponent<UIButton>();
+		tButton.gameObject.AddComponent<UIEventTrigger>();
+		return tButton;
+	}
+
+	[Fact]
+	public void PauseFreezesTimeResumeRestoresItAndQuitGoesToTheMainMenu()
+	{
+		TestSupport.NewEngine();
+		GameObject tHolder = new GameObject("Managers");
+		tHolder.SetActive(false);
+		GeneralManager.Instance	= tHolder.AddComponent<GeneralManager>();
+		FaderManager.Instance	= tHolder.AddComponent<FaderManager>();
+		InputManager.Instance	= tHolder.AddComponent<InputManager>();
+		GameObject tPauseGo = new GameObject("Pause");
+		tPauseGo.SetActive(false);
+		tPauseGo.AddComponent<UIPanel>();
+		PauseHelper tPause = tPauseGo.AddComponent<PauseHelper>();
+		TestSupport.Link(tPause, "ScreenReference", "BoxReference", "PopupTween", "PopupSprite", "PopupDefaultButton", "ConfirmPopupTween",
+			"ConfirmPopupSprite", "ConfirmPopupDefaultButton");
+		tPause.PopupButtons			= new[] { Button("Resume"), Button("Quit") };
+		tPause.ConfirmPopupButtons	= new[] { Button("Yes"), Button("No") };
+		new GameObject("OnlineConfirmTitle").AddComponent<UILabel>().transform.parent = tPause.ConfirmPopupSprite.transform;
+		tPauseGo.SetActive(true);
+		EngineLoop.RunFrame();
+		Assert.False(tPauseGo.activeSelf);
+
+		tPause.TogglePause();
+		EngineLoop.Run(90);
+		Assert.True(tPause.IsPaused());
+		Assert.True(Time.timeScale < 0.001f);
+		Assert.True(tPause.PopupButtons[0].isEnabled);
+
+		tPause.TogglePause();
+		EngineLoop.Run(90);
+		Assert.False(tPause.IsPaused());
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(tPauseGo.activeSelf);
+
+		tPause.TogglePause();
+		EngineLoop.Run(90);
+		tPause.ShowQuitConfirmPopup();
+		EngineLoop.Run(90);
+		Assert.True(tPause.ConfirmPopupButtons[0].isEnabled);
+		tPause.ConfirmConfirmQuitPopup();
+		EngineLoop.RunFrame();
+		Assert.Equal("LoadingScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("Logo", LoadingSceneManager.SceneToLoad);
+	}
+
+	// Another player's emoji reaches this machine through the host and floats at that player's seat.
+	[Fact]
+	public void AnEmojiSentOnlineFloatsAtTheSendersSeat()
+	{
+		OnlineTests.NewHost();
+		try
+		{
+			GameObject tWheelParent = new GameObject("EmojiWheel");
+			tWheelParent.AddComponent<TweenAlpha>();
+			GameObject tWheelGo = new GameObject("Wheel");
+			tWheelGo.SetActive(false);
+			tWheelGo.transform.parent = tWheelParent.transform;
+			EmojiWheel tWheel = tWheelGo.AddComponent<EmojiWheel>();
+			FloatEmoji tFloat = new GameObject("FloatEmoji").AddComponent<FloatEmoji>();
+			TestSupport.Link(tFloat, "mAlphaTween", "mPositionTween", "mSpriteComp");
+			TestSupport.Set(tWheel, "mFloatPrefab", tFloat);
+			TestSupport.Set(tWheel, "mEmojiPoolSize", 2);
+			TestSupport.Link(tWheel, "mEmojiPoolWidget", "mParent", "mCenterWidget", "HighlightUiSprite", "CenterUiSprite");
+			List<UIWidget> tSeats = Enumerable.Range(0, 4).Select(i => new GameObject("Seat" + i).AddComponent<UIWidget>()).ToList();
+			TestSupport.Set(tWheel, "mAnchors", tSeats);
+			TestSupport.Set(tWheel, "mDisplayedSprites", new List<UI2DSprite>());
+			List<Sprite> tInsults = Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i)).ToList();
+			TestSupport.Set(tWheel, "mInsultEmojis", tInsults);
+			tWheelGo.SetActive(true);
+			EngineLoop.RunFrame();
+
+			GeneralManager.Instance.LocalOnlinePlayer.SendShowEmoji(2, 1, 3);
+
+			Assert.Equal(1, tSeats[2].transform.childCount);
+			Assert.Same(tInsults[3], tSeats[2].GetComponentInChildren<FloatEmoji>().mSpriteComp.sprite2D);
+		}
+		finally
+		{
+			UnityEngine.Networking.NetworkManager.Shutdown();
+		}
+	}
+
+	// Online, input is cut at once but given back only after a short hold.
+	[Fact]
+	public void OnlineInputComesBackAfterAShortHold()
+	{
+		TestSupport.NewEngine();
+		GameObject tRoot = new GameObject("UI Root");
+		tRoot.AddComponent<UIRoot>();
+		GameObject tCameraGo = new GameObject("Camera");
+		tCameraGo.transform.parent = tRoot.transform;
+		UICamera tCamera = tCameraGo.AddComponent<UICamera>();
+		GameObject tHolder = new GameObject("Managers");
+		tHolder.SetActive(false);
+		GeneralManager.Instance = tHolder.AddComponent<GeneralManager>();
+		GeneralManager.Instance.IsInOnlineMode = true;
+		InputManager tInput = new GameObject("Input").AddComponent<InputManager>();
+
+		tInput.IsFullyDisabled = true;
+		Assert.False(tCamera.useMouse);
+		tInput.IsFullyDisabled = false;
+		EngineLoop.Run(6);
+		Assert.True(tInput.IsFullyDisabled);
+		EngineLoop.Run(10);
+		Assert.False(tInput.IsFullyDisabled);
+		Assert.True(tCamera.useMouse && tCamera.useController);
+	}
+}
