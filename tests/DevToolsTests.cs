@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// C4, C5, C6: the allow-list checker for join requests, the developer logs, and the asset
-// profiles that make the mod tool's built-in characters and backgrounds.
+// C4, C5, C6: allow-list checker for join requests, developer logs, asset profiles of built-in content.
 public class DevToolsTests
 {
 	static string Beside(string aName)

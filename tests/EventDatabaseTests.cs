@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// C1, C2: the event database built from the events script (refused with a structural or a
-// content error), and the statistics report made from it.
+// C1, C2: the event database built from a script (refused on a structural or content error); its report.
 public class EventDatabaseTests
 {
 	const string cScript =

@@ -21,7 +21,7 @@ public class GalleryTests
 	{
 		TestSupport.NewEngine();
 		string tFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources", "Gallery", "gallery_images.txt");
-		Directory.CreateDirectory(Path.GetDirectoryName(tFile));
+		string tShipped = File.ReadAllText(tFile);
 		File.WriteAllText(tFile, cImages);
 		try
 		{
@@ -45,7 +45,7 @@ public class GalleryTests
 		}
 		finally
 		{
-			File.Delete(tFile);
+			File.WriteAllText(tFile, tShipped);
 		}
 	}
 }

@@ -3,8 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// B4, B7, B8: characters, items, backgrounds and sound effects made in the editors from the PNG
-// and WAV files the modder picks, and the sizes those files must have.
+// B4, B7, B8: characters, items, backgrounds and sounds made from picked PNG and WAV files of the right size.
 public class ModToolContentTests
 {
 	ModToolCreator		mCreator;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -19,8 +18,7 @@ public static class ModToolSupport
 		}
 	}
 
-	// The managers the handlers reach (asleep: none asks for its scene), the message popup, and no
-	// mod open.
+	// The managers the handlers reach (asleep: none asks for its scene), the popup, and no mod open.
 	public static void Managers()
 	{
 		// The last test's manager never woke, so nothing closed its log: close it here.

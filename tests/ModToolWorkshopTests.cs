@@ -4,8 +4,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-// B11, B12, B13, B14: publish a mod to the (local) workshop, import content from another mod,
-// turn subscribed mods on and off, and load the enabled ones into the game.
+// B11-B14: publish to the local workshop, import from another mod, enable mods, load them into the game.
 public class ModToolWorkshopTests
 {
 	static ModEvent Event(string aName)
@@ -60,6 +59,8 @@ public class ModToolWorkshopTests
 		tMod.StoreSfx("Bell", ModToolSupport.Wav("bell.wav", 1f));
 		EngineLoop.RunFrame();
 		WorkshopItemData tSource	= new WorkshopItemData { installFolder = tMod.modBasePath };
+		// A mod's id is the millisecond it was made in.
+		System.Threading.Thread.Sleep(2);
 		tCreator.LoadMod(tCreator.CreateMod("Target"));
 
 		ModImporter tImporter = new GameObject("Importer").AddComponent<ModImporter>();

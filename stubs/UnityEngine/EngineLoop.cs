@@ -86,11 +86,15 @@ namespace UnityEngine
 		// Destroys every object and forgets prefabs, loads, time, scene and static event handlers.
 		public static void Reset()
 		{
-			foreach (GameObject tGo in GameObject.sAll.ToArray())
+			// What a script makes while the others go (in OnDisable or OnDestroy) goes in a further pass.
+			for (int tPass = 0; tPass < 3 && GameObject.sAll.Count > 0; tPass++)
 			{
-				if (tGo.mTransform.mParent == null)
+				foreach (GameObject tGo in GameObject.sAll.ToArray())
 				{
-					DestroyNow(tGo);
+					if (tGo.mTransform.mParent == null)
+					{
+						DestroyNow(tGo);
+					}
 				}
 			}
 			GameObject.sAll.Clear();
