@@ -19,6 +19,7 @@ public static class TestSupport
 			Set(tOld, "lAutoSpeedTestEventsWriter", null);
 		}
 		EngineLoop.Reset();
+		PlayerPrefs.DeleteAll();
 	}
 
 	public static T Get<T>(object aOwner, string aField)
