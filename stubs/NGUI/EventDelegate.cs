@@ -1,7 +1,5 @@
-// Stand-in for the UI plug-in's EventDelegate: a callback, or a method named on a target, that
-// lists of handlers run in order.
+// Stand-in for the UI plug-in's EventDelegate: a callback that lists of handlers run in order.
 using System.Collections.Generic;
-using UnityEngine;
 
 public class EventDelegate
 {
@@ -12,14 +10,6 @@ public class EventDelegate
 	public EventDelegate(Callback aCallback)
 	{
 		mCallback = aCallback;
-	}
-
-	/// <summary>
-	/// Runs the target's method of that name, which takes no arguments.
-	/// </summary>
-	public EventDelegate(MonoBehaviour aTarget, string aMethodName)
-	{
-		mCallback = delegate () { aTarget.GetType().GetMethod(aMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).Invoke(aTarget, null); };
 	}
 
 	public void Execute()

@@ -8,7 +8,7 @@ public class UIButtonColor : MonoBehaviour
 {
 	public enum State { Normal, Hover, Pressed, Disabled }
 
-	public Color		defaultColor	= Color.white;
+	public Color		defaultColor;
 	public Color		hover;
 	public Color		pressed;
 	public Color		disabledColor;

@@ -13,8 +13,8 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate>	onChange		= new List<EventDelegate>();
 	public OnValidate			onValidate;
 	public int					characterLimit;
-	public Color				activeTextColor	= Color.white;
-	public Color				defaultColor	= Color.white;
+	public Color				activeTextColor;
+	public Color				defaultColor;
 
 	/// <summary>
 	/// The caret; it moves to the end of each new value.

@@ -24,7 +24,7 @@ public abstract class UIRect : MonoBehaviour
 
 public class UIWidget : UIRect
 {
-	public enum AspectRatioSource { Free, BasedOnWidth, BasedOnHeight }
+	public enum AspectRatioSource { BasedOnWidth, BasedOnHeight }
 
 	public int					width			= 100;
 	public int					height			= 100;
@@ -57,7 +57,7 @@ public class UITexture : UIWidget
 
 public static class NGUIText
 {
-	public enum Alignment { Automatic, Left, Center }
+	public enum Alignment { Left, Center }
 }
 
 public class UILabel : UIWidget

@@ -9,12 +9,10 @@ namespace SFB
 {
 	public struct ExtensionFilter
 	{
-		public string   Name;
 		public string[] Extensions;
 
 		public ExtensionFilter(string aName, params string[] aExtensions)
 		{
-			Name       = aName;
 			Extensions = aExtensions;
 		}
 	}

@@ -1,47 +1,38 @@
-// Stand-in for the SteamManager script that comes with the Steam client API's C# binding: one
-// kept-alive object, made on first use, that starts the client and runs its callbacks each frame.
+// Stand-in for the SteamManager script that comes with the Steam client API's C# binding. The first
+// question whether the client is up starts it on a holder kept across scenes, which runs the
+// client's callbacks each frame and shuts the client down when it is destroyed.
 using UnityEngine;
 using Steamworks;
 
 public class SteamManager : MonoBehaviour
 {
-	static SteamManager mInstance;
-	bool mInitialized;
+	static SteamManager	sHolder;
+	bool				mRunning;
 
 	public static bool Initialized
 	{
 		get
 		{
-			if (mInstance == null)
-				new GameObject("SteamManager").AddComponent<SteamManager>();
-			return mInstance.mInitialized;
+			if (sHolder == null)
+			{
+				GameObject tHolder	= new GameObject("Steam client");
+				DontDestroyOnLoad(tHolder);
+				sHolder				= tHolder.AddComponent<SteamManager>();
+				sHolder.mRunning	= SteamAPI.Init();
+			}
+			return sHolder.mRunning;
 		}
-	}
-
-	void Awake()
-	{
-		if (mInstance != null && mInstance != this)
-		{
-			Destroy(gameObject);
-			return;
-		}
-		mInstance = this;
-		DontDestroyOnLoad(gameObject);
-		mInitialized = SteamAPI.Init();
 	}
 
 	void Update()
 	{
-		if (mInitialized)
+		if (mRunning)
 			SteamAPI.RunCallbacks();
 	}
 
 	void OnDestroy()
 	{
-		if (mInstance != this)
-			return;
-		mInstance = null;
-		if (mInitialized)
+		if (mRunning)
 			SteamAPI.Shutdown();
 	}
 }

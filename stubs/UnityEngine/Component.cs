@@ -14,7 +14,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>() { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>(bool aIncludeInactive = false) { return mGameObject.GetComponentInChildren<T>(aIncludeInactive); }
 		public T[] GetComponentsInChildren<T>(bool aIncludeInactive = false) { return mGameObject.GetComponentsInChildren<T>(aIncludeInactive); }
-		public T GetComponentInParent<T>() { return mGameObject.GetComponentInParent<T>(); }
 	}
 
 	public class Behaviour : Component

@@ -1,7 +1,5 @@
 // Stand-in for Unity's built-in components the game touches (Camera, Collider, Animator,
 // AudioSource, TextMesh) and for ScriptableObject. Nothing is drawn, played or simulated.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	// An orthographic camera whose height spans two world units, the way the UI camera is set up.
@@ -43,9 +41,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		readonly Dictionary<string, bool>	mBools	= new Dictionary<string, bool>();
-		public float						speed	= 1f;
-		public void SetBool(string aName, bool aValue) { mBools[aName] = aValue; }
+		public float speed;
+		public void SetBool(string aName, bool aValue) { }
 	}
 
 	public class AudioSource : Behaviour { }

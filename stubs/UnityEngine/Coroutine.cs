@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine types: Coroutine, YieldInstruction, WaitForSeconds (game time),
-// WaitForSecondsRealtime, WaitForEndOfFrame, WaitUntil, CustomYieldInstruction, AsyncOperation.
+// WaitForEndOfFrame, WaitUntil, CustomYieldInstruction, AsyncOperation.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -138,13 +138,6 @@ namespace UnityEngine
 		readonly Func<bool> mPredicate;
 		public WaitUntil(Func<bool> aPredicate) { mPredicate = aPredicate; }
 		public override bool keepWaiting { get { return !mPredicate(); } }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		readonly double mUntil;
-		public WaitForSecondsRealtime(float aSeconds) { mUntil = Time.sRealtime + aSeconds; }
-		public override bool keepWaiting { get { return Time.sRealtime < mUntil - 1e-6; } }
 	}
 
 	public class AsyncOperation : YieldInstruction

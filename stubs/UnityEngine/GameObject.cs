@@ -117,19 +117,6 @@ namespace UnityEngine
 			}
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for (Transform tT = mTransform; tT != null; tT = tT.mParent)
-			{
-				T tFound = tT.gameObject.GetComponent<T>();
-				if (tFound != null)
-				{
-					return tFound;
-				}
-			}
-			return default(T);
-		}
-
 		// Calls the method of that name on every script of this object (public or not).
 		public void SendMessage(string aMethod, object aValue = null, SendMessageOptions aOptions = SendMessageOptions.RequireReceiver)
 		{
@@ -147,30 +134,10 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage(string aMethod, object aValue = null)
-		{
-			foreach (Transform tT in GetComponentsInChildren<Transform>())
-			{
-				tT.gameObject.SendMessage(aMethod, aValue, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-
-		// An active scene object by name, or by a path "a/b" ("/a/b" from a root).
+		// An active scene object by name.
 		public static GameObject Find(string aName)
 		{
-			string[] tParts = aName.TrimStart('/').Split(new[] { '/' }, 2);
-			foreach (GameObject tGo in sAll.ToArray())
-			{
-				if (tGo.mName == tParts[0] && tGo.activeInHierarchy && (!aName.StartsWith("/") || tGo.mTransform.mParent == null))
-				{
-					Transform tFound = tParts.Length > 1 ? tGo.mTransform.Find(tParts[1]) : tGo.mTransform;
-					if (tFound != null && tFound.gameObject.activeInHierarchy)
-					{
-						return tFound.gameObject;
-					}
-				}
-			}
-			return null;
+			return sAll.Find(g => g.mName == aName && g.activeInHierarchy);
 		}
 	}
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's MonoBehaviour: the game's scripts. Messages (Awake, Start, Update, ...) are
-// methods found by name through reflection, public or not; coroutines and Invoke run per frame.
+// methods found by name through reflection, public or not; coroutines run per frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -128,20 +128,6 @@ namespace UnityEngine
 					tC.mDone = true;
 				}
 			}
-		}
-
-		public void Invoke(string aMethod, float aTime) { InvokeRepeating(aMethod, aTime, 0f); }
-		public void InvokeRepeating(string aMethod, float aTime, float aRepeatRate) { new Coroutine(this, CoInvoke(aMethod, aTime, aRepeatRate), null); }
-
-		IEnumerator CoInvoke(string aMethod, float aTime, float aRepeatRate)
-		{
-			yield return new WaitForSeconds(aTime);
-			do
-			{
-				Send(aMethod);
-				yield return new WaitForSeconds(aRepeatRate);
-			}
-			while (aRepeatRate > 0f);
 		}
 	}
 }

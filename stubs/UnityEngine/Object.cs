@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object aOriginal) { return Cloner.Clone(aOriginal, null, false); }
 		public static Object Instantiate(Object aOriginal, Transform aParent) { return Cloner.Clone(aOriginal, aParent, true); }
-		public static T Instantiate<T>(T aOriginal) where T : Object { return (T)Cloner.Clone(aOriginal, null, false); }
 		public static T Instantiate<T>(T aOriginal, Transform aParent) where T : Object { return (T)Cloner.Clone(aOriginal, aParent, true); }
 		internal Object ShallowCopy() { Object tCopy = (Object)MemberwiseClone(); tCopy.mId = ++sNextId; return tCopy; }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources and AssetBundle. A prefab path gives what the host registered
-// (EngineLoop.RegisterPrefab); a text asset is read from the Resources folder beside the running
-// program; the art is not shipped, so art types give a blank placeholder of the asked type.
+// (EngineLoop.RegisterPrefab); a text asset is read from <path>.txt in the Resources folder beside
+// the running program; the art is not shipped, so art types give a blank placeholder of that type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, GameObject>	sPrefabs	= new Dictionary<string, GameObject>();
 		internal static readonly Dictionary<string, Object>		sLoaded		= new Dictionary<string, Object>();
-		static readonly string[]								kText		= { ".txt", ".tsv", ".csv", ".json", ".xml", ".bytes" };
 
 		static string Folder { get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources"); } }
 
@@ -30,13 +29,10 @@ namespace UnityEngine
 			{
 				if (aType.IsAssignableFrom(typeof(TextAsset)))
 				{
-					foreach (string tExtension in kText)
+					string tFile = Path.Combine(Folder, aPath + ".txt");
+					if (File.Exists(tFile))
 					{
-						string tFile = Path.Combine(Folder, aPath + tExtension);
-						if (tAsset == null && File.Exists(tFile))
-						{
-							tAsset = new TextAsset(File.ReadAllText(tFile));
-						}
+						tAsset = new TextAsset(File.ReadAllText(tFile));
 					}
 				}
 				else if (!typeof(GameObject).IsAssignableFrom(aType) && !typeof(Component).IsAssignableFrom(aType))

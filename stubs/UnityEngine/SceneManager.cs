@@ -1,14 +1,13 @@
 // Stand-in for Unity's scene management. Scene content is not written: loading a scene destroys
-// the objects not kept by DontDestroyOnLoad, makes it the active scene and raises the events; the
-// host builds what a scene holds from sceneLoaded. A load takes effect at the end of the frame.
+// the objects not kept by DontDestroyOnLoad, makes it the active scene and raises
+// activeSceneChanged, from which the host builds what a scene holds. A load takes effect at the
+// end of the frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		internal string mName;
@@ -20,7 +19,6 @@ namespace UnityEngine.SceneManagement
 		internal static readonly List<AsyncOperation>			sLoads	= new List<AsyncOperation>();
 		static Scene											sActive;
 		public static event UnityAction<Scene, Scene>			activeSceneChanged;
-		public static event UnityAction<Scene, LoadSceneMode>	sceneLoaded;
 
 		public static Scene GetActiveScene() { return sActive; }
 		public static void LoadScene(string aName) { LoadSceneAsync(aName).progress = 0.9f; }
@@ -59,7 +57,6 @@ namespace UnityEngine.SceneManagement
 				tLoad.progress	= 1f;
 				tLoad.isDone	= true;
 				Raise(() => activeSceneChanged?.Invoke(tOld, sActive));
-				Raise(() => sceneLoaded?.Invoke(sActive, LoadSceneMode.Single));
 			}
 		}
 
@@ -80,7 +77,6 @@ namespace UnityEngine.SceneManagement
 			sLoads.Clear();
 			sActive				= new Scene();
 			activeSceneChanged	= null;
-			sceneLoaded			= null;
 		}
 	}
 }

@@ -1,13 +1,11 @@
-// Stand-in for Unity's UnityEvent: listeners added in code, called in order by Invoke.
+// Stand-in for Unity's UnityEvent: its listeners would be set in scene data, which is not here,
+// so Invoke has none to call.
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
 	public delegate void UnityAction<T0, T1>(T0 aArg0, T1 aArg1);
 
 	public class UnityEvent
 	{
-		UnityAction mListeners;
-		public void AddListener(UnityAction aCall) { mListeners += aCall; }
-		public void Invoke() { mListeners?.Invoke(); }
+		public void Invoke() { }
 	}
 }

@@ -15,7 +15,7 @@ namespace UnityEngine.Networking
 
 		public static string networkSceneName = string.Empty;
 
-		public string offlineScene = string.Empty;
+		public string offlineScene;
 		public int matchPort = 443;
 		public NetworkMatch matchMaker;
 		public MatchInfo matchInfo;
@@ -202,7 +202,6 @@ namespace UnityEngine.Networking
 
 	public class NetworkLobbyManager : NetworkManager
 	{
-		public NetworkLobbyPlayer lobbyPlayerPrefab;
 		public NetworkLobbyPlayer[] lobbySlots = new NetworkLobbyPlayer[4];
 
 		public virtual GameObject OnLobbyServerCreateLobbyPlayer(NetworkConnection conn, short playerControllerId) { return null; }
@@ -234,8 +233,8 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// Puts the game's lobby player (or a copy of lobbyPlayerPrefab) in the first free slot,
-		/// owned by the connection, and tells it that it entered the lobby.
+		/// Puts the game's lobby player in the first free slot, owned by the connection, and tells it
+		/// that it entered the lobby.
 		/// </summary>
 		internal override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
 		{
@@ -246,10 +245,6 @@ namespace UnityEngine.Networking
 				return;
 			}
 			GameObject tObject = OnLobbyServerCreateLobbyPlayer(conn, playerControllerId);
-			if (tObject == null && lobbyPlayerPrefab != null)
-			{
-				tObject = Instantiate(lobbyPlayerPrefab.gameObject);
-			}
 			NetworkLobbyPlayer tPlayer = tObject != null ? tObject.GetComponent<NetworkLobbyPlayer>() : null;
 			if (tPlayer == null)
 			{

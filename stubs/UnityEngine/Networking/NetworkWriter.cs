@@ -57,10 +57,6 @@ namespace UnityEngine.Networking
 
 		private byte ReadByte()
 		{
-			if (mPosition >= mBytes.Length)
-			{
-				throw new IndexOutOfRangeException("NetworkReader: read past the end of the message");
-			}
 			return mBytes[mPosition++];
 		}
 
@@ -96,10 +92,6 @@ namespace UnityEngine.Networking
 		public string ReadString()
 		{
 			int tCount = (int)ReadPackedUInt32();
-			if (tCount > mBytes.Length - mPosition)
-			{
-				throw new IndexOutOfRangeException("NetworkReader: string runs past the end of the message");
-			}
 			string tValue = Encoding.UTF8.GetString(mBytes, mPosition, tCount);
 			mPosition += tCount;
 			return tValue;
@@ -148,34 +140,23 @@ namespace UnityEngine.Networking
 	}
 
 	/// <summary>
-	/// Records each behaviour's name and channel count; a remote peer would compare the two lists
-	/// when it connects, but every peer here is this one process.
+	/// A remote peer would compare the behaviours' names and channel counts when it connects, but
+	/// every peer here is this one process, so nothing is recorded.
 	/// </summary>
 	public class NetworkCRC
 	{
-		private static readonly Dictionary<string, int> mScripts = new Dictionary<string, int>();
-
-		public static void RegisterBehaviour(string name, int channel)
-		{
-			mScripts[name] = channel;
-		}
+		public static void RegisterBehaviour(string name, int channel) { }
 	}
 
 	public class ConnectionConfig
 	{
-		public byte NetworkDropThreshold	= 5;
-		public byte OverflowDropThreshold	= 5;
+		public byte NetworkDropThreshold;
+		public byte OverflowDropThreshold;
 	}
 
 	[AttributeUsage(AttributeTargets.Method)]
-	public class CommandAttribute : Attribute
-	{
-		public int channel = 0;
-	}
+	public class CommandAttribute : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Method)]
-	public class ClientRpcAttribute : Attribute
-	{
-		public int channel = 0;
-	}
+	public class ClientRpcAttribute : Attribute { }
 }

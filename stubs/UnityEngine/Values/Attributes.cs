@@ -1,5 +1,5 @@
-// Stand-in for Unity's inspector and component attributes. They only mark code; JsonUtility reads
-// SerializeField, and RequireComponent names the component that must come along.
+// Stand-in for Unity's inspector and component attributes. They only mark code; JsonUtility and
+// Instantiate read SerializeField.
 using System;
 
 namespace UnityEngine
@@ -12,12 +12,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
-		public HeaderAttribute(string aHeader)
-		{
-			header = aHeader;
-		}
+		public HeaderAttribute(string aHeader) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -34,22 +29,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)]
 	public class AddComponentMenu : Attribute
 	{
-		public readonly string componentMenu;
-
-		public AddComponentMenu(string aMenuName)
-		{
-			componentMenu = aMenuName;
-		}
+		public AddComponentMenu(string aMenuName) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
-		public readonly Type type;
-
-		public RequireComponent(Type aType)
-		{
-			type = aType;
-		}
+		public RequireComponent(Type aType) { }
 	}
 }

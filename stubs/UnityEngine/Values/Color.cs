@@ -24,9 +24,6 @@ namespace UnityEngine
 		public static Color white	{ get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black	{ get { return new Color(0f, 0f, 0f, 1f); } }
 
-		public static Color operator +(Color aA, Color aB)	{ return new Color(aA.r + aB.r, aA.g + aB.g, aA.b + aB.b, aA.a + aB.a); }
-		public static Color operator *(Color aC, float aF)	{ return new Color(aC.r * aF, aC.g * aF, aC.b * aF, aC.a * aF); }
-
 		public static bool operator ==(Color aA, Color aB)
 		{
 			float tR = aA.r - aB.r, tG = aA.g - aB.g, tB = aA.b - aB.b, tA = aA.a - aB.a;

@@ -14,33 +14,34 @@ namespace UnityEngine
 		public static float Floor(float aF)			{ return (float)Math.Floor(aF); }
 		public static float Sin(float aF)			{ return (float)Math.Sin(aF); }
 
+		// Equal to within a millionth of the larger of the two.
 		public static bool Approximately(float aA, float aB)
 		{
-			return Math.Abs(aB - aA) < Math.Max(1e-6f * Math.Max(Math.Abs(aA), Math.Abs(aB)), 1.1e-44f);
+			return Math.Abs(aA - aB) <= 1e-6f * Math.Max(Math.Abs(aA), Math.Abs(aB));
 		}
 
-		// A critically damped spring that reaches aTarget in about aSmoothTime seconds of game time
-		// and never overshoots it.
+		// Follows a critically damped spring (rate w = 2 / aSmoothTime) towards aTarget for this
+		// frame's game time t: offset x0 and velocity v0 become (x0 + (v0 + w x0) t) e^(-w t) and
+		// (v0 - w (v0 + w x0) t) e^(-w t). An offset that would change sign stops at aTarget.
 		public static float SmoothDamp(float aCurrent, float aTarget, ref float aVelocity, float aSmoothTime)
 		{
-			float tDelta = Time.deltaTime;
-			if (tDelta <= 0f)
+			double tT = Time.deltaTime;
+			if (tT <= 0)
 			{
 				return aCurrent;
 			}
-			float tOmega = 2f / Math.Max(0.0001f, aSmoothTime);
-			float tX = tOmega * tDelta;
-			float tDecay = 1f / (1f + tX + 0.48f * tX * tX + 0.235f * tX * tX * tX);
-			float tOffset = aCurrent - aTarget;
-			float tTemp = (aVelocity + tOmega * tOffset) * tDelta;
-			aVelocity = (aVelocity - tOmega * tTemp) * tDecay;
-			float tResult = aTarget + (tOffset + tTemp) * tDecay;
-			if ((aTarget - aCurrent > 0f) == (tResult > aTarget))
+			double tW = 2.0 / Math.Max(0.0001, aSmoothTime);
+			double tX0 = aCurrent - aTarget;
+			double tB = aVelocity + tW * tX0;
+			double tE = Math.Exp(-tW * tT);
+			double tX = (tX0 + tB * tT) * tE;
+			aVelocity = (float)((aVelocity - tW * tB * tT) * tE);
+			if (tX * tX0 < 0)
 			{
-				tResult = aTarget;
+				tX = 0;
 				aVelocity = 0f;
 			}
-			return tResult;
+			return aTarget + (float)tX;
 		}
 	}
 

@@ -23,7 +23,7 @@ namespace UnityEngine
 
 		public float this[int aIndex]
 		{
-			get { return aIndex == 0 ? x : aIndex == 1 ? y : throw new IndexOutOfRangeException("Vector2 index " + aIndex); }
+			get { return aIndex == 0 ? x : y; }
 		}
 
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
@@ -32,17 +32,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector2 tResult = this;
-				tResult.Normalize();
-				return tResult;
+				float tLength = magnitude;
+				return tLength > 1e-5f ? this / tLength : zero;
 			}
 		}
 
-		public void Normalize()
-		{
-			float tLength = magnitude;
-			this = tLength > 1e-5f ? this / tLength : zero;
-		}
+		public void Normalize() { this = normalized; }
 
 		public static float Dot(Vector2 aA, Vector2 aB)				{ return aA.x * aB.x + aA.y * aB.y; }
 		public static float Distance(Vector2 aA, Vector2 aB)		{ return (aA - aB).magnitude; }
@@ -52,8 +47,6 @@ namespace UnityEngine
 		public static Vector2 operator -(Vector2 aA)				{ return new Vector2(-aA.x, -aA.y); }
 		public static Vector2 operator *(Vector2 aA, float aF)		{ return new Vector2(aA.x * aF, aA.y * aF); }
 		public static Vector2 operator /(Vector2 aA, float aF)		{ return new Vector2(aA.x / aF, aA.y / aF); }
-		public static bool operator ==(Vector2 aA, Vector2 aB)		{ return (aA - aB).magnitude < 1e-5f; }
-		public static bool operator !=(Vector2 aA, Vector2 aB)		{ return !(aA == aB); }
 
 		public static implicit operator Vector2(Vector3 aV)			{ return new Vector2(aV.x, aV.y); }
 		public static implicit operator Vector3(Vector2 aV)			{ return new Vector3(aV.x, aV.y, 0f); }
@@ -189,15 +182,11 @@ namespace UnityEngine
 
 	public struct Rect
 	{
-		public float x;
-		public float y;
 		public float width;
 		public float height;
 
 		public Rect(float aX, float aY, float aWidth, float aHeight)
 		{
-			x = aX;
-			y = aY;
 			width = aWidth;
 			height = aHeight;
 		}
