@@ -497,8 +497,8 @@ public partial class EventManager : MonoBehaviour
 
             for (int i = 0; i < EventsToUseRuntime[aEventIndex].EventRestrictions.Length; i++)
             {
-                // Each restriction overwrites aReturn. TrueOrFalse says whether the condition must
-                // hold (true) or must not hold (false).
+                // Every restriction must pass; the first that fails ends the check. TrueOrFalse
+                // says whether the condition must hold (true) or must not hold (false).
                 switch (EventsToUseRuntime[aEventIndex].EventRestrictions[i].RestrictionType)
                 {
                     case NGameConstants.EEventRestrictionType.Location:
@@ -635,6 +635,10 @@ public partial class EventManager : MonoBehaviour
                         // threshold of 4.
                         aReturn = (GameManager.Instance.CurrentTurn + 1) >= aTranslatedTurn;
                         break;
+                }
+                if (!aReturn)
+                {
+                    break;
                 }
             }
         }

@@ -236,7 +236,7 @@ public class GameLoopTests
 	public void AClassVisitPlaysItsStandardEventThenAnEventForThePlaceAndTheLockedInterest()
 	{
 		EventManager tEvents = Scene(sDefault + Event("0003__Help", "Normal", "Class", "VERA") + Event("0004__Gym", "Normal", "Gym", "VERA")
-			+ Event("0005__Liam", "Normal", "Class", "LIAM") + Event("0006__Crowd", "Normal", "ANY", "VERA", ">RESTRICTION\tPlayer_count:3\n"));
+			+ Event("0005__Liam", "Normal", "Class", "LIAM") + Event("0006__Crowd", "Normal", "ANY", "VERA", ">RESTRICTION\tPlayer_count:3\n>RESTRICTION\tLocation:Class\n"));
 		TestSupport.Set(GameManager.Instance, "iCurrentTurn", 3);
 
 		MapNavigation.Instance.ConfirmLocationClass();
@@ -245,7 +245,7 @@ public class GameLoopTests
 		EngineLoop.Run(200);
 		Assert.Equal(3, TestSupport.Get<int>(tEvents, "mEventIndexActive"));
 
-		// An event plays once a run; a restriction on the player count opens with a third player.
+		// An event plays once a run; all its restrictions must pass: the player count opens with a third player.
 		Assert.Equal(2, tEvents.CalculateAndGetSuitableEvent());
 		GameManager.Instance.ActivePlayers.Add(EPlayerColor.Yellow);
 		Assert.Equal(6, tEvents.CalculateAndGetSuitableEvent());

@@ -21,11 +21,6 @@ public static class ModToolSupport
 	// The managers the handlers reach (asleep: none asks for its scene), the popup, and no mod open.
 	public static void Managers()
 	{
-		// The last test's manager never woke, so nothing closed its log: close it here.
-		if ((object)GeneralManager.Instance != null)
-		{
-			TestSupport.Get<StreamWriter>(GeneralManager.Instance, "lAutoSpeedTestEventsWriter")?.Dispose();
-		}
 		GameObject tHolder		= new GameObject("Managers");
 		tHolder.SetActive(false);
 		GeneralManager.Instance	= tHolder.AddComponent<GeneralManager>();

@@ -13,13 +13,20 @@ public static class TestSupport
 	public static void NewEngine()
 	{
 		// A manager left on an inactive holder gets no OnDisable: its open log file is closed here.
-		if (GeneralManager.Instance is GeneralManager tOld)
+		foreach (Object tOld in Resources.FindObjectsOfTypeAll(typeof(GeneralManager)))
 		{
 			Get<System.IO.StreamWriter>(tOld, "lAutoSpeedTestEventsWriter")?.Close();
 			Set(tOld, "lAutoSpeedTestEventsWriter", null);
 		}
+		if ((object)GeneralManager.Instance != null)
+		{
+			Get<System.IO.StreamWriter>(GeneralManager.Instance, "lAutoSpeedTestEventsWriter")?.Close();
+		}
 		EngineLoop.Reset();
 		PlayerPrefs.DeleteAll();
+		// Managers of earlier tests that were destroyed asleep let go of their log files here.
+		System.GC.Collect();
+		System.GC.WaitForPendingFinalizers();
 	}
 
 	public static T Get<T>(object aOwner, string aField)
