@@ -7,7 +7,7 @@ dotnet build tests/Tests.csproj -nologo -v q
 export GAME_DATA_DIR="${GAME_DATA_DIR:-$(mktemp -d)}"
 out=$(mktemp)
 set +e
-mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe tests/bin/Debug/net48/Tests.dll -noshadow 2>&1 | tee "$out"
+mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/net48/Tests.dll -noshadow 2>&1 | tee "$out"
 rc=${PIPESTATUS[0]}
 set -e
 summary=$(grep -E 'Total: [0-9]+, Errors: [0-9]+, Failed: [0-9]+' "$out" | tail -1)
