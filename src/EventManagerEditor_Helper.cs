@@ -1068,7 +1068,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
         }
         else
         {
-            FindObjectOfType<GeneralManager>().UnlockablesConditions = null;
+            lGeneralManager.UnlockablesConditions = null;
 
             Debug.LogError("<color=red>FAILURE WRITING UNLOCKABLES CONDITIONS.</color>");
         }

@@ -29,7 +29,7 @@ public class ModToolAccessTests
 		ModToolSupport.Managers();
 		new GameObject("Faders").AddComponent<FaderManager>();
 		ModToolMainMenu tMenu = new GameObject("Menu").AddComponent<ModToolMainMenu>();
-		ModToolSupport.Wire(tMenu, "MainMenuContainer", "MenuButtonsWidget", "LogoSprite2d");
+		TestSupport.Link(tMenu, "MainMenuContainer", "MenuButtonsWidget", "LogoSprite2d");
 		EngineLoop.RunFrame();
 
 		tMenu.FadeOutAndLoadModCreator();

@@ -40,9 +40,9 @@ public class ModToolContentTests
 
 		CharacterSettings tSettings	= new GameObject("Settings").AddComponent<CharacterSettings>();
 		tSettings.modDataManager	= mCreator.dataManager;
-		ModToolSupport.Wire(tSettings, "validationPanel", "characterNameLabel", "characterSprite", "iconSprite", "eraseSpriteButton", "outfitLabel", "nextOutfitButton",
+		TestSupport.Link(tSettings, "validationPanel", "characterNameLabel", "characterSprite", "iconSprite", "eraseSpriteButton", "outfitLabel", "nextOutfitButton",
 			"prevOutfitButton", "editOutfitButton", "removeOutfitButton", "moodLabel", "nextMoodButton", "prevMoodButton", "editMoodButton", "removeMoodButton");
-		ModToolSupport.Wire(tSettings.validationPanel, "validationOK", "validationFailed");
+		TestSupport.Link(tSettings.validationPanel, "validationOK", "validationFailed");
 		tSettings.Show("Ann");
 		Assert.True(tSettings.validationPanel.validationFailed.activeSelf);
 		Pick(ModToolSupport.Png("body.png", 568, 1080), tSettings.OnClickSelectOutfitMoodSprite);
@@ -68,8 +68,8 @@ public class ModToolContentTests
 
 		ItemSettings tSettings		= new GameObject("Settings").AddComponent<ItemSettings>();
 		tSettings.modDataManager	= mCreator.dataManager;
-		ModToolSupport.Wire(tSettings, "validationPanel", "bigIconSprite", "smallIconSprite");
-		ModToolSupport.Wire(tSettings.validationPanel, "validationOK", "validationFailed");
+		TestSupport.Link(tSettings, "validationPanel", "bigIconSprite", "smallIconSprite");
+		TestSupport.Link(tSettings.validationPanel, "validationOK", "validationFailed");
 		TestSupport.Set(tSettings, "currItem", ModController.instance.GetItem("Rose"));
 		tSettings.SetItemName("A rose");
 		tSettings.SetItemDescription("Red.");

@@ -61,7 +61,7 @@ public class ModToolEventTests
 		GameObject tGo				= new GameObject("Navigation");
 		tGo.SetActive(false);
 		SceneNavigationPanel tPanel	= tGo.AddComponent<SceneNavigationPanel>();
-		ModToolSupport.Wire(tPanel, "nextScenePopupList");
+		TestSupport.Link(tPanel, "nextScenePopupList");
 		tGo.SetActive(true);
 		tPanel.eventSceneEditor		= new GameObject("Scenes").AddComponent<EventSceneEditor>();
 		tPanel.eventSceneEditor.currEvent = tEvent;

@@ -6,18 +6,6 @@ using UnityEngine;
 // Shared by the mod tool tests: the scene objects its handlers touch, and the files a modder picks.
 public static class ModToolSupport
 {
-	// Sets the named fields of a scene script to fresh objects, as the scene's references would be.
-	public static void Wire(object aOwner, params string[] aFields)
-	{
-		foreach (string tName in aFields)
-		{
-			System.Reflection.FieldInfo tField = aOwner.GetType().GetField(tName);
-			System.Type tType = tField.FieldType;
-			tField.SetValue(aOwner, tType.IsArray ? System.Array.CreateInstance(tType.GetElementType(), 0) : tType == typeof(GameObject) ? new GameObject(tName)
-				: typeof(GameObject).GetMethod("AddComponent", System.Type.EmptyTypes).MakeGenericMethod(tType).Invoke(new GameObject(tName), null));
-		}
-	}
-
 	// The managers the handlers reach (asleep: none asks for its scene), the popup, and no mod open.
 	public static void Managers()
 	{
@@ -28,7 +16,7 @@ public static class ModToolSupport
 		SteamWrapper.Instance	= tHolder.AddComponent<SteamWrapper>();
 		GameObject tPopup		= new GameObject("Popup");
 		tPopup.SetActive(false);
-		Wire(tPopup.AddComponent<PopupOk>(), "screenReference", "boxReference", "popupTween", "popupSprite", "popupButtons", "popupPanel", "buttonLabel", "messageLabel");
+		TestSupport.Link(tPopup.AddComponent<PopupOk>(), "screenReference", "boxReference", "popupTween", "popupSprite", "popupButtons", "popupPanel", "buttonLabel", "messageLabel");
 		tPopup.SetActive(true);
 		ModController.instance.Unload();
 	}
@@ -67,7 +55,7 @@ public static class ModToolSupport
 		GameObject tGo = new GameObject("Keyboard");
 		tGo.SetActive(false);
 		ModVirtualKeyboard tKeyboard = tGo.AddComponent<ModVirtualKeyboard>();
-		Wire(tKeyboard, "input", "toolTipLabel", "keyLabels");
+		TestSupport.Link(tKeyboard, "input", "toolTipLabel", "keyLabels");
 		return tKeyboard;
 	}
 

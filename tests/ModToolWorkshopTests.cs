@@ -21,9 +21,9 @@ public class ModToolWorkshopTests
 		ModToolCreator tCreator		= ModToolSupport.Creator("Shared");
 		Event("Prank");
 		ModPublisher tPublisher		= new GameObject("Publisher").AddComponent<ModPublisher>();
-		ModToolSupport.Wire(tPublisher, "uploadModOverlay", "modNameLabel", "lastUpdateLabel", "publishButtonLabel", "modTitleInput", "modDescriptionInput", "modChangeNotesInput",
+		TestSupport.Link(tPublisher, "uploadModOverlay", "modNameLabel", "lastUpdateLabel", "publishButtonLabel", "modTitleInput", "modDescriptionInput", "modChangeNotesInput",
 			"modVisibilityLabel", "modVisibilityPopupList", "seeMyModButton", "previewSprite", "backButtonNav", "seeMyModButtonNav", "publishButtonNav");
-		ModToolSupport.Wire(tPublisher.uploadModOverlay, "uiCamera", "uploadText");
+		TestSupport.Link(tPublisher.uploadModOverlay, "uiCamera", "uploadText");
 		EngineLoop.RunFrame();
 		tPublisher.Show();
 		tPublisher.SetModTitle(tPublisher.modTitleInput.value = "Shared prank");
@@ -128,7 +128,7 @@ public class ModToolWorkshopTests
 		GameObject tHolder				= new GameObject("Game");
 		tHolder.SetActive(false);
 		GameManager.Instance			= tHolder.AddComponent<GameManager>();
-		ModToolSupport.Wire(GameManager.Instance, "ModtoolWaterMark");
+		TestSupport.Link(GameManager.Instance, "ModtoolWaterMark");
 		EventManager tEvents			= EventManager.Instance = tHolder.AddComponent<EventManager>();
 		tEvents.Events					= new[] { new EventManager.CEventFlow { EventName = "0000__Standard" } };
 		TestSupport.Set(tEvents, "mContinuationEvents", new List<int>());

@@ -14,7 +14,6 @@ public static class PlayerStage
 	public static GeneralManager Managers(string aScene = null)
 	{
 		TestSupport.NewEngine();
-		PlayerPrefs.DeleteAll();
 		GameObject tHolder = new GameObject("Managers");
 		tHolder.SetActive(false);
 		GameObject.DontDestroyOnLoad(tHolder);

@@ -19,7 +19,7 @@ public class PopupTests
 		tPanel.SetActive(false);
 		tPanel.AddComponent<UIPanel>();
 		PopupHelper tPopup = tPanel.AddComponent<PopupHelper>();
-		ModToolSupport.Wire(tPopup, "PopupMessageLabel", "ScreenReference", "BoxReference", "PopupTween", "PopupSprite", "PopupButtons", "PopupOkButton", "PopupYesButton", "PopupNoButton");
+		TestSupport.Link(tPopup, "PopupMessageLabel", "ScreenReference", "BoxReference", "PopupTween", "PopupSprite", "PopupButtons", "PopupOkButton", "PopupYesButton", "PopupNoButton");
 
 		tPopup.ShowPopupId("matchfull");
 		Assert.Equal("The match is full.", tPopup.PopupMessageLabel.text);

@@ -39,16 +39,22 @@ public static class TestSupport
 		aOwner.GetType().GetField(aField, cAny).SetValue(aOwner, aValue);
 	}
 
-	// Links each named field of aOwner as its scene would: to a new object of that name, or to a
-	// new component of the field's type on it.
+	// Links each named field of aOwner as its scene would: to a new object of that name, to a new
+	// component of the field's type on it, or to an empty array.
 	public static void Link(object aOwner, params string[] aFields)
 	{
 		foreach (string tField in aFields)
 		{
 			FieldInfo	tInfo	= aOwner.GetType().GetField(tField, cAny);
+			System.Type	tType	= tInfo.FieldType;
+			if (tType.IsArray)
+			{
+				tInfo.SetValue(aOwner, System.Array.CreateInstance(tType.GetElementType(), 0));
+				continue;
+			}
 			GameObject	tGo		= new GameObject(tField);
-			tInfo.SetValue(aOwner, tInfo.FieldType == typeof(GameObject) ? tGo : tInfo.FieldType == typeof(Transform) ? tGo.transform
-				: typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(tInfo.FieldType).Invoke(tGo, null));
+			tInfo.SetValue(aOwner, tType == typeof(GameObject) ? tGo : tType == typeof(Transform) ? tGo.transform
+				: typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(tType).Invoke(tGo, null));
 		}
 	}
 
