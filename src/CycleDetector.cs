@@ -32,7 +32,7 @@ public class CycleDetector
     {
         int mapIdx = 0;
         Dictionary<string, int> eventNameToListIdx = new Dictionary<string, int>();
-        Dictionary<int, int> fromTo = new Dictionary<int, int>();
+        List<KeyValuePair<int, int>> fromTo = new List<KeyValuePair<int, int>>();
 
         for (int i = 0; i < events.Count; ++i)
         {
@@ -85,12 +85,7 @@ public class CycleDetector
                     eventNameToListIdx.Add(nameUpper, continuationIdx);
                 }
 
-                // Only the first non-empty continuation of an event becomes an edge; later ones
-                // are ignored, and so is a repeat of the same event name.
-                if (!fromTo.ContainsKey(modEventIdx))
-                {
-                    fromTo.Add(modEventIdx, continuationIdx);
-                }
+                fromTo.Add(new KeyValuePair<int, int>(modEventIdx, continuationIdx));
             }
         }
 

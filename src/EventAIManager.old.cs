@@ -804,7 +804,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour {
 				lEvent.EventType != NGameConstants.EEventType.Special)
 			{
 				// Standard and special events are not counted per character.
-				List<string> loNpcs = aEventManager.GetAllLoversForEvent(i);
+				List<string> loNpcs = aEventManager.GetAllLoversForEvent(lEvent);
 				for(int j = 0; j < loNpcs.Count; j++)
 				{
 					Dictionary<NGameConstants.EEventType, int> lNpcTypesDict;

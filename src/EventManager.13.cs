@@ -580,34 +580,38 @@ public partial class EventManager : MonoBehaviour {
 
 	//Keeps a list of non repeated loved npcs for each event
 	public List<string> GetAllLoversForEvent(int aEventIndex) {
+		return GetAllLoversForEvent(EventsToUseRuntime[aEventIndex]);
+	}
+
+	public List<string> GetAllLoversForEvent(CEventFlow aEvent) {
 		List<string> tmpLovers = new List<string>();
 		// Null love arrays are skipped. The names are merged without duplicates, in the order of
 		// option 1 success, option 1 failure, option 2 success, then option 2 failure.
-		if (EventsToUseRuntime[aEventIndex].Option1Success_Loves != null) {
-			for (int i = 0; i < EventsToUseRuntime[aEventIndex].Option1Success_Loves.Length; i++) {
-				if (!tmpLovers.Contains(EventsToUseRuntime[aEventIndex].Option1Success_Loves[i])) {
-					tmpLovers.Add(EventsToUseRuntime[aEventIndex].Option1Success_Loves[i]);
+		if (aEvent.Option1Success_Loves != null) {
+			for (int i = 0; i < aEvent.Option1Success_Loves.Length; i++) {
+				if (!tmpLovers.Contains(aEvent.Option1Success_Loves[i])) {
+					tmpLovers.Add(aEvent.Option1Success_Loves[i]);
 				}
 			}
 		}
-		if (EventsToUseRuntime[aEventIndex].Option1Failure_Loves != null) {
-			for (int i = 0; i < EventsToUseRuntime[aEventIndex].Option1Failure_Loves.Length; i++) {
-				if (!tmpLovers.Contains(EventsToUseRuntime[aEventIndex].Option1Failure_Loves[i])) {
-					tmpLovers.Add(EventsToUseRuntime[aEventIndex].Option1Failure_Loves[i]);
+		if (aEvent.Option1Failure_Loves != null) {
+			for (int i = 0; i < aEvent.Option1Failure_Loves.Length; i++) {
+				if (!tmpLovers.Contains(aEvent.Option1Failure_Loves[i])) {
+					tmpLovers.Add(aEvent.Option1Failure_Loves[i]);
 				}
 			}
 		}
-		if (EventsToUseRuntime[aEventIndex].Option2Success_Loves != null) {
-			for (int i = 0; i < EventsToUseRuntime[aEventIndex].Option2Success_Loves.Length; i++) {
-				if (!tmpLovers.Contains(EventsToUseRuntime[aEventIndex].Option2Success_Loves[i])) {
-					tmpLovers.Add(EventsToUseRuntime[aEventIndex].Option2Success_Loves[i]);
+		if (aEvent.Option2Success_Loves != null) {
+			for (int i = 0; i < aEvent.Option2Success_Loves.Length; i++) {
+				if (!tmpLovers.Contains(aEvent.Option2Success_Loves[i])) {
+					tmpLovers.Add(aEvent.Option2Success_Loves[i]);
 				}
 			}
 		}
-		if (EventsToUseRuntime[aEventIndex].Option2Failure_Loves != null) {
-			for (int i = 0; i < EventsToUseRuntime[aEventIndex].Option2Failure_Loves.Length; i++) {
-				if (!tmpLovers.Contains(EventsToUseRuntime[aEventIndex].Option2Failure_Loves[i])) {
-					tmpLovers.Add(EventsToUseRuntime[aEventIndex].Option2Failure_Loves[i]);
+		if (aEvent.Option2Failure_Loves != null) {
+			for (int i = 0; i < aEvent.Option2Failure_Loves.Length; i++) {
+				if (!tmpLovers.Contains(aEvent.Option2Failure_Loves[i])) {
+					tmpLovers.Add(aEvent.Option2Failure_Loves[i]);
 				}
 			}
 		}

@@ -761,6 +761,10 @@ public class ModController
 
     internal void RemoveEvent(string eventName)
     {
+        // The matching ending condition is removed even when no event matched, which also marks
+        // the conditions as dirty.
+        RemoveEventCondition(eventName);
+
         // References are cleared only when an event was actually removed. Clearing renames the
         // name to empty in every condition requirement and every continuation.
         int result = modEvents.RemoveAll(x => x.EventName == eventName);
@@ -769,10 +773,6 @@ public class ModController
             // to clean up any event name references
             RenameEvent(eventName, string.Empty);
         }
-
-        // The matching ending condition is removed even when no event matched, which also marks
-        // the conditions as dirty.
-        RemoveEventCondition(eventName);
 
         SetDirtyEventsFlag();
     }
@@ -888,6 +888,11 @@ public class ModController
         for (int i = 0; i < modSECs.Count; i++)
         {
             modSECs[i].RenameRequirement(from, to);
+            if (modSECs[i].cSecretEndingName == from)
+            {
+                modSECs[i].cSecretEndingName = to;
+                SetDirtyConditionsFlag();
+            }
         }
 
         for (int i = 0; i < modEvents.Count; i++)

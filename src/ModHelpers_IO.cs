@@ -173,7 +173,7 @@ using Object = UnityEngine.Object;
 
                 // Matches "*_<mood>.png" in all subfolders, so every outfit of every character
                 // loses that mood.
-                var mask = "*_" + mood + ".png";
+                var mask = "*_" + mood.ToLower() + ".png";
                 var files = Directory.GetFiles(basePath, mask, SearchOption.AllDirectories);
                 for (var i = 0; i < files.Length; i++)
                     File.Delete(files[i]);

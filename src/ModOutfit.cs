@@ -4,9 +4,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Moods are matched by exact name in Contains, GetMoodIdx and RemoveMood, but GetMood and
-/// RenameMood ignore case, so "Happy" and "happy" can both be added yet rename finds the first of
-/// them.
+/// Moods are matched by exact name in GetMoodIdx and RemoveMood; Contains, AddMood, GetMood and
+/// RenameMood ignore case.
 /// </summary>
 public class ModOutfit
 {
@@ -72,8 +71,7 @@ public class ModOutfit
         if (Contains(moodName) == true)
         {
             // Already exist, set the sprite
-            int idx = moods.FindIndex((a) => a.name == moodName);
-            moods[idx].sprite = sprite;
+            GetMood(moodName).sprite = sprite;
         }
         else
         {
@@ -93,7 +91,7 @@ public class ModOutfit
     internal bool Contains(string name)
     {
         for (int i = 0; i < moods.Count; ++i)
-            if (moods[i].name == name)
+            if (moods[i].name.Equals(name, StringComparison.OrdinalIgnoreCase))
                 return true;
 
         return false;

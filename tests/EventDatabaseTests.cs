@@ -78,9 +78,10 @@ public class EventDatabaseTests
 	}
 
 	[Fact]
-	public void StatisticsReportCountsTheEventsByType()
+	public void StatisticsReportCountsTheEventsByTypeAndNpc()
 	{
-		EventManager tEvents	= Prepare(cScript);
+		EventManager tEvents	= Prepare(cScript + ">>>\t0003__Table\n>EVENT_TYPE\tCafeteria\n>LOCATION\tANY\n>LAYOUT\tSolo:VERA\nVERA\t\tHi.\nCHOICE_OPTION1\t\tSit.\n"
+			+ "CHOICE_OPTION2\t\tLeave.\nOPTION1_SUCCESS\t\n>LOVE\tVERA\nNARRATOR\t\tNice.\nOPTION2_SUCCESS\t\nNARRATOR\t\tBye.\n");
 		string tFolder			= Path.GetFullPath(Path.Combine(Application.dataPath, ".."));
 		foreach (string tOld in Directory.GetFiles(tFolder, "EventsStatisticReport_*"))
 		{
@@ -90,8 +91,9 @@ public class EventDatabaseTests
 		mChecker.GenerateEventsStatisticReport();
 
 		string tReport = File.ReadAllText(Assert.Single(Directory.GetFiles(tFolder, "EventsStatisticReport_*")));
-		Assert.Contains("Events count: 2", tReport);
+		Assert.Contains("Events count: 3", tReport);
 		Assert.Contains("- Special :: 2", tReport);
-		Assert.Equal(3, tEvents.Events.Length);
+		Assert.Contains("- VERA :: TOTAL: 1\nCafeteria: 1", tReport);
+		Assert.Equal(4, tEvents.Events.Length);
 	}
 }

@@ -1,7 +1,8 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
-// B4, B10: a removed or renamed mod character leaves no stale name in the saved secret-ending conditions.
+// B4, B6, B10: a removed or renamed mod character or ending leaves no stale name in the saved secret-ending conditions.
 public class ModSecretEndingTests
 {
 	[Fact]
@@ -21,5 +22,22 @@ public class ModSecretEndingTests
 		tController.RemoveCharacter("ann");
 		tController.Update();
 		Assert.Contains(">npc\tROB,VERA", File.ReadAllLines(ModPath.GetSECFile(tMod)));
+	}
+
+	[Fact]
+	public void RenamedEndingKeepsItsConditions()
+	{
+		TestSupport.NewEngine();
+		ModController tMod = ModController.instance;
+		tMod.Load(8, "Mod");
+		new GameObject("Endings").AddComponent<EndingEditor>().AddNewEnding("Exiled");
+		tMod.SetEndingNpcRequirements("Exiled", new[] { "VERA" });
+		tMod.GetEvent("Exiled").SetEventName("Banished");
+		tMod.Update();
+
+		tMod.Unload();
+		tMod.Load(8, "Mod");
+		Assert.Equal(new[] { "VERA" }, tMod.GetNpcRequirements("Banished"));
+		tMod.Unload();
 	}
 }
