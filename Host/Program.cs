@@ -53,6 +53,11 @@ public static class Program
 		tPopup.PopupYesButton		= tPopup.PopupButtons[1].gameObject;
 		tPopup.PopupNoButton		= tPopup.PopupButtons[2].gameObject;
 
+		GameObject tNotice			= EngineLoop.RegisterPrefab("Prefabs/UI/UnlockUI", new GameObject("UnlockUI"));
+		UnlockScreenManager tUnlock	= tNotice.AddComponent<UnlockScreenManager>();
+		tUnlock.labelToChange		= Part<UILabel>(tNotice, "Label");
+		tUnlock.spriteToChange		= Part<UI2DSprite>(tNotice, "Sprite");
+
 		EngineLoop.RegisterPrefab("Prefabs/GalleryManager", new GameObject("GalleryManager")).AddComponent<GalleryManager>();
 
 		UiRoot(null);

@@ -590,8 +590,8 @@ public class GeneralManager : MonoBehaviour
 		
 		CheckChangeSceneLabelsTextByLanguage(aScene2.name, true);
 		
-		// At most one unlock popup is shown per scene load. The gallery popup appears only when
-		// nothing new was unlocked.
+		// One unlock popup is shown at a time; closing it shows the next, and after the last the
+		// gallery popup, if any.
 		if(aScene2.name == "Logo" || aScene2.name == "InGame_School") // checks unlockables in the main menu or when a game is finishing, in any other way could cause errors
 		{
 			CheckUnlockables();

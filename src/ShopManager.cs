@@ -1165,9 +1165,8 @@ public class ShopManager : MonoBehaviour {
         //  3-- Set dialogue body on typewriter
         mWaitingDelay = false;
         mShopTextTypewriter.Finish();
-        // The order of the checks matters. The selected slot is only read for greetings, and then
-        // the index must be valid.
-        if (aShopDialogueType == NGameConstants.EShopDialogueType.Greeting && 
+        // The selected slot is only read for a greeting with an item selected.
+        if (aShopDialogueType == NGameConstants.EShopDialogueType.Greeting && mSelectedIntemIndex >= 0 &&
             mActiveItems[mSelectedIntemIndex].itemName == "present")
         {
             // If it's the special silent section the text is empty

@@ -8,4 +8,13 @@ public class UnlockScreenManager : MonoBehaviour
 {
 	public UILabel labelToChange;
 	public UI2DSprite spriteToChange;
+
+	/// <summary>
+	/// The notice's button: closes the notice and asks GeneralManager for the next unlock of this run.
+	/// </summary>
+	public void CloseUnlockScreen()
+	{
+		Destroy(gameObject);
+		GeneralManager.Instance.CheckMoreUnlockablesThisRun();
+	}
 }

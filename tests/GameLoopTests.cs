@@ -91,7 +91,7 @@ public class GameLoopTests
 	// The school scene in MultiShort, Red then Blue, as the setup leaves them: the objects its
 	// managers find by name, and events from aScript read by the editor helper as the game's
 	// database is built. Event 1 is the standard event of a class visit; 2 the default event.
-	static EventManager Scene(string aScript)
+	internal static EventManager Scene(string aScript)
 	{
 		PlayerStage.Managers("InGame_School");
 		PlayerStage.Ui();

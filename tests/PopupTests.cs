@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-// A23: a popup shown by its id, with its text from LabelsLanguageFiles/_popup_texts.
+// A23: a popup shown by its id, with its text in the game's language from LabelsLanguageFiles/_popup_texts.
 [Collection("Game")]
 public class PopupTests
 {
 	[Fact]
-	public void APopupIdShowsItsTextEvenBeforeThePanelWakes()
+	public void APopupIdShowsItsTextInTheGamesLanguageEvenBeforeThePanelWakes()
 	{
 		TestSupport.NewEngine();
 		new GameObject("UI Root").AddComponent<UIRoot>();
@@ -24,5 +24,10 @@ public class PopupTests
 		tPopup.ShowPopupId("matchfull");
 		Assert.Equal("The match is full.", tPopup.PopupMessageLabel.text);
 		Assert.True(tPopup.IsPopupShowed());
+
+		// Chinese, once chosen in the settings.
+		GeneralManager.Instance.ChangeLanguageChinese();
+		tPopup.ShowPopupId("matchfull");
+		Assert.Equal("对局已满。", tPopup.PopupMessageLabel.text);
 	}
 }

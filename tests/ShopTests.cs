@@ -53,21 +53,28 @@ public class ShopTests
 		}
 		TestSupport.Set(StatsManager.Instance, "mStatsDictionary_Blue", tStats);
 		TestSupport.Link(StatsManager.Instance, "Stat_Money_Blue", "StatsPanel_Blue_GO");
+		mShop = Shop(aItems);
+	}
 
+	// The scene's shop with its 20 slots, started.
+	static ShopManager Shop(ShopManager.CItemSprites[] aItems)
+	{
 		GameObject tShopGo = new GameObject("Shop");
 		tShopGo.SetActive(false);
-		mShop = tShopGo.AddComponent<ShopManager>();
-		TestSupport.Link(mShop, "ItemInfoNameLabel", "ItemInfoDescriptionLabel", "LargeItemSprite", "ItemPriceSprite", "ItemPriceLabel",
+		ShopManager tShop = tShopGo.AddComponent<ShopManager>();
+		TestSupport.Link(tShop, "ItemInfoNameLabel", "ItemInfoDescriptionLabel", "LargeItemSprite", "ItemPriceSprite", "ItemPriceLabel",
 			"ShopkeeperUiSprite", "StatFeedbackFxParent_GoUp", "StatFeedbackFxParent_Vibrate", "StatFeedbackFxParent_Throw");
-		mShop.ItemInfoDescriptionLabel.gameObject.AddComponent<TypewriterEffect>();
-		mShop.ItemsUiSprites		= Enumerable.Range(0, 20).Select(i => new GameObject("Item" + i).AddComponent<UI2DSprite>()).ToArray();
-		mShop.ItemsButtons			= mShop.ItemsUiSprites.Select(s => s.gameObject.AddComponent<UIButton>()).ToArray();
-		mShop.SoldOutSprites		= mShop.ItemsUiSprites.Select(s => new GameObject("SoldOut").AddComponent<UI2DSprite>()).ToArray();
-		mShop.ShopkeeperMoodSprites	= new Sprite[0];
-		mShop.Byes					= new[] { Text("Bye.") };
-		mShop.Items					= aItems;
+		tShop.ItemInfoDescriptionLabel.gameObject.AddComponent<TypewriterEffect>();
+		Transform tRow				= PlayerStage.Child<Transform>("Row", PlayerStage.Child<Transform>("Shelf"));
+		tShop.ItemsUiSprites		= Enumerable.Range(0, 20).Select(i => PlayerStage.Child<UI2DSprite>("Item" + i, tRow)).ToArray();
+		tShop.ItemsButtons			= tShop.ItemsUiSprites.Select(s => s.gameObject.AddComponent<UIButton>()).ToArray();
+		tShop.SoldOutSprites		= tShop.ItemsUiSprites.Select(s => new GameObject("SoldOut").AddComponent<UI2DSprite>()).ToArray();
+		tShop.ShopkeeperMoodSprites	= new Sprite[0];
+		tShop.Byes					= new[] { Text("Bye.") };
+		tShop.Items					= aItems;
 		tShopGo.SetActive(true);
 		EngineLoop.RunFrame();
+		return tShop;
 	}
 
 	GameObject SlotOf(string aName)
@@ -105,5 +112,29 @@ public class ShopTests
 
 		Assert.Equal(20, tOffered.Distinct().Count());
 		Assert.All(tOffered, n => Assert.StartsWith("gift", n));
+	}
+
+	// Opened from its place on the map, the shop greets the player and shows their cash; one advance
+	// shows the shelves.
+	[Fact]
+	public void TheShopGreetsWithThePlayersCashThenAnAdvanceShowsTheShelves()
+	{
+		GameLoopTests.Scene(string.Empty);
+		GeneralManager.Instance.LockedItems = new List<string>();
+		mShop = Shop(new[] { Item("rose", 4) });
+		mShop.Greetings = new[] { Text("Welcome!") };
+		MapNavigation tMap = MapNavigation.Instance;
+
+		// The evening's turn begins: Red goes to the shop's place.
+		typeof(GameManager).GetProperty("mCurrentTurn", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(GameManager.Instance, 2);
+		TestSupport.Call(tMap, "ConfirmLocation" + GameManager.Instance.GetShopLocationForThisTurn());
+		EngineLoop.Run(120);
+		Assert.Equal("Welcome!", mShop.ItemInfoDescriptionLabel.text);
+		Assert.EndsWith("$5[-]", tMap.ShopCashLabel.text);
+		Assert.False(tMap.ShopItemsContainer.activeSelf);
+
+		// What the advance key runs; the Input stand-in presses no key yet.
+		tMap.AdvanceStepShop();
+		Assert.True(tMap.ShopItemsContainer.activeSelf);
 	}
 }

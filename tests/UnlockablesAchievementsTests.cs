@@ -9,7 +9,7 @@ using Requirement = GeneralManager.CUnlockableRequirement;
 // A6: unlockables checked against the progress, the unlock notice, and achievements sent to Steam.
 public class UnlockablesAchievementsTests
 {
-	static Unlockable Make(string aId, EUnlockableType aType, string aData, EUnlockableRequirementType aRequirement, string aRequirementData, int aCount)
+	internal static Unlockable Make(string aId, EUnlockableType aType, string aData, EUnlockableRequirementType aRequirement, string aRequirementData, int aCount)
 	{
 		return new Unlockable(aId, aType, aData, new[] { new Requirement(aRequirement, aRequirementData, aCount) }, string.Empty, "You got " + aData, string.Empty);
 	}

@@ -1,10 +1,12 @@
 using NGameConstants;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // C1, A6: the editor helper writes the parsed unlockables_conditions.tsv into GeneralManager; a bad
-// script leaves no half-read unlockables and keeps the secret endings.
+// script leaves no half-read unlockables and keeps the secret endings; unlocks met together are told
+// one notice at a time.
 public class UnlockablesTests
 {
 	GeneralManager	mGeneral;
@@ -43,5 +45,38 @@ public class UnlockablesTests
 		Parse(">>>\tunlock_hat\n>UNLOCK\tItem:hat\n>>>\tunlock_cap\n>UNLOCK\tItem\n");
 		Assert.Null(mGeneral.UnlockablesConditions);
 		Assert.Single(mEvents.SecretEndingsConditions);
+	}
+
+	// Two unlocks met in one run are both told at the next start: arriving at Logo shows the first
+	// notice, and closing it the second.
+	[Fact]
+	public void TwoUnlocksMetAtOnceShowTheirNoticesInTurn()
+	{
+		TestSupport.NewEngine();
+		if (Directory.Exists(SaveDataManager.GetSavedFilesPath()))
+		{
+			Directory.Delete(SaveDataManager.GetSavedFilesPath(), true);
+		}
+		Program.Setup();
+		EngineLoop.Run(10);
+		GeneralManager.Instance.RegisterProgress_ItemBought("Cake");
+		Program.Quit();
+
+		Program.Setup();
+		GeneralManager.Instance.UnlockablesConditions = new[]
+		{
+			UnlockablesAchievementsTests.Make("UNLOCK_ITEM_HAT", EUnlockableType.Item, "Hat", EUnlockableRequirementType.BuyShopItems, "", 1),
+			UnlockablesAchievementsTests.Make("UNLOCK_ITEM_CAP", EUnlockableType.Item, "Cap", EUnlockableRequirementType.BuyShopItems, "", 1),
+		};
+		EngineLoop.Run(10);
+		Assert.Equal("Logo", SceneManager.GetActiveScene().name);
+		UnlockScreenManager tFirst = Assert.Single(Object.FindObjectsOfType<UnlockScreenManager>());
+		Assert.Equal("YOU GOT HAT", tFirst.labelToChange.text);
+
+		tFirst.CloseUnlockScreen();
+		EngineLoop.Run(10);
+		Assert.Equal("YOU GOT CAP", Assert.Single(Object.FindObjectsOfType<UnlockScreenManager>()).labelToChange.text);
+		Assert.Empty(EngineLoop.Exceptions);
+		Program.Quit();
 	}
 }
