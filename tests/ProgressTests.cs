@@ -8,6 +8,7 @@ public class ProgressTests
 	public void DeleteProgressEmptiesDiskAndMemory()
 	{
 		TestSupport.NewEngine();
+		TestSupport.DeleteSaves();
 		GameObject tHolder = new GameObject("Managers");
 		tHolder.SetActive(false);
 		GeneralManager tGeneral = GeneralManager.Instance = tHolder.AddComponent<GeneralManager>();

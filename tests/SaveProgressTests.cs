@@ -17,13 +17,10 @@ public class SaveProgressTests
 		return tGeneral;
 	}
 
-	// The first launch after a fresh install: no save folder yet.
+	// The first launch after a fresh install.
 	static GeneralManager FreshInstall()
 	{
-		if (Directory.Exists(SaveDataManager.GetSavedFilesPath()))
-		{
-			Directory.Delete(SaveDataManager.GetSavedFilesPath(), true);
-		}
+		TestSupport.DeleteSaves();
 		return Launch();
 	}
 

@@ -62,4 +62,13 @@ public static class TestSupport
 	{
 		return aOwner.GetType().GetMethod(aMethod, cAny).Invoke(aOwner, aArgs);
 	}
+
+	// A fresh install: no save folder yet.
+	public static void DeleteSaves()
+	{
+		if (System.IO.Directory.Exists(SaveDataManager.GetSavedFilesPath()))
+		{
+			System.IO.Directory.Delete(SaveDataManager.GetSavedFilesPath(), true);
+		}
+	}
 }

@@ -53,10 +53,7 @@ public class UnlockablesTests
 	public void TwoUnlocksMetAtOnceShowTheirNoticesInTurn()
 	{
 		TestSupport.NewEngine();
-		if (Directory.Exists(SaveDataManager.GetSavedFilesPath()))
-		{
-			Directory.Delete(SaveDataManager.GetSavedFilesPath(), true);
-		}
+		TestSupport.DeleteSaves();
 		Program.Setup();
 		EngineLoop.Run(10);
 		GeneralManager.Instance.RegisterProgress_ItemBought("Cake");
