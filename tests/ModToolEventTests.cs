@@ -48,23 +48,41 @@ public class ModToolEventTests
 	}
 
 	[Fact]
-	public void EventsAndScenesStopAtTheirLimits()
+	public void SceneEditorOpensAndEventsAndScenesStopAtTheirLimits()
 	{
-		Open();
-		EventEditor tEditor = new GameObject("Editor").AddComponent<EventEditor>();
+		ModDataManager tData	= Open().dataManager;
+		EventEditor tEditor		= new GameObject("Editor").AddComponent<EventEditor>();
 		tEditor.AddNewEvent("Long");
 		ModEvent tEvent = ModController.instance.GetEvent("Long");
+		// The scene editor and its panels, with what their scene links.
+		tEditor.eventSceneEditor = PlayerStage.Make<EventSceneEditor>(e =>
+		{
+			e.sceneDialogPanel		= PlayerStage.Make<SceneDialogPanel>(p => { p.modDataManager = tData; PlayerStage.Fill(p); });
+			e.sceneOptionPanel		= PlayerStage.Make<SceneOptionsPanel>(p => PlayerStage.Fill(p));
+			e.backgroundPanel		= PlayerStage.Make<BackgroundPanel>(p => { p.modDataManager = tData; PlayerStage.Fill(p); });
+			e.layoutPanel			= PlayerStage.Make<LayoutPanel>(p => { p.sceneEditor = e; PlayerStage.Fill(p, 0); });
+			e.validationPanel		= PlayerStage.Make<ValidationPanel>(p => PlayerStage.Fill(p));
+			e.sceneNavigationPanel	= PlayerStage.Make<SceneNavigationPanel>(p =>
+			{
+				p.eventSceneEditor = e;
+				PlayerStage.Fill(p);
+				foreach (GameObject tButton in new[] { p.nextSceneButton, p.prevSceneButton, p.fastForwardSceneButton, p.fastBackwardsSceneButton })
+				{
+					tButton.AddComponent<UIButton>();
+				}
+			});
+			PlayerStage.Fill(e);
+		}, false);
+		PlayerStage.Fill(tEditor);
+		SceneNavigationPanel tPanel = tEditor.eventSceneEditor.sceneNavigationPanel;
+		tEditor.ShowEventSceneEditor();
+		Assert.Equal("SCENE 1", tPanel.sceneIndexLabel.text);
+		tPanel.OnClickAddScene();
+		Assert.Equal("SCENE 2", tPanel.sceneIndexLabel.text);
 		while (tEvent.GetNumOfScenes() < 200)
 		{
 			tEvent.AddScene(false);
 		}
-		GameObject tGo				= new GameObject("Navigation");
-		tGo.SetActive(false);
-		SceneNavigationPanel tPanel	= tGo.AddComponent<SceneNavigationPanel>();
-		TestSupport.Link(tPanel, "nextScenePopupList");
-		tGo.SetActive(true);
-		tPanel.eventSceneEditor		= new GameObject("Scenes").AddComponent<EventSceneEditor>();
-		tPanel.eventSceneEditor.currEvent = tEvent;
 		tPanel.OnClickAddScene();
 		Assert.Equal(ModText.MAX_NUM_SCENES_REACHED, ModToolSupport.Popup());
 		Assert.Equal(200, tEvent.GetNumOfScenes());

@@ -49,7 +49,8 @@ public static class ModToolSupport
 		return tCreator;
 	}
 
-	// The on-screen keyboard that names things; Type enters a name and submits it.
+	// The on-screen keyboard that names things; Type clears its field with the delete key, clicks
+	// the name's keys and submits it.
 	public static ModVirtualKeyboard Keyboard()
 	{
 		GameObject tGo = new GameObject("Keyboard");
@@ -61,7 +62,12 @@ public static class ModToolSupport
 
 	public static void Type(ModVirtualKeyboard aKeyboard, string aText)
 	{
-		aKeyboard.input.value = aText;
+		for (int i = aKeyboard.input.value.Length; i > 0; i--)
+		{
+			aKeyboard.OnClickBackspace();
+			EngineLoop.RunFrame();
+		}
+		TestSupport.Type(aText, aKeyboard.OnClickCharacter);
 		aKeyboard.OnSubmitInput();
 	}
 

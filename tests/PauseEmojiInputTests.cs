@@ -22,7 +22,7 @@ public class PauseEmojiInputTests
 		tHolder.SetActive(false);
 		GeneralManager.Instance	= tHolder.AddComponent<GeneralManager>();
 		FaderManager.Instance	= tHolder.AddComponent<FaderManager>();
-		InputManager.Instance	= tHolder.AddComponent<InputManager>();
+		new GameObject("Input").AddComponent<InputManager>();
 		GameObject tPauseGo = new GameObject("Pause");
 		tPauseGo.SetActive(false);
 		tPauseGo.AddComponent<UIPanel>();
@@ -36,13 +36,15 @@ public class PauseEmojiInputTests
 		EngineLoop.RunFrame();
 		Assert.False(tPauseGo.activeSelf);
 
-		tPause.TogglePause();
+		Input.SetKey(KeyCode.Escape, true);
 		EngineLoop.Run(90);
 		Assert.True(tPause.IsPaused());
 		Assert.True(Time.timeScale < 0.001f);
 		Assert.True(tPause.PopupButtons[0].isEnabled);
 
-		tPause.TogglePause();
+		Input.SetKey(KeyCode.Escape, false);
+		EngineLoop.RunFrame();
+		Input.SetKey(KeyCode.Escape, true);
 		EngineLoop.Run(90);
 		Assert.False(tPause.IsPaused());
 		Assert.Equal(1f, Time.timeScale);

@@ -31,6 +31,19 @@ public class PrepareGameTests
 				typeof(PrepareGameManager).GetField("Customize" + tColor + "Container").SetValue(p, tContainer.gameObject);
 				typeof(PrepareGameManager).GetField("Button_Char_" + tColor).SetValue(p, PlayerStage.Child<Collider>("Char" + tColor).gameObject.AddComponent<UIButton>());
 			}
+			// The name field takes the on-screen keyboard's keys; a submit confirms the name typed.
+			UIInput tField					= PlayerStage.Child<UILabel>("NameField").gameObject.AddComponent<UIInput>();
+			tField.gameObject.AddComponent<UIInputCharValidator>();
+			EventDelegate.Add(tField.onSubmit, () => p.ConfirmCustomizeNameCurrentDelayed(tField.GetComponent<UILabel>()));
+			p.CustomNameInputField			= tField.gameObject;
+			p.CustomNameVirtualKeyboard		= PlayerStage.Make<VirtualKeyboardManager>(k =>
+			{
+				Transform tKeys = PlayerStage.Child<Transform>("Keyboard", k.transform);
+				PlayerStage.Child<Transform>("KeysGrid", tKeys);
+				PlayerStage.Child<Transform>("KeyboardBG_extra", tKeys);
+				PlayerStage.Child<UIButton>("SubmitButton", k.transform).gameObject.AddComponent<UI2DSprite>();
+				PlayerStage.Fill(k);
+			}, false).gameObject;
 			p.GameMode_MultiShortContainer	= new GameObject("MultiShort");
 			PlayerStage.Child<UILabel>("Duration", p.GameMode_MultiShortContainer.transform).text = "00 MIN";
 			PlayerStage.Fill(p);
@@ -69,7 +82,14 @@ public class PrepareGameTests
 		tPrepare.CallbackChoosePlayers();
 		EngineLoop.Run(40);
 		tPrepare.SetCurrentPlayerCharacter_Red();
-		tPrepare.ConfirmCustomizeNameRed(Typed("  Ruby "));
+		tPrepare.OpenCustomizeNameRed();
+		tPrepare.OpenCustomInputNameRed();
+		TestSupport.Type(" Rubyx", VirtualKeyboardManager.Instance.InputCharater);
+		VirtualKeyboardManager.Instance.Backspace();
+		EngineLoop.RunFrame();
+		VirtualKeyboardManager.Instance.SubmitInput();
+		EngineLoop.Run(10);
+		Assert.False(tPrepare.CustomNameVirtualKeyboard.activeSelf);
 		tPrepare.ConfirmCustomizePronounRed(Typed("They"));
 		tPrepare.ConfirmRedData();
 		Assert.Equal("PLAYER 2", tPrepare.ChoosePlayerLabel.text);

@@ -58,6 +58,19 @@ public static class TestSupport
 		}
 	}
 
+	// Clicks an on-screen key for each character of aText, one a frame; each key hands its label
+	// to aKey, as the keyboard's buttons do.
+	public static void Type(string aText, System.Action<UILabel> aKey)
+	{
+		foreach (char tChar in aText)
+		{
+			UILabel tLabel = new GameObject("Key").AddComponent<UILabel>();
+			tLabel.text = tChar.ToString();
+			aKey(tLabel);
+			EngineLoop.RunFrame();
+		}
+	}
+
 	public static object Call(object aOwner, string aMethod, params object[] aArgs)
 	{
 		return aOwner.GetType().GetMethod(aMethod, cAny).Invoke(aOwner, aArgs);

@@ -1,5 +1,6 @@
 // Stand-in for the UI plug-in's value controls (UIInput, UIPopupList, UIToggle) and its
-// Localization: each holds its value and runs its onChange handlers when the value changes.
+// Localization: each holds its value and runs its onChange handlers when the value changes. An
+// input takes what an open on-screen keyboard types and shows its value on its object's label.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,6 +12,7 @@ public class UIInput : MonoBehaviour
 	public delegate char OnValidate(string text, int charIndex, char addedChar);
 
 	public List<EventDelegate>	onChange		= new List<EventDelegate>();
+	public List<EventDelegate>	onSubmit		= new List<EventDelegate>();
 	public OnValidate			onValidate;
 	public int					characterLimit;
 	public Color				activeTextColor;
@@ -43,7 +45,7 @@ public class UIInput : MonoBehaviour
 
 	/// <summary>
 	/// Cuts the text to characterLimit when one is set; onChange runs only if asked and the value
-	/// changed.
+	/// changed. The label on this object shows the value.
 	/// </summary>
 	public void Set(string aValue, bool aNotify)
 	{
@@ -53,8 +55,43 @@ public class UIInput : MonoBehaviour
 			return;
 		mValue			= aValue;
 		selectionEnd	= aValue.Length;
+		UILabel tLabel	= GetComponent<UILabel>();
+		if (tLabel != null)
+			tLabel.text = aValue;
 		if (aNotify)
 			EventDelegate.Execute(onChange);
+	}
+
+	/// <summary>
+	/// Takes the keys an open on-screen keyboard set this frame: the setup screen's keyboard types
+	/// into the input on screen, the mod tool's keyboard into its own input.
+	/// </summary>
+	void Update()
+	{
+		VirtualKeyboardManager tKeys	= VirtualKeyboardManager.Instance;
+		ModVirtualKeyboard tModKeys		= ModVirtualKeyboard.Instance;
+		if (tKeys != null && tKeys.gameObject.activeInHierarchy)
+			Type(tKeys.InputString, tKeys.DeletingChar, tKeys.SubmittingInput);
+		else if (tModKeys != null && tModKeys.gameObject.activeInHierarchy && tModKeys.input == this)
+			Type(tModKeys.InputString, tModKeys.DeletingChar, tModKeys.SubmittingInput);
+	}
+
+	/// <summary>
+	/// Each typed character goes through onValidate to the end of the value; a delete drops the
+	/// last character, a submit runs the onSubmit handlers.
+	/// </summary>
+	void Type(string aTyped, bool aDelete, bool aSubmit)
+	{
+		foreach (char tTyped in aTyped ?? string.Empty)
+		{
+			char tChar = onValidate != null ? onValidate(mValue, mValue.Length, tTyped) : tTyped;
+			if (tChar != '\0')
+				value = mValue + tChar;
+		}
+		if (aDelete && mValue.Length > 0)
+			value = mValue.Substring(0, mValue.Length - 1);
+		if (aSubmit)
+			EventDelegate.Execute(onSubmit);
 	}
 }
 
@@ -68,16 +105,16 @@ public class UIPopupList : MonoBehaviour
 	public List<string>			items		= new List<string>();
 	public List<EventDelegate>	onChange	= new List<EventDelegate>();
 
-	private string				mValue;
+	private string				mSelectedItem;
 
 	public string value
 	{
-		get { return mValue; }
+		get { return mSelectedItem; }
 		set
 		{
-			if (value == mValue)
+			if (value == mSelectedItem)
 				return;
-			mValue = value;
+			mSelectedItem = value;
 			UIPopupList tPrevious = current;
 			current = this;
 			EventDelegate.Execute(onChange);

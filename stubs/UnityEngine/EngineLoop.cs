@@ -105,6 +105,7 @@ namespace UnityEngine
 			Resources.sLoaded.Clear();
 			SceneManager.Reset();
 			Time.Reset();
+			Input.Reset();
 			Application.sQuitting	= sQuitSent = false;
 			Exceptions.Clear();
 		}

@@ -1,6 +1,9 @@
 // Stand-in for Unity's devices: Input, KeyCode, Screen, Resolution, Display, Cursor, SleepTimeout,
-// RuntimePlatform, Event and GUI. No keyboard, pad or mouse is attached, so nothing is ever
-// pressed; the one display offers a fixed list of resolutions and keeps what was last asked of it.
+// RuntimePlatform, Event and GUI. No keyboard, pad or mouse is attached, so nothing is pressed
+// unless a caller (a test) holds a key or sets an axis; the one display offers a fixed list of
+// resolutions and keeps what was last asked of it.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public enum KeyCode
@@ -20,15 +23,57 @@ namespace UnityEngine
 
 	public static class Input
 	{
+		// Each key held or let go, with the frame from which it is so; each axis set, with its value.
+		static readonly Dictionary<KeyCode, int>	sHeld		= new Dictionary<KeyCode, int>();
+		static readonly Dictionary<KeyCode, int>	sReleased	= new Dictionary<KeyCode, int>();
+		static readonly Dictionary<string, float>	sAxes		= new Dictionary<string, float>();
+
 		public static Vector3 mousePosition		{ get { return Vector3.zero; } }
 
-		public static bool GetKey(KeyCode aKey)				{ return false; }
-		public static bool GetKeyDown(KeyCode aKey)			{ return false; }
-		public static bool GetKeyUp(KeyCode aKey)			{ return false; }
+		public static bool GetKey(KeyCode aKey)				{ return sHeld.ContainsKey(aKey); }
+		public static bool GetKeyDown(KeyCode aKey)			{ return Since(sHeld, aKey); }
+		public static bool GetKeyUp(KeyCode aKey)			{ return Since(sReleased, aKey); }
 		public static bool GetMouseButton(int aButton)		{ return false; }
 		public static bool GetMouseButtonDown(int aButton)	{ return false; }
-		public static float GetAxis(string aAxisName)		{ return 0f; }
 		public static string[] GetJoystickNames()			{ return new string[0]; }
+
+		public static float GetAxis(string aAxisName)
+		{
+			float tValue;
+			return sAxes.TryGetValue(aAxisName, out tValue) ? tValue : 0f;
+		}
+
+		/// <summary>
+		/// Holds or lets go of a key from the next frame on: GetKeyDown or GetKeyUp answer true in
+		/// that frame alone, GetKey while it is held.
+		/// </summary>
+		public static void SetKey(KeyCode aKey, bool aHeld)
+		{
+			if (aHeld == sHeld.ContainsKey(aKey))
+				return;
+			sHeld.Remove(aKey);
+			sReleased.Remove(aKey);
+			(aHeld ? sHeld : sReleased)[aKey] = Time.frameCount + 1;
+		}
+
+		public static void SetAxis(string aAxisName, float aValue)
+		{
+			sAxes[aAxisName] = aValue;
+		}
+
+		static bool Since(Dictionary<KeyCode, int> aKeys, KeyCode aKey)
+		{
+			int tFrame;
+			return aKeys.TryGetValue(aKey, out tFrame) && tFrame == Time.frameCount;
+		}
+
+		// Lets go of every key and axis.
+		internal static void Reset()
+		{
+			sHeld.Clear();
+			sReleased.Clear();
+			sAxes.Clear();
+		}
 	}
 
 	public struct Resolution
