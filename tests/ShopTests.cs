@@ -133,8 +133,9 @@ public class ShopTests
 		Assert.EndsWith("$5[-]", tMap.ShopCashLabel.text);
 		Assert.False(tMap.ShopItemsContainer.activeSelf);
 
-		// What the advance key runs; the Input stand-in presses no key yet.
-		tMap.AdvanceStepShop();
+		new GameObject("Input").AddComponent<InputManager>();
+		Input.SetKey(KeyCode.Return, true);
+		EngineLoop.Run(2);
 		Assert.True(tMap.ShopItemsContainer.activeSelf);
 	}
 }
