@@ -1,7 +1,8 @@
 // The start: does the engine's part of booting the game. It makes the boot scene's objects and the
 // prefabs the boot loads through Resources, runs frames until the game quits or the number given on
-// the command line, then quits as the engine does: OnApplicationQuit, then every object destroyed.
-// Lines starting "[host]" tell what the boot has done so far.
+// the command line (beside it may stand -lobby_<id>, which the game reads), then quits as the engine
+// does: OnApplicationQuit, then every object destroyed. Lines starting "[host]" tell what the boot
+// has done so far.
 using System;
 using System.IO;
 using UnityEngine;
@@ -16,7 +17,8 @@ public static class Program
 		Debug.Log("[host] awake: GeneralManager " + (GeneralManager.Instance != null) + ", first launch " + tFirstLaunch + " (screen " + Screen.width + "x" + Screen.height + "), Popup_Panel " + (PopupHelper.Instance != null));
 		EngineLoop.Run(1);
 		Debug.Log("[host] started: progress loaded " + (GeneralManager.Instance.Progress_UnlockablesUnlocked != null) + ", FirstLauch " + PlayerPrefs.GetInt("FirstLauch") + ", Steam " + SteamManager.Initialized + ", workshop " + (WorkshopManager.instance != null));
-		EngineLoop.Run(aArgs.Length > 0 ? int.Parse(aArgs[0]) - 1 : 59);
+		string tFrames = Array.Find(aArgs, aArg => !aArg.StartsWith("-lobby_"));
+		EngineLoop.Run(tFrames != null ? int.Parse(tFrames) - 1 : 59);
 		Debug.Log("[host] frame " + Time.frameCount + ": scene " + SceneManager.GetActiveScene().name + ", unlockables checked " + (GeneralManager.Instance.LockedItems != null) + ", mods loaded " + (WorkshopManager.instance.GetWorkshopData() != null) + ", mod content " + WorkshopManager.instance.HasSomeWorkshopModItemLoaded());
 		string tSave	= Path.GetFullPath(SaveDataManager.GetSavedFilesPath() + SaveDataManager.GetFilePrefix() + "GameProgress.xml");
 		DateTime tLast	= File.GetLastWriteTimeUtc(tSave);
@@ -26,8 +28,8 @@ public static class Program
 		return tErrors;
 	}
 
-	// The prefabs the boot loads, then the boot scene. Each scene holds an NGUI root with its camera,
-	// made before the game hears of the scene.
+	// The prefabs the boot loads, then the boot scene. Each scene holds an NGUI root with its camera
+	// and what Scenes builds for it, made before the game hears of the scene.
 	public static void Setup()
 	{
 		SceneManager.activeSceneChanged += (aOld, aNew) => UiRoot(aNew.name);
@@ -56,9 +58,12 @@ public static class Program
 		EngineLoop.RegisterPrefab("Prefabs/GalleryManager", new GameObject("GalleryManager")).AddComponent<GalleryManager>();
 
 		UiRoot(null);
+		// The Logo loader starts first, so that its load, held until the loader lets it in, goes
+		// before the one GeneralManager's start asks for with -lobby_<id>. The other way round that
+		// load would destroy the loader and leave its held load in the way of every later one.
 		GameObject tBoot = new GameObject("Boot");
-		tBoot.AddComponent<GeneralManager_Instancer>();
 		tBoot.AddComponent<LoadingSceneManager_Logo>();
+		tBoot.AddComponent<GeneralManager_Instancer>();
 	}
 
 	// Quits as the engine does: OnApplicationQuit, then OnDisable and OnDestroy on every object.
@@ -76,6 +81,7 @@ public static class Program
 			Debug.Log("[host] scene " + aScene + " loaded");
 		}
 		Part<UICamera>(new GameObject("UI Root"), "Camera").transform.parent.gameObject.AddComponent<UIRoot>();
+		Scenes.Build(aScene);
 	}
 
 	// A child object of aParent holding a new T.

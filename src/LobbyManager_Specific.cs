@@ -143,10 +143,11 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
         mMatchIDPostfixLang = GeneralManager.Instance.GameLanguage.ToString().Substring(0,2);
         offlineScene = null;
 
-        // A copy of this object loaded again with the lobby scene destroys itself before it can
-        // overwrite Instance. The surviving object keeps its state across scene loads.
+        // A copy of this object loaded again with the lobby scene hands the scene start to the
+        // surviving object, which keeps its state across scene loads, and destroys itself.
         if (FindObjectsOfType<LobbyManager_Specific>().Length > 1)
         {
+            Instance.InitScene();
             Destroy(gameObject);
             return;
         }
@@ -2024,7 +2025,10 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
 
     void OnDestroy ()
     {
-        Instance = null;
+        if (Instance == this)
+        {
+            Instance = null;
+        }
     }
 
     bool GetVersionNumberFromString (string str, out int majorVersion, out int minorVersion)

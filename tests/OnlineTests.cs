@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
 using NGameConstants;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 // A24: the online lobby (create and join a match); A25: synced online turns through the host.
@@ -36,55 +38,57 @@ public class OnlineTests
 		GeneralManager.Instance.LocalOnlinePlayer		= tPlayer;
 		GeneralManager.Instance.InitOnlinePlayer("0", true, 2);
 		GeneralManager.Instance.AdvanceOnlinePlayerWithFocus();
-		ControlledRpcTracker tTracker = new ControlledRpcTracker(1);
-		tTracker.ReceiveRPCCallback("0", "");
-		TestSupport.Set(tPlayer, "tracker", tTracker);
-		TestSupport.Set(tPlayer, "queuedFunctionManager", new QueuedOnlineFunctionManager(tTracker));
+		FenceDown(tPlayer);
 		return tPlayer;
 	}
 
-	// The OnlineLobby scene's widgets that the lobby looks up by path under the UI root.
+	// One RPC fence for the players, down, as the prologue's preparation leaves it.
+	static void FenceDown(params OnlinePlayer[] aPlayers)
+	{
+		ControlledRpcTracker tTracker = new ControlledRpcTracker(aPlayers.Length);
+		QueuedOnlineFunctionManager tQueue = new QueuedOnlineFunctionManager(tTracker);
+		foreach (OnlinePlayer tPlayer in aPlayers)
+		{
+			tTracker.ReceiveRPCCallback(Network.player.guid, "");
+			TestSupport.Set(tPlayer, "tracker", tTracker);
+			TestSupport.Set(tPlayer, "queuedFunctionManager", tQueue);
+		}
+	}
+
+	// The boot, then the main menu's way to the OnlineLobby scene, which the start builds.
 	static LobbyManager_Specific NewLobby()
 	{
 		TestSupport.NewEngine();
-		UnityEngine.SceneManagement.SceneManager.LoadScene("OnlineLobby");
-		EngineLoop.RunFrame();
-		Transform tRoot = new GameObject("UI Root").AddComponent<UIRoot>().transform;
-		foreach (string tPath in new[] { "Main", "Waiting/CancelButtonWaiting", "Waiting/BackButton", "OnMatch/StartingMatchMessage", "OnMatch/VoiceChatNoteBg_Reference" })
-		{
-			Widget(tRoot, tPath);
-		}
-		Widget(tRoot, "OnMatch/IsHostLabel").AddComponent<UILabel>();
-		Widget(tRoot, "OnMatch/MatchNameLabel").AddComponent<UILabel>();
-		Widget(tRoot, "OnMatch/VoiceChatNoteBg").AddComponent<AdjustToWidget>();
-		Widget(tRoot, "OnMatch/AddLocalPlayerButton").AddComponent<UIButton>();
-		for (int i = 1; i <= 4; i++)
-		{
-			Widget(tRoot, "OnMatch/PlayersList/Player" + i + "/ClientLabel").AddComponent<UILabel>();
-			Widget(tRoot, "OnMatch/PlayersList/Player" + i + "/LocalLabel").AddComponent<UILabel>();
-			GameObject tSlot = Widget(tRoot, "OnMatch/PlayersList/Player" + i);
-			tSlot.SetActive(false);
-			tSlot.AddComponent<UILabel>();
-			tSlot.AddComponent<OnlinePlayerReference>();
-		}
-		NewManagers();
-		return new GameObject("Lobby").AddComponent<LobbyManager_Specific>();
+		Program.Setup();
+		EngineLoop.Run(5);
+		GeneralManager.Instance.LoadSceneWithLoading("OnlineLobby");
+		EngineLoop.Run(5);
+		return LobbyManager_Specific.Instance;
 	}
 
-	// Finds or makes each step of aPath under aParent.
-	static GameObject Widget(Transform aParent, string aPath)
+	// The host makes a match and a second machine of this process joins it: its manager starts a
+	// client of the match, as its own lobby does once let in (this process shows one lobby screen,
+	// the host's). Each clicks ready at its slot, and the match starts; each machine's copy of the
+	// loading scene starts online mode there, the joiner's, then the host's. Gives the host and the
+	// joiner, the host acting.
+	static NetworkClient[] MatchOfTwo()
 	{
-		foreach (string tName in aPath.Split('/'))
+		LobbyManager_Specific tLobby = NewLobby();
+		tLobby.CreateMatchWithNameId();
+		EngineLoop.Run(2);
+		NetworkClient[] tMachines = { tLobby.client, tLobby.StartClient() };
+		EngineLoop.Run(2);
+		for (int i = 0; i < 2; i++)
 		{
-			Transform tChild = aParent.Find(tName);
-			if (tChild == null)
-			{
-				tChild			= new GameObject(tName).transform;
-				tChild.parent	= aParent;
-			}
-			aParent = tChild;
+			tLobby.client = tMachines[i];
+			UIRoot.list[0].transform.Find("OnMatch/PlayersList/Player" + (i + 1) + "/ReadyButton").GetComponent<UIButton>().OnClick();
 		}
-		return aParent.gameObject;
+		EngineLoop.Run(240);
+		Assert.Equal("LoadingScene_Online", SceneManager.GetActiveScene().name);
+		tLobby.client = tMachines[0];
+		Scenes.Build("LoadingScene_Online");
+		EngineLoop.Run(40);
+		return tMachines;
 	}
 
 	[Fact]
@@ -133,6 +137,70 @@ public class OnlineTests
 			tLobby.JoinMatchByNameId("7777");
 			Assert.True(tMain.activeSelf);
 			Assert.Equal(string.Empty, TestSupport.Get<string>(tLobby, "mMatchCurrentlySearching"));
+		}
+		finally
+		{
+			NetworkManager.Shutdown();
+		}
+	}
+
+	[Fact]
+	public void TwoMachinesMeetInAMatchAndStartThePrologueWithAPlayerEach()
+	{
+		try
+		{
+			NetworkClient[] tMachines = MatchOfTwo();
+
+			Assert.Equal("Prologue_Start", SceneManager.GetActiveScene().name);
+			OnlinePlayer[] tPlayers = Object.FindObjectsOfType<OnlinePlayer>();
+			Assert.Equal(tMachines.Select(aMachine => aMachine.connection), tPlayers.Select(aPlayer => aPlayer.connectionToClient).OrderBy(aConnection => aConnection.connectionId));
+			Assert.True(GeneralManager.Instance.IsInOnlineMode);
+			Assert.Equal(2, GeneralManager.Instance.GetNumberOfUniqueOnlinePlayers());
+			Assert.Empty(EngineLoop.Exceptions);
+		}
+		finally
+		{
+			NetworkManager.Shutdown();
+		}
+	}
+
+	// A location sign clicked on the machine with the focus runs there, and the other machine
+	// replays the click by the button's name.
+	[Fact]
+	public void AButtonClickedOnOneMachineIsReplayedOnTheOther()
+	{
+		try
+		{
+			MatchOfTwo();
+			FenceDown(Object.FindObjectsOfType<OnlinePlayer>());
+			UIButton tSign = new GameObject("LibrarySign").AddComponent<UIButton>();
+			List<string> tClicks = new List<string>();
+			EventDelegate.Add(tSign.onClick, () => tClicks.Add(Network.player.guid));
+
+			tSign.OnClick();
+
+			Assert.Equal(new[] { "0", "1" }, tClicks);
+		}
+		finally
+		{
+			NetworkManager.Shutdown();
+		}
+	}
+
+	// The pause menu's quit, online, cancels the match: online play ends and the main menu is back.
+	[Fact]
+	public void CancellingTheMatchEndsOnlinePlayAndReturnsToTheMainMenu()
+	{
+		try
+		{
+			MatchOfTwo();
+
+			LobbyManager_Specific.Instance.CancelMatch();
+			EngineLoop.Run(10);
+
+			Assert.Equal("Logo", SceneManager.GetActiveScene().name);
+			Assert.False(GeneralManager.Instance.IsInOnlineMode);
+			Assert.False(NetworkServer.active);
 		}
 		finally
 		{

@@ -1,6 +1,8 @@
 // Stand-in for the UI plug-in's buttons and event components (UIButtonColor, UIButton,
 // UIEventTrigger, UIKeyNavigation, BetterList): state, sprites per state, and the handler lists
-// they run.
+// they run. In an online game buttons and event triggers register by name with GeneralManager;
+// on the machine with the focus, their clicks, states and hovers also go out through the local
+// online player, and the other machines replay them by name.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -73,12 +75,53 @@ public class UIButton : UIButtonColor
 		UI2DSprite tTarget = GetComponent<UI2DSprite>();
 		if (tSprite != null && tTarget != null)
 			tTarget.sprite2D = tSprite;
+		OnlinePlayer tSender = OnlineSender(this);
+		if (tSender != null)
+			tSender.N_SetButtonState(Network.player.guid, name, (int)aState, aInstant);
 	}
 
 	public void OnClick()
 	{
-		if (isEnabled)
-			EventDelegate.Execute(onClick);
+		if (!isEnabled)
+			return;
+		OnlinePlayer tSender = OnlineSender(this);
+		EventDelegate.Execute(onClick);
+		if (tSender != null)
+			tSender.N_OnClickButton(Network.player.guid, name);
+	}
+
+	void OnEnable()
+	{
+		if (GeneralManager.Instance != null && GeneralManager.Instance.IsInOnlineMode)
+			GeneralManager.Instance.RegisterOnlineButton(name, this);
+	}
+
+	void OnDisable()
+	{
+		if (IsRegisteredOnline(this))
+			GeneralManager.Instance.UnregisterOnlineButton(name);
+	}
+
+	/// <summary>
+	/// True while online when aWidget is the button or event trigger registered under its name.
+	/// </summary>
+	internal static bool IsRegisteredOnline(MonoBehaviour aWidget)
+	{
+		GeneralManager tManager = GeneralManager.Instance;
+		if (tManager == null || !tManager.IsInOnlineMode)
+			return false;
+		return aWidget is UIEventTrigger ? tManager.GetOnlineUITriggerByName(aWidget.name) == aWidget : tManager.GetOnlineButtonByName(aWidget.name) == aWidget;
+	}
+
+	/// <summary>
+	/// The local online player, when aWidget is registered online and this machine has the focus;
+	/// otherwise null, as on a machine that replays what the focused one sent.
+	/// </summary>
+	internal static OnlinePlayer OnlineSender(MonoBehaviour aWidget)
+	{
+		GeneralManager tManager = GeneralManager.Instance;
+		bool tShares = IsRegisteredOnline(aWidget) && tManager.LocalOnlinePlayer != null && tManager.GetCurrentOnlineClientOnFocus() == Network.player.guid;
+		return tShares ? tManager.LocalOnlinePlayer : null;
 	}
 
 	void OnHover(bool aIsOver)
@@ -96,6 +139,21 @@ public class UIEventTrigger : MonoBehaviour
 	public void OnHover(bool aIsOver)
 	{
 		EventDelegate.Execute(aIsOver ? onHoverOver : onHoverOut);
+		OnlinePlayer tSender = UIButton.OnlineSender(this);
+		if (tSender != null)
+			tSender.N_SetUITriggerHover(Network.player.guid, name, aIsOver);
+	}
+
+	void OnEnable()
+	{
+		if (GeneralManager.Instance != null && GeneralManager.Instance.IsInOnlineMode)
+			GeneralManager.Instance.RegisterOnlineUITrigger(name, this);
+	}
+
+	void OnDisable()
+	{
+		if (UIButton.IsRegisteredOnline(this))
+			GeneralManager.Instance.UnregisterOnlineUITrigger(name);
 	}
 }
 

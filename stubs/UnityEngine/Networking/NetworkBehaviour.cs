@@ -1,7 +1,8 @@
 // Stand-in for UNet's NetworkIdentity and NetworkBehaviour. This one process is the host: the
-// server's copy of an object and its local client's copy are the same object, found by netId.
-// Commands and RPCs are encoded by the caller into a NetworkWriter; the send decodes those bytes
-// and runs the delegate registered for the message's hash on the object the netId names.
+// server's copy of an object and each machine's copy of it are the same object, found by netId.
+// A player is local to the machine the process acts as (the manager's client). Commands and RPCs
+// are encoded by the caller into a NetworkWriter; the send decodes those bytes and runs the
+// delegate registered for the message's hash on the object the netId names.
 using System;
 using System.Collections.Generic;
 
@@ -14,13 +15,20 @@ namespace UnityEngine.Networking
 
 		private NetworkInstanceId mNetId;
 		internal NetworkConnection mConnectionToClient;
-		internal bool mIsLocalPlayer;
 
 		public NetworkInstanceId netId { get { return mNetId; } }
 
 		internal bool isServer			{ get { return NetworkServer.active && mNetId.Value != 0; } }
-		internal bool isLocalPlayer		{ get { return mIsLocalPlayer; } }
-		internal bool hasAuthority		{ get { return mIsLocalPlayer || (isServer && mConnectionToClient == null); } }
+		internal bool hasAuthority		{ get { return isLocalPlayer || (isServer && mConnectionToClient == null); } }
+
+		internal bool isLocalPlayer
+		{
+			get
+			{
+				NetworkManager tManager = NetworkManager.singleton;
+				return mConnectionToClient != null && tManager != null && tManager.client != null && tManager.client.connection == mConnectionToClient;
+			}
+		}
 
 		private void Awake()
 		{
@@ -141,8 +149,8 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// An RPC goes from the server to the object's copy on every client; the only client here
-		/// is the host's own.
+		/// An RPC goes from the server to the object's copy on every client: here it runs once for
+		/// each machine of this process, as that machine.
 		/// </summary>
 		protected void SendRPCInternal(NetworkWriter writer, int channelId, string rpcName)
 		{
@@ -151,9 +159,23 @@ namespace UnityEngine.Networking
 				Debug.LogError("RPC " + rpcName + " sent with no server running");
 				return;
 			}
-			if (NetworkClient.active)
+			NetworkManager tManager = NetworkManager.singleton;
+			if (!NetworkClient.active || tManager == null)
 			{
-				NetworkIdentity.Dispatch(writer, MsgType.Rpc, mRpcs, rpcName);
+				return;
+			}
+			NetworkClient tActing = tManager.client;
+			foreach (NetworkClient tClient in tManager.mClients.ToArray())
+			{
+				if (tManager.mClients.Contains(tClient))
+				{
+					tManager.client = tClient;
+					NetworkIdentity.Dispatch(writer, MsgType.Rpc, mRpcs, rpcName);
+				}
+			}
+			if (tManager.mClients.Contains(tActing))
+			{
+				tManager.client = tActing;
 			}
 		}
 	}

@@ -2,6 +2,9 @@
 // stop the host in this process, hand out the matchmaker, and raise the callbacks a game's manager
 // overrides: match created/joined/destroyed, client connect/disconnect, scene changed, host and
 // client stopped, and the lobby's player created/removed/ready and server connect/disconnect.
+// Each client started in this process is a machine of its own; `client` is the one the process
+// acts as, the last started unless set.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Networking.Match;
 using UnityEngine.SceneManagement;
@@ -20,6 +23,8 @@ namespace UnityEngine.Networking
 		public NetworkMatch matchMaker;
 		public MatchInfo matchInfo;
 		public NetworkClient client;
+
+		internal readonly List<NetworkClient> mClients = new List<NetworkClient>();
 
 		public ConnectionConfig connectionConfig { get; } = new ConnectionConfig();
 
@@ -91,6 +96,7 @@ namespace UnityEngine.Networking
 				OnClientDisconnect(tConnection);
 				return client;
 			}
+			mClients.Add(client);
 			NetworkServer.connections.Add(tConnection);
 			OnServerConnect(tConnection);
 			NetworkClient.active = true;
@@ -115,6 +121,7 @@ namespace UnityEngine.Networking
 			OnStopClient();
 			if (client != null)
 			{
+				mClients.Remove(client);
 				NetworkServer.connections.Remove(client.connection);
 				DestroyPlayers(client.connection);
 			}
@@ -143,6 +150,7 @@ namespace UnityEngine.Networking
 			if (mSingleton != null)
 			{
 				mSingleton.client = null;
+				mSingleton.mClients.Clear();
 				mSingleton.matchMaker = null;
 			}
 			mSingleton = null;
@@ -204,6 +212,10 @@ namespace UnityEngine.Networking
 	{
 		public NetworkLobbyPlayer[] lobbySlots = new NetworkLobbyPlayer[4];
 
+		public NetworkLobbyPlayer lobbyPlayerPrefab;
+		public GameObject gamePlayerPrefab;
+		public string lobbyScene;
+
 		public virtual GameObject OnLobbyServerCreateLobbyPlayer(NetworkConnection conn, short playerControllerId) { return null; }
 		public virtual void OnLobbyServerConnect(NetworkConnection conn) { }
 		public virtual void OnLobbyServerDisconnect(NetworkConnection conn) { }
@@ -233,8 +245,8 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// Puts the game's lobby player in the first free slot, owned by the connection, and tells it
-		/// that it entered the lobby.
+		/// Puts the game's lobby player, or else a copy of the lobby player prefab, in the first free
+		/// slot, owned by the connection and kept across scenes, and tells it that it entered the lobby.
 		/// </summary>
 		internal override void OnServerAddPlayer(NetworkConnection conn, short playerControllerId)
 		{
@@ -245,20 +257,56 @@ namespace UnityEngine.Networking
 				return;
 			}
 			GameObject tObject = OnLobbyServerCreateLobbyPlayer(conn, playerControllerId);
+			if (tObject == null && lobbyPlayerPrefab != null)
+			{
+				tObject = (GameObject)Instantiate(lobbyPlayerPrefab.gameObject);
+			}
 			NetworkLobbyPlayer tPlayer = tObject != null ? tObject.GetComponent<NetworkLobbyPlayer>() : null;
 			if (tPlayer == null)
 			{
 				Debug.LogError("No lobby player to create");
 				return;
 			}
+			DontDestroyOnLoad(tObject);
 			NetworkIdentity tIdentity = tObject.GetComponent<NetworkIdentity>();
 			tIdentity.Spawn();
 			tIdentity.mConnectionToClient = conn;
-			tIdentity.mIsLocalPlayer = client != null && client.connection == conn;
 			conn.mPlayers.Add(tIdentity);
 			tPlayer.mPlayerControllerId = playerControllerId;
 			lobbySlots[tSlot] = tPlayer;
 			tPlayer.OnClientEnterLobby();
+		}
+
+		/// <summary>
+		/// Away from the lobby scene, once the new scene is there, each lobby player still in play
+		/// gives its place on its connection to a copy of the game player prefab.
+		/// </summary>
+		public override void ServerChangeScene(string newSceneName)
+		{
+			base.ServerChangeScene(newSceneName);
+			if (newSceneName != lobbyScene)
+			{
+				StartCoroutine(CoAddGamePlayers(newSceneName));
+			}
+		}
+
+		private IEnumerator CoAddGamePlayers(string aSceneName)
+		{
+			while (SceneManager.GetActiveScene().name != aSceneName)
+			{
+				yield return null;
+			}
+			foreach (NetworkLobbyPlayer tLobbyPlayer in lobbySlots)
+			{
+				NetworkConnection tConnection = tLobbyPlayer != null ? tLobbyPlayer.connectionToClient : null;
+				int tIndex = tConnection != null ? tConnection.mPlayers.IndexOf(tLobbyPlayer.GetComponent<NetworkIdentity>()) : -1;
+				if (tIndex >= 0)
+				{
+					NetworkIdentity tGamePlayer = ((GameObject)Instantiate(gamePlayerPrefab)).GetComponent<NetworkIdentity>();
+					tGamePlayer.mConnectionToClient = tConnection;
+					tConnection.mPlayers[tIndex] = tGamePlayer;
+				}
+			}
 		}
 
 		internal void PlayerReadyChanged(NetworkLobbyPlayer aPlayer)
