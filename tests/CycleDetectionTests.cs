@@ -23,6 +23,7 @@ public class CycleDetectionTests
 	public void LoopThroughASecondOutcomeIsACycle()
 	{
 		TestSupport.NewEngine();
+		ModToolSupport.Managers();
 		ModController tMod		= ModController.instance;
 		tMod.Load(9, "Loops");
 		EventEditor tEditor		= new GameObject("Editor").AddComponent<EventEditor>();
