@@ -157,7 +157,7 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// The scene loads here at once, so the host's client has changed scene when this returns.
+		/// The scene loads with the next frame; the host's client is told of the change at once.
 		/// </summary>
 		public virtual void ServerChangeScene(string newSceneName)
 		{
