@@ -35,7 +35,7 @@ public static class Scenes
 		Widget(aRoot, "OnMatch/MatchNameLabel").AddComponent<UILabel>();
 		Widget(aRoot, "OnMatch/VoiceChatNoteBg_Reference").AddComponent<UIWidget>();
 		Widget(aRoot, "OnMatch/VoiceChatNoteBg").AddComponent<AdjustToWidget>().gameObject.AddComponent<TweenPosition>();
-		Widget(aRoot, "OnMatch/AddLocalPlayerButton").AddComponent<UIButton>();
+		EventDelegate.Add(Widget(aRoot, "OnMatch/AddLocalPlayerButton").AddComponent<UIButton>().onClick, () => LobbyManager_Specific.Instance.AddLocalPlayer());
 		Widget(aRoot, "RemoveLabelReference").AddComponent<UILabel>().text	= "Remove";
 		Widget(aRoot, "KickLabelReference").AddComponent<UILabel>().text	= "Kick";
 

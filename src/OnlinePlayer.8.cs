@@ -92,6 +92,23 @@ public partial class OnlinePlayer : NetworkBehaviour
     private static int kRpcRpcSetPresentShopItemToGet;
     private static int kRpcRpcDLCCheckDone;
 
+    public void CallCmdActualRpcCallback(string aClientId, string aCallstack)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdActualRpcCallback called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdActualRpcCallback);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        writer.Write(aClientId);
+        writer.Write(aCallstack);
+        SendCommandInternal(writer, 0, "CmdActualRpcCallback");
+    }
+
     public void CallCmdAskServerForCafeteriaData(string aClientId)
     {
         if (!NetworkClient.active)
@@ -488,6 +505,37 @@ public partial class OnlinePlayer : NetworkBehaviour
         SendCommandInternal(writer, 0, "CmdDLCCheck");
     }
 
+    public void CallCmdInputLockWaitAction_ReachStartPoint(string aClientId)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdInputLockWaitAction_ReachStartPoint called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdInputLockWaitAction_ReachStartPoint);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        writer.Write(aClientId);
+        SendCommandInternal(writer, 0, "CmdInputLockWaitAction_ReachStartPoint");
+    }
+
+    public void CallCmdInputSet()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdInputSet called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdInputSet);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(writer, 0, "CmdInputSet");
+    }
+
     public void CallCmdOnEventEnd(string aClientId, int aEventEnded)
     {
         if (!NetworkClient.active)
@@ -526,6 +574,52 @@ public partial class OnlinePlayer : NetworkBehaviour
         SendCommandInternal(writer, 0, "CmdOnlineChangePlayerOrder");
     }
 
+    public void CallCmdOnlineError_EndOnlineMode()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdOnlineError_EndOnlineMode called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdOnlineError_EndOnlineMode);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(writer, 0, "CmdOnlineError_EndOnlineMode");
+    }
+
+    public void CallCmdOnline_ChangeFocusToPlayerColor(int aEnumPlayerColorToFocus)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdOnline_ChangeFocusToPlayerColor called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdOnline_ChangeFocusToPlayerColor);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        writer.WritePackedUInt32((uint)aEnumPlayerColorToFocus);
+        SendCommandInternal(writer, 0, "CmdOnline_ChangeFocusToPlayerColor");
+    }
+
+    public void CallCmdOnline_ChangeFocusToServer()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdOnline_ChangeFocusToServer called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdOnline_ChangeFocusToServer);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(writer, 0, "CmdOnline_ChangeFocusToServer");
+    }
+
     public void CallCmdOnline_InputLockWaitAction_Unlock()
     {
         if (!NetworkClient.active)
@@ -539,6 +633,36 @@ public partial class OnlinePlayer : NetworkBehaviour
         writer.WritePackedUInt32((uint)kCmdCmdOnline_InputLockWaitAction_Unlock);
         writer.Write(GetComponent<NetworkIdentity>().netId);
         SendCommandInternal(writer, 0, "CmdOnline_InputLockWaitAction_Unlock");
+    }
+
+    public void CallCmdOnline_NotifyPlayerFocusChangeAction()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdOnline_NotifyPlayerFocusChangeAction called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdOnline_NotifyPlayerFocusChangeAction);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(writer, 0, "CmdOnline_NotifyPlayerFocusChangeAction");
+    }
+
+    public void CallCmdOnline_RestoreControlToPlayerOnFocus()
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdOnline_RestoreControlToPlayerOnFocus called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdOnline_RestoreControlToPlayerOnFocus);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        SendCommandInternal(writer, 0, "CmdOnline_RestoreControlToPlayerOnFocus");
     }
 
     public void CallCmdPopQuizChooseAndDecreaseStat(int aPlayerIndex, int aStatEnumExcluded)
@@ -622,6 +746,22 @@ public partial class OnlinePlayer : NetworkBehaviour
         writer.Write(aEventActive);
         writer.WritePackedUInt32((uint)aEventScene);
         SendCommandInternal(writer, 0, "CmdSetNavigationAndEvent");
+    }
+
+    public void CallCmdSetOnlinePlayers(string aClientId)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdSetOnlinePlayers called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdSetOnlinePlayers);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        writer.Write(aClientId);
+        SendCommandInternal(writer, 0, "CmdSetOnlinePlayers");
     }
 
     public void CallCmdSetPlayerCafeteriaLocation(string aClientId, int aEnumPlayerColor, string aPlayerCafeteriaLocation)
@@ -709,6 +849,23 @@ public partial class OnlinePlayer : NetworkBehaviour
         writer.Write(aClientId);
         writer.WritePackedUInt32((uint)aOptionSceneIndex);
         SendCommandInternal(writer, 0, "CmdShowEventChoiceOptions");
+    }
+
+    public void CallCmdStartOnlineMode(string aClientId, bool aIsServer)
+    {
+        if (!NetworkClient.active)
+        {
+            Debug.LogError("Command function CmdStartOnlineMode called on server.");
+            return;
+        }
+        NetworkWriter writer = new NetworkWriter();
+        writer.Write((short)0);
+        writer.Write(MsgType.Command);
+        writer.WritePackedUInt32((uint)kCmdCmdStartOnlineMode);
+        writer.Write(GetComponent<NetworkIdentity>().netId);
+        writer.Write(aClientId);
+        writer.Write(aIsServer);
+        SendCommandInternal(writer, 0, "CmdStartOnlineMode");
     }
 
     public void CallCmdStartPopQuiz()

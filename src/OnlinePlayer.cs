@@ -45,7 +45,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		
 		// Relays a client's encoded call to all clients without going through the queue or the
 		// fence.
-		RpcCallFunc(aData);		
+		CallRpcCallFunc(aData);		
 	}
 	
 	///<summary>
@@ -109,7 +109,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 
 			GeneralManager.Instance.AddLocalOnlinePlayer();
 			
-			CmdStartOnlineMode(aClientId, aIsServer);
+			CallCmdStartOnlineMode(aClientId, aIsServer);
 		}
 	}
 	
@@ -141,7 +141,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			// value as every client. Millisecond only yields 0 to 999, so there are at most 1000
 			// distinct seeds.
 			GeneralManager.Instance.OnlineRandomSeedSynced = System.DateTime.Now.Millisecond;
-			RpcStartOnlineMode(GeneralManager.Instance.GetCurrentOnlineClientOnFocus(), GeneralManager.Instance.OnlineRandomSeedSynced);
+			CallRpcStartOnlineMode(GeneralManager.Instance.GetCurrentOnlineClientOnFocus(), GeneralManager.Instance.OnlineRandomSeedSynced);
 			GeneralManager.Instance.LoadSceneDirectly("Prologue_Start");
 			break;
 		}
@@ -161,7 +161,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		GeneralManager.Instance.IsInOnlineMode = false;
 		
 		//This should run only on the client-side.
-		CmdOnlineError_EndOnlineMode();
+		CallCmdOnlineError_EndOnlineMode();
 	}
 
 	[Command]
@@ -171,7 +171,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		GeneralManager.Instance.IsInOnlineMode = false;
 		GeneralManager.Instance.ResetOnlinePlayers();
 		
-		RpcOnlineError_EndOnlineMode();
+		CallRpcOnlineError_EndOnlineMode();
 	}
 	
 	[ClientRpc]
@@ -233,7 +233,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		// StackTrace(1) skips this frame, so the trace sent to the tracker begins at the RPC that
 		// is acknowledging.
 		System.Diagnostics.StackTrace tStackTrace = new System.Diagnostics.StackTrace(1);
-		CmdActualRpcCallback(aClientId, tStackTrace.ToString());
+		CallCmdActualRpcCallback(aClientId, tStackTrace.ToString());
 	}
 	
 	//Also runs on local client objects.
@@ -251,7 +251,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	public void Online_NotifyPlayerFocusChangeAction(){
 		InputManager.Instance.IsFullyDisabled = true;
 		// Input is disabled until the server decides who gets focus next.
-		CmdOnline_NotifyPlayerFocusChangeAction(); //Run only on local player object.
+		CallCmdOnline_NotifyPlayerFocusChangeAction(); //Run only on local player object.
 	}
 	
 	[Command]
@@ -264,7 +264,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 	public void Online_ChangeFocusToPlayerColor(NGameConstants.EPlayerColor aPlayerColorToFocus){
 		InputManager.Instance.IsFullyDisabled = true;
-		CmdOnline_ChangeFocusToPlayerColor((int) aPlayerColorToFocus);
+		CallCmdOnline_ChangeFocusToPlayerColor((int) aPlayerColorToFocus);
 	}
 	
 	[Command]
@@ -275,7 +275,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 	public void Online_ChangeFocusToServer(){
 		InputManager.Instance.IsFullyDisabled = true;
-		CmdOnline_ChangeFocusToServer(); //Run only on local player object.
+		CallCmdOnline_ChangeFocusToServer(); //Run only on local player object.
 	}
 	
 	[Command]
@@ -286,7 +286,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 	
 	public void Online_RestoreControlToPlayerOnFocus(){
-		CmdOnline_RestoreControlToPlayerOnFocus();
+		CallCmdOnline_RestoreControlToPlayerOnFocus();
 	}
 	
 	[Command]
@@ -294,13 +294,13 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		if(GeneralManager.Instance.IsWaitingForRpcCallbacks()){
 			// Input is locked for everyone while callbacks are still outstanding. The coroutine
 			// below hands control back once they clear.
-			RpcOnline_RestoreControlToPlayerOnFocus(string.Empty);
+			CallRpcOnline_RestoreControlToPlayerOnFocus(string.Empty);
 			
 			//Wait X seconds before checking again, if why losing control was a delayed Callback.
 			StartCoroutine(CoWaitAndRestoreControlToPlayerOnFocus());
 		}
 		else{
-			RpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
+			CallRpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
 		}
 	}
 	
@@ -320,7 +320,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 
 		//After the wait, check again if it is no longer waiting.
 		if(! GeneralManager.Instance.IsWaitingForRpcCallbacks()){
-			RpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
+			CallRpcOnline_RestoreControlToPlayerOnFocus(GeneralManager.Instance.GetCurrentOnlineClientOnFocus());
 		}
 		else{//We waited for one second, but it is still waiting?? Lets try waiting again.
 			// If callbacks are still pending after the extra second, the Command is sent again.
@@ -349,7 +349,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>IL>> Send InputLock (" + Network.player.guid + ")");
 		// This client's guid is sent so the server can count its input-lock callback.
-		CmdInputLockWaitAction_ReachStartPoint(Network.player.guid);
+		CallCmdInputLockWaitAction_ReachStartPoint(Network.player.guid);
 	}
 	
 	[Command]
@@ -362,7 +362,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			// Once every input-lock callback has arrived, the counter is reset before the lock is
 			// broadcast. This client's callback is then counted after the reset.
 			GeneralManager.Instance.ResetRpcInputLockCallbackCounter(false); //'ReceiveRpcCallbacks counter will get to 0 in IL' || RpcInputLockWaitAction_Start has it's own RPC callbacks.
-			RpcInputLockWaitAction_Start();
+			CallRpcInputLockWaitAction_Start();
 			GeneralManager.Instance.ReceiveRpcInputLockCallback();
 		}
 		else{
@@ -380,7 +380,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 	[Command]
 	public void CmdOnline_InputLockWaitAction_Unlock(){
-		RpcOnline_InputLockWaitAction_Unlock();
+		CallRpcOnline_InputLockWaitAction_Unlock();
 	}
 	
 	[ClientRpc]
@@ -398,7 +398,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		//LOCKnLOAD: Use server to force a reliable RPC call to all objects.
-		CmdCallFuncOnAllClientsQueue(aClientId, nFM.EncodeAndTransmit("RpcOnClickButton", aClientId, aGOName));
+		CallCmdCallFuncOnAllClientsQueue(aClientId, nFM.EncodeAndTransmit("RpcOnClickButton", aClientId, aGOName));
 	}
 	
 	[NetworkFunction]
@@ -428,7 +428,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 	
 	public void N_SetButtonState(string aClientId, string aGOName, int aStateEnum, bool aImmediateState){
 		//LOCKnLOAD: Use server to force a reliable RPC call to all objects.
-		CmdCallFuncOnallClients(nFM.EncodeAndTransmit("RpcSetButtonState", aClientId, aGOName, aStateEnum, aImmediateState));
+		CallCmdCallFuncOnallClients(nFM.EncodeAndTransmit("RpcSetButtonState", aClientId, aGOName, aStateEnum, aImmediateState));
 	}
 	
 	[NetworkFunction]
@@ -455,7 +455,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 
 	public void SendHoverState(string aClientId, string aGOName, bool aIsHoverOver){
 		//LOCKnLOAD: We need to make sure RPCs are guaranteed for hover, we can't just keep waiting until we get new events for objects.
-		CmdCallFuncOnallClients(nFM.EncodeAndTransmit("RpcSetUITriggerHover", aClientId, aGOName, aIsHoverOver));
+		CallCmdCallFuncOnallClients(nFM.EncodeAndTransmit("RpcSetUITriggerHover", aClientId, aGOName, aIsHoverOver));
 	}
 	
 	[NetworkFunction]
@@ -510,7 +510,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		yield return new WaitForSeconds(2.0f);
 		
 		//All Rpcs should get cleared by now, and no more RPCs from loading scene are coming.
-		RpcSetOnlinePlayers();
+		CallRpcSetOnlinePlayers();
 	}
 	
 	[ClientRpc]
@@ -538,7 +538,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdSetOnlinePlayers(Network.player.guid);
+		CallCmdSetOnlinePlayers(Network.player.guid);
 	}
 	
 	[Command]
@@ -564,7 +564,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			break;
 		}
 		
-		CmdCallFuncOnAllClientsQueue(aClientId, tStringCall);
+		CallCmdCallFuncOnAllClientsQueue(aClientId, tStringCall);
 	}
 	#region OnlineCallbacks
 	public void N_SetPlayers_2(){
@@ -573,7 +573,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_2"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_2"));
 	}
 	
 	[NetworkFunction]
@@ -590,7 +590,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_3"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_3"));
 	}
 	
 	[NetworkFunction]
@@ -607,7 +607,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_4"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetPlayers_4"));
 	}
 	
 	[NetworkFunction]
@@ -640,7 +640,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			yield break;
 		}
 		
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcShowGameMode"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcShowGameMode"));
 	}
 	
 	[NetworkFunction]
@@ -671,7 +671,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			yield break;
 		}
 		
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcShowControllerMode"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcShowControllerMode"));
 	}
 	
 	[NetworkFunction]
@@ -696,7 +696,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			yield return true;
 			if(!InputManager.Instance.IsFullyDisabled){
 				inputSet = true;
-				CmdInputSet();
+				CallCmdInputSet();
 			}
 		}
 	}
@@ -708,7 +708,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		//Check if this object is running online on current client.
 		if(this != GeneralManager.Instance.LocalOnlinePlayer){
 			//Not the same, send an update/request to the local client version of the object.
-			GeneralManager.Instance.LocalOnlinePlayer.CmdInputSet();
+			GeneralManager.Instance.LocalOnlinePlayer.CallCmdInputSet();
 
 			return;
 		}
@@ -732,7 +732,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 			yield break;
 		}
 		
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcStartPrologueEvent"));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcStartPrologueEvent"));
 	}
 	
 	[NetworkFunction]
@@ -750,7 +750,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Blue));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Blue));
 		
 	}
 
@@ -788,7 +788,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Green));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Green));
 	}
 	
 	public void N_SetCurrentPlayerCharacter_Red(){
@@ -797,7 +797,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Red));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Red));
 	}
 	
 	public void N_SetCurrentPlayerCharacter_Yellow(){
@@ -806,7 +806,7 @@ public partial class OnlinePlayer : NetworkBehaviour {
 		}
 		
 		if(GeneralManager.Instance.Debug_PrintOnlineRpcRequests) Debug.Log(">>R>> Send RESET callback (" + Network.player.guid + ")");
-		CmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Yellow));
+		CallCmdCallFuncOnAllClientsQueue(Network.player.guid, nFM.EncodeAndTransmit("RpcSetCurrentPlayer", (int)NGameConstants.EPlayerColor.Yellow));
 	}
 
 

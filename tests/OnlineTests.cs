@@ -66,28 +66,49 @@ public class OnlineTests
 		return LobbyManager_Specific.Instance;
 	}
 
+	static UIButton LobbyButton(string aPath)
+	{
+		return UIRoot.list[0].transform.Find("OnMatch/" + aPath).GetComponent<UIButton>();
+	}
+
 	// The host makes a match and a second machine of this process joins it: its manager starts a
 	// client of the match, as its own lobby does once let in (this process shows one lobby screen,
-	// the host's). Each clicks ready at its slot, and the match starts; each machine's copy of the
-	// loading scene starts online mode there, the joiner's, then the host's. Gives the host and the
-	// joiner, the host acting.
-	static NetworkClient[] MatchOfTwo()
+	// the host's). With aKickAThird a third machine joins too and the host kicks it at its slot.
+	// Each clicks ready at its slot, and the match starts; each machine's copy of the loading scene
+	// starts online mode there, the joiner's, then the host's. In Prologue_Start the joiner reports
+	// the scene as its own GeneralManager does (this process holds the host's), and the setup's
+	// preparation sets the players. Gives the host and the joiner, the host acting.
+	static NetworkClient[] MatchOfTwo(bool aKickAThird = false)
 	{
 		LobbyManager_Specific tLobby = NewLobby();
 		tLobby.CreateMatchWithNameId();
 		EngineLoop.Run(2);
 		NetworkClient[] tMachines = { tLobby.client, tLobby.StartClient() };
 		EngineLoop.Run(2);
+		if (aKickAThird)
+		{
+			tLobby.StartClient();
+			EngineLoop.Run(2);
+			tLobby.client = tMachines[0];
+			LobbyButton("PlayersList/Player3/KickButton").OnClick();
+			EngineLoop.Run(2);
+		}
 		for (int i = 0; i < 2; i++)
 		{
 			tLobby.client = tMachines[i];
-			UIRoot.list[0].transform.Find("OnMatch/PlayersList/Player" + (i + 1) + "/ReadyButton").GetComponent<UIButton>().OnClick();
+			LobbyButton("PlayersList/Player" + (i + 1) + "/ReadyButton").OnClick();
 		}
 		EngineLoop.Run(240);
 		Assert.Equal("LoadingScene_Online", SceneManager.GetActiveScene().name);
 		tLobby.client = tMachines[0];
 		Scenes.Build("LoadingScene_Online");
 		EngineLoop.Run(40);
+		PlayerStage.Child<UI2DSprite>("Fader");
+		PrepareGameTests.Prepare();
+		tLobby.client = tMachines[1];
+		Object.FindObjectsOfType<OnlinePlayer>().Single(aPlayer => aPlayer.connectionToClient == tMachines[1].connection).CallCmdRpcLoadedSceneCallback("Prologue_Start");
+		tLobby.client = tMachines[0];
+		EngineLoop.Run(180);
 		return tMachines;
 	}
 
@@ -144,6 +165,8 @@ public class OnlineTests
 		}
 	}
 
+	// Each machine acknowledges the preparation's call to set the players, so its RPC fence comes
+	// down and the setup goes on with two players.
 	[Fact]
 	public void TwoMachinesMeetInAMatchAndStartThePrologueWithAPlayerEach()
 	{
@@ -156,6 +179,8 @@ public class OnlineTests
 			Assert.Equal(tMachines.Select(aMachine => aMachine.connection), tPlayers.Select(aPlayer => aPlayer.connectionToClient).OrderBy(aConnection => aConnection.connectionId));
 			Assert.True(GeneralManager.Instance.IsInOnlineMode);
 			Assert.Equal(2, GeneralManager.Instance.GetNumberOfUniqueOnlinePlayers());
+			Assert.False(TestSupport.Get<ControlledRpcTracker>(tPlayers[0], "tracker").IsRPCFenceActive());
+			Assert.Equal(2, PlayerPrefs.GetInt("Players"));
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 		finally
@@ -165,14 +190,15 @@ public class OnlineTests
 	}
 
 	// A location sign clicked on the machine with the focus runs there, and the other machine
-	// replays the click by the button's name.
-	[Fact]
-	public void AButtonClickedOnOneMachineIsReplayedOnTheOther()
+	// replays the click by the button's name; a machine kicked in the lobby replays nothing.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AButtonClickedOnOneMachineIsReplayedOnTheOther(bool aKickAThird)
 	{
 		try
 		{
-			MatchOfTwo();
-			FenceDown(Object.FindObjectsOfType<OnlinePlayer>());
+			MatchOfTwo(aKickAThird);
 			UIButton tSign = new GameObject("LibrarySign").AddComponent<UIButton>();
 			List<string> tClicks = new List<string>();
 			EventDelegate.Add(tSign.onClick, () => tClicks.Add(Network.player.guid));
@@ -180,6 +206,30 @@ public class OnlineTests
 			tSign.OnClick();
 
 			Assert.Equal(new[] { "0", "1" }, tClicks);
+		}
+		finally
+		{
+			NetworkManager.Shutdown();
+		}
+	}
+
+	// The host's add-player button gives its machine a second player, in the next slot.
+	[Fact]
+	public void TheAddPlayerButtonAddsALocalPlayerToTheHostsSlots()
+	{
+		LobbyManager_Specific tLobby = NewLobby();
+		try
+		{
+			tLobby.CreateMatchWithNameId();
+			EngineLoop.Run(2);
+
+			LobbyButton("AddLocalPlayerButton").OnClick();
+			EngineLoop.Run(2);
+
+			Transform tSlots = UIRoot.list[0].transform.Find("OnMatch/PlayersList");
+			Assert.True(tSlots.Find("Player2").gameObject.activeSelf);
+			Assert.True(tSlots.Find("Player2/LocalLabel").GetComponent<UILabel>().enabled);
+			Assert.Equal(tSlots.Find("Player1/ClientLabel").GetComponent<UILabel>().text, tSlots.Find("Player2/ClientLabel").GetComponent<UILabel>().text);
 		}
 		finally
 		{

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -61,13 +62,19 @@ public class PauseEmojiInputTests
 		Assert.Equal("Logo", LoadingSceneManager.SceneToLoad);
 	}
 
-	// Another player's emoji reaches this machine through the host and floats at that player's seat.
+	// An emoji key held on the host floats the emoji at its seat there, and the emoji reaches a
+	// second machine through the host: it floats at that seat once more as each machine (this
+	// process holds one wheel, with no local player yet, so the host's copy shows it again too).
 	[Fact]
-	public void AnEmojiSentOnlineFloatsAtTheSendersSeat()
+	public void AnEmojiKeyHeldOnOneMachineFloatsAtTheSendersSeatOnTheOther()
 	{
 		OnlineTests.NewHost();
 		try
 		{
+			NetworkManager tManager	= NetworkManager.singleton;
+			NetworkClient tHost		= tManager.client;
+			tManager.StartClient();
+			tManager.client			= tHost;
 			GameObject tWheelParent = new GameObject("EmojiWheel");
 			tWheelParent.AddComponent<TweenAlpha>();
 			GameObject tWheelGo = new GameObject("Wheel");
@@ -77,7 +84,7 @@ public class PauseEmojiInputTests
 			FloatEmoji tFloat = new GameObject("FloatEmoji").AddComponent<FloatEmoji>();
 			TestSupport.Link(tFloat, "mAlphaTween", "mPositionTween", "mSpriteComp");
 			TestSupport.Set(tWheel, "mFloatPrefab", tFloat);
-			TestSupport.Set(tWheel, "mEmojiPoolSize", 2);
+			TestSupport.Set(tWheel, "mEmojiPoolSize", 4);
 			TestSupport.Link(tWheel, "mEmojiPoolWidget", "mParent", "mCenterWidget", "HighlightUiSprite", "CenterUiSprite");
 			List<UIWidget> tSeats = Enumerable.Range(0, 4).Select(i => new GameObject("Seat" + i).AddComponent<UIWidget>()).ToList();
 			TestSupport.Set(tWheel, "mAnchors", tSeats);
@@ -87,10 +94,12 @@ public class PauseEmojiInputTests
 			tWheelGo.SetActive(true);
 			EngineLoop.RunFrame();
 
-			GeneralManager.Instance.LocalOnlinePlayer.SendShowEmoji(2, 1, 3);
+			Input.SetKey(KeyCode.Alpha2, true);
+			EngineLoop.RunFrame();
 
-			Assert.Equal(1, tSeats[2].transform.childCount);
-			Assert.Same(tInsults[3], tSeats[2].GetComponentInChildren<FloatEmoji>().mSpriteComp.sprite2D);
+			FloatEmoji[] tShown = tSeats[3].GetComponentsInChildren<FloatEmoji>();
+			Assert.Equal(3, tShown.Length);
+			Assert.All(tShown, aEmoji => Assert.Contains(aEmoji.mSpriteComp.sprite2D, tInsults));
 		}
 		finally
 		{

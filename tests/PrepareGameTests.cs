@@ -10,7 +10,7 @@ public class PrepareGameTests
 {
 	static readonly string[] sColors = { "Blue", "Green", "Red", "Yellow" };
 
-	static PrepareGameManager Prepare()
+	internal static PrepareGameManager Prepare()
 	{
 		PlayerStage.Child<UI2DSprite>("FaderBg");
 		EventManager tEvents = EventManager.Instance = PlayerStage.Make<EventManager>(null, false);

@@ -136,16 +136,18 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// A command goes from this client to the server's copy of the object.
+		/// A command goes from this client to the server's copy of the object: here it runs as the
+		/// host's own machine, the first one started.
 		/// </summary>
 		protected void SendCommandInternal(NetworkWriter writer, int channelId, string cmdName)
 		{
-			if (!NetworkClient.active || !NetworkServer.active)
+			NetworkManager tManager = NetworkManager.singleton;
+			if (!NetworkClient.active || !NetworkServer.active || tManager == null || tManager.mClients.Count == 0)
 			{
 				Debug.LogError("Command " + cmdName + " sent with no connection to a server");
 				return;
 			}
-			NetworkIdentity.Dispatch(writer, MsgType.Command, mCommands, cmdName);
+			DispatchAs(tManager, tManager.mClients[0], writer, MsgType.Command, mCommands, cmdName);
 		}
 
 		/// <summary>
@@ -164,18 +166,26 @@ namespace UnityEngine.Networking
 			{
 				return;
 			}
-			NetworkClient tActing = tManager.client;
 			foreach (NetworkClient tClient in tManager.mClients.ToArray())
 			{
 				if (tManager.mClients.Contains(tClient))
 				{
-					tManager.client = tClient;
-					NetworkIdentity.Dispatch(writer, MsgType.Rpc, mRpcs, rpcName);
+					DispatchAs(tManager, tClient, writer, MsgType.Rpc, mRpcs, rpcName);
 				}
 			}
-			if (tManager.mClients.Contains(tActing))
+		}
+
+		/// <summary>
+		/// Runs the message as aMachine, then acts again as the machine before, if it still is one.
+		/// </summary>
+		private static void DispatchAs(NetworkManager aManager, NetworkClient aMachine, NetworkWriter aWriter, short aMsgType, Dictionary<(Type, int), CmdDelegate> aTable, string aName)
+		{
+			NetworkClient tActing = aManager.client;
+			aManager.client = aMachine;
+			NetworkIdentity.Dispatch(aWriter, aMsgType, aTable, aName);
+			if (aManager.mClients.Contains(tActing))
 			{
-				tManager.client = tActing;
+				aManager.client = tActing;
 			}
 		}
 	}

@@ -48,12 +48,14 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>
-		/// Both ends of the connection are in this process, so both learn of the disconnect.
+		/// Both ends of the connection are in this process, so both learn of the disconnect; its
+		/// client is no longer one of the process's machines.
 		/// </summary>
 		public virtual void Disconnect()
 		{
 			if (NetworkServer.connections.Remove(this) && NetworkManager.singleton != null)
 			{
+				NetworkManager.singleton.mClients.RemoveAll(aClient => aClient.connection == this);
 				NetworkManager.singleton.OnServerDisconnect(this);
 				if (NetworkManager.singleton.client != null && NetworkManager.singleton.client.connection == this)
 				{
