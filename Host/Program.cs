@@ -59,6 +59,7 @@ public static class Program
 		UnlockScreenManager tUnlock	= tNotice.AddComponent<UnlockScreenManager>();
 		tUnlock.labelToChange		= Part<UILabel>(tNotice, "Label");
 		tUnlock.spriteToChange		= Part<UI2DSprite>(tNotice, "Sprite");
+		Part<UIButton>(tNotice, "Button").onClick.Add(new EventDelegate(tUnlock, "CloseUnlockScreen"));
 
 		EngineLoop.RegisterPrefab("Prefabs/GalleryManager", new GameObject("GalleryManager")).AddComponent<GalleryManager>();
 

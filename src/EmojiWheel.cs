@@ -333,7 +333,7 @@ public class EmojiWheel : MonoBehaviour
 		for (int i = 0; i <= 3; i++)
 		{
 			int playerLocalNumber = GeneralManager.Instance.GetPlayerLocalNumber((NGameConstants.EPlayerColor)i, true);
-			mLocalPlayerControllers[i] = playerLocalNumber;
+			mLocalPlayerControllers[i] = (playerLocalNumber != -1) ? (playerLocalNumber - 1) : -1;
 			if (playerLocalNumber != -1)
 			{
 				mSharePlayer = Mathf.Min(i, mSharePlayer);

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NGameConstants;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -61,9 +62,10 @@ public class PauseEmojiInputTests
 		Assert.Equal("Logo", LoadingSceneManager.SceneToLoad);
 	}
 
-	// Another player's emoji reaches this machine through the host and floats at that player's seat.
+	// In Each mode local player 1's pad places an emoji at that player's seat; another player's
+	// emoji reaches this machine through the host and floats at that player's seat.
 	[Fact]
-	public void AnEmojiSentOnlineFloatsAtTheSendersSeat()
+	public void EmojisFloatAtTheirSendersSeats()
 	{
 		OnlineTests.NewHost();
 		try
@@ -86,6 +88,17 @@ public class PauseEmojiInputTests
 			TestSupport.Set(tWheel, "mInsultEmojis", tInsults);
 			tWheelGo.SetActive(true);
 			EngineLoop.RunFrame();
+
+			// Blue is local player 1 in Each mode, as the setup screen leaves it; pad 1 is that player's.
+			TestSupport.Set(GeneralManager.Instance, "mPlayersLocalNumbers", new Dictionary<EPlayerColor, int>());
+			GeneralManager.Instance.RegisterLocalPlayer(EPlayerColor.Blue);
+			GeneralManager.Instance.CurrentInputControlMode = EInputControlMode.Each;
+			Input.SetAxis("Triggers_P1", 1f);
+			Input.SetAxis("RHorizontal_P1", 1f);
+			EngineLoop.RunFrame();
+			Input.SetAxis("Triggers_P1", 0f);
+			EngineLoop.RunFrame();
+			Assert.Equal(1, tSeats[0].transform.childCount);
 
 			GeneralManager.Instance.LocalOnlinePlayer.SendShowEmoji(2, 1, 3);
 

@@ -1,11 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
+using NGameConstants;
 using UnityEngine;
 using Xunit;
 
-// A7: before a game: players, mode, characters with their names and pronouns, then on to the
-// pop quiz once the prologue ends. The prologue's events are not in this scene's script: the test
-// calls their end callbacks as they would.
+// A7: before a game: players, mode, controllers, characters with their names and pronouns, then on
+// to the pop quiz once the prologue ends. The prologue's events are not in this scene's script: the
+// test calls their end callbacks as they would.
 public class PrepareGameTests
 {
 	static readonly string[] sColors = { "Blue", "Green", "Red", "Yellow" };
@@ -44,6 +45,12 @@ public class PrepareGameTests
 				PlayerStage.Child<UIButton>("SubmitButton", k.transform).gameObject.AddComponent<UI2DSprite>();
 				PlayerStage.Fill(k);
 			}, false).gameObject;
+			// The controller choice, hidden until asked for; Each checks the pads against the players.
+			p.ControllerModesParent			= new GameObject("ControllerModes");
+			p.ControllerModesParent.SetActive(false);
+			UIButton tEach					= PlayerStage.Child<UIButton>("Each", p.ControllerModesParent.transform);
+			tEach.gameObject.AddComponent<CheckIsControllerEachPossible>();
+			tEach.onClick.Add(new EventDelegate(p, "SetControllerMode_Each"));
 			p.GameMode_MultiShortContainer	= new GameObject("MultiShort");
 			PlayerStage.Child<UILabel>("Duration", p.GameMode_MultiShortContainer.transform).text = "00 MIN";
 			PlayerStage.Fill(p);
@@ -68,6 +75,8 @@ public class PrepareGameTests
 		PlayerPrefs.SetInt("MusicVolume", 4);
 		PlayerPrefs.SetInt("PrologueWatched", 1);
 		PlayerPrefs.SetString("Blue_Name", "Old");
+		Input.SetJoystick("Pad 1", true);
+		Input.SetJoystick("Pad 2", true);
 		PrepareGameManager tPrepare = Prepare();
 		EngineLoop.RunFrame();
 		Assert.False(PlayerPrefs.HasKey("Blue_Name"));
@@ -76,6 +85,9 @@ public class PrepareGameTests
 		tPrepare.SetPlayers_2();
 		Assert.Equal("45 MIN", tPrepare.GameMode_MultiShortContainer.GetComponentInChildren<UILabel>().text);
 		tPrepare.SetGameMode_MultiShort();
+		EngineLoop.Run(2);
+		Assert.True(tPrepare.ControllerModesParent.activeSelf);
+		tPrepare.ControllerModesParent.GetComponentInChildren<UIButton>().OnClick();
 		EngineLoop.Run(60);
 		Assert.True(SkipPrologueHelper.Instance.SkipPrompt.activeSelf);
 
@@ -87,7 +99,7 @@ public class PrepareGameTests
 		TestSupport.Type(" Rubyx", VirtualKeyboardManager.Instance.InputCharater);
 		VirtualKeyboardManager.Instance.Backspace();
 		EngineLoop.RunFrame();
-		VirtualKeyboardManager.Instance.SubmitInput();
+		Input.SetKey(KeyCode.Return, true);
 		EngineLoop.Run(10);
 		Assert.False(tPrepare.CustomNameVirtualKeyboard.activeSelf);
 		tPrepare.ConfirmCustomizePronounRed(Typed("They"));
@@ -108,6 +120,7 @@ public class PrepareGameTests
 		Assert.Equal(new[] { "Red", "Yellow" }, new[] { PlayerPrefs.GetString("Player1"), PlayerPrefs.GetString("Player2") });
 		Assert.Equal(new[] { "Ruby", "They", "Yellow", "He" }, new[] { "Red_Name", "Red_Pronoun", "Yellow_Name", "Yellow_Pronoun" }.Select(k => PlayerPrefs.GetString(k)));
 		Assert.Equal(2, tGeneral.GetNumberOfLocalPlayers());
+		Assert.Equal(EInputControlMode.Each, tGeneral.CurrentInputControlMode);
 		Assert.Equal(1, PlayerPrefs.GetInt("PrologueWatched"));
 		Assert.Empty(EngineLoop.Exceptions);
 	}

@@ -48,7 +48,7 @@ public class UnlockablesTests
 	}
 
 	// Two unlocks met in one run are both told at the next start: arriving at Logo shows the first
-	// notice, and closing it the second.
+	// notice, and closing it by its button the second.
 	[Fact]
 	public void TwoUnlocksMetAtOnceShowTheirNoticesInTurn()
 	{
@@ -70,9 +70,13 @@ public class UnlockablesTests
 		UnlockScreenManager tFirst = Assert.Single(Object.FindObjectsOfType<UnlockScreenManager>());
 		Assert.Equal("YOU GOT HAT", tFirst.labelToChange.text);
 
-		tFirst.CloseUnlockScreen();
+		tFirst.GetComponentInChildren<UIButton>().OnClick();
 		EngineLoop.Run(10);
-		Assert.Equal("YOU GOT CAP", Assert.Single(Object.FindObjectsOfType<UnlockScreenManager>()).labelToChange.text);
+		UnlockScreenManager tSecond = Assert.Single(Object.FindObjectsOfType<UnlockScreenManager>());
+		Assert.Equal("YOU GOT CAP", tSecond.labelToChange.text);
+		tSecond.GetComponentInChildren<UIButton>().OnClick();
+		EngineLoop.Run(10);
+		Assert.Empty(Object.FindObjectsOfType<UnlockScreenManager>());
 		Assert.Empty(EngineLoop.Exceptions);
 		Program.Quit();
 	}

@@ -1,6 +1,7 @@
 // Stand-in for the UI plug-in's value controls (UIInput, UIPopupList, UIToggle) and its
 // Localization: each holds its value and runs its onChange handlers when the value changes. An
 // input takes what an open on-screen keyboard types and shows its value on its object's label.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -62,18 +63,33 @@ public class UIInput : MonoBehaviour
 			EventDelegate.Execute(onChange);
 	}
 
-	/// <summary>
-	/// Takes the keys an open on-screen keyboard set this frame: the setup screen's keyboard types
-	/// into the input on screen, the mod tool's keyboard into its own input.
-	/// </summary>
-	void Update()
+	void OnEnable()
 	{
-		VirtualKeyboardManager tKeys	= VirtualKeyboardManager.Instance;
-		ModVirtualKeyboard tModKeys		= ModVirtualKeyboard.Instance;
-		if (tKeys != null && tKeys.gameObject.activeInHierarchy)
-			Type(tKeys.InputString, tKeys.DeletingChar, tKeys.SubmittingInput);
-		else if (tModKeys != null && tModKeys.gameObject.activeInHierarchy && tModKeys.input == this)
-			Type(tModKeys.InputString, tModKeys.DeletingChar, tModKeys.SubmittingInput);
+		StartCoroutine(TakeKeys());
+	}
+
+	void OnDisable()
+	{
+		StopAllCoroutines();
+	}
+
+	/// <summary>
+	/// Takes the keys an open on-screen keyboard set this frame, after every Update and before the
+	/// keyboard clears them in LateUpdate: the setup screen's keyboard types into the input on
+	/// screen, the mod tool's keyboard into its own input.
+	/// </summary>
+	IEnumerator TakeKeys()
+	{
+		while (true)
+		{
+			yield return null;
+			VirtualKeyboardManager tKeys	= VirtualKeyboardManager.Instance;
+			ModVirtualKeyboard tModKeys		= ModVirtualKeyboard.Instance;
+			if (tKeys != null && tKeys.gameObject.activeInHierarchy)
+				Type(tKeys.InputString, tKeys.DeletingChar, tKeys.SubmittingInput);
+			else if (tModKeys != null && tModKeys.gameObject.activeInHierarchy && tModKeys.input == this)
+				Type(tModKeys.InputString, tModKeys.DeletingChar, tModKeys.SubmittingInput);
+		}
 	}
 
 	/// <summary>

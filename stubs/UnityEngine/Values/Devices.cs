@@ -1,7 +1,7 @@
 // Stand-in for Unity's devices: Input, KeyCode, Screen, Resolution, Display, Cursor, SleepTimeout,
 // RuntimePlatform, Event and GUI. No keyboard, pad or mouse is attached, so nothing is pressed
-// unless a caller (a test) holds a key or sets an axis; the one display offers a fixed list of
-// resolutions and keeps what was last asked of it.
+// unless a caller (a test) holds a key or sets an axis, and no pad is named unless it attaches one;
+// the one display offers a fixed list of resolutions and keeps what was last asked of it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,10 +23,12 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		// Each key held or let go, with the frame from which it is so; each axis set, with its value.
+		// Each key held or let go, with the frame from which it is so; each axis set, with its value;
+		// each pad attached, by name.
 		static readonly Dictionary<KeyCode, int>	sHeld		= new Dictionary<KeyCode, int>();
 		static readonly Dictionary<KeyCode, int>	sReleased	= new Dictionary<KeyCode, int>();
 		static readonly Dictionary<string, float>	sAxes		= new Dictionary<string, float>();
+		static readonly List<string>				sJoysticks	= new List<string>();
 
 		public static Vector3 mousePosition		{ get { return Vector3.zero; } }
 
@@ -35,7 +37,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode aKey)			{ return Since(sReleased, aKey); }
 		public static bool GetMouseButton(int aButton)		{ return false; }
 		public static bool GetMouseButtonDown(int aButton)	{ return false; }
-		public static string[] GetJoystickNames()			{ return new string[0]; }
+		public static string[] GetJoystickNames()			{ return sJoysticks.ToArray(); }
 
 		public static float GetAxis(string aAxisName)
 		{
@@ -61,18 +63,30 @@ namespace UnityEngine
 			sAxes[aAxisName] = aValue;
 		}
 
+		/// <summary>
+		/// Attaches a pad of that name, or detaches it: its entry in GetJoystickNames turns empty.
+		/// </summary>
+		public static void SetJoystick(string aName, bool aAttached)
+		{
+			if (aAttached)
+				sJoysticks.Add(aName);
+			else if (sJoysticks.Contains(aName))
+				sJoysticks[sJoysticks.IndexOf(aName)] = string.Empty;
+		}
+
 		static bool Since(Dictionary<KeyCode, int> aKeys, KeyCode aKey)
 		{
 			int tFrame;
 			return aKeys.TryGetValue(aKey, out tFrame) && tFrame == Time.frameCount;
 		}
 
-		// Lets go of every key and axis.
+		// Lets go of every key and axis and detaches every pad.
 		internal static void Reset()
 		{
 			sHeld.Clear();
 			sReleased.Clear();
 			sAxes.Clear();
+			sJoysticks.Clear();
 		}
 	}
 
