@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NGameConstants;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
@@ -75,36 +76,68 @@ public class PauseEmojiInputTests
 			NetworkClient tHost		= tManager.client;
 			tManager.StartClient();
 			tManager.client			= tHost;
-			GameObject tWheelParent = new GameObject("EmojiWheel");
-			tWheelParent.AddComponent<TweenAlpha>();
-			GameObject tWheelGo = new GameObject("Wheel");
-			tWheelGo.SetActive(false);
-			tWheelGo.transform.parent = tWheelParent.transform;
-			EmojiWheel tWheel = tWheelGo.AddComponent<EmojiWheel>();
-			FloatEmoji tFloat = new GameObject("FloatEmoji").AddComponent<FloatEmoji>();
-			TestSupport.Link(tFloat, "mAlphaTween", "mPositionTween", "mSpriteComp");
-			TestSupport.Set(tWheel, "mFloatPrefab", tFloat);
-			TestSupport.Set(tWheel, "mEmojiPoolSize", 4);
-			TestSupport.Link(tWheel, "mEmojiPoolWidget", "mParent", "mCenterWidget", "HighlightUiSprite", "CenterUiSprite");
-			List<UIWidget> tSeats = Enumerable.Range(0, 4).Select(i => new GameObject("Seat" + i).AddComponent<UIWidget>()).ToList();
-			TestSupport.Set(tWheel, "mAnchors", tSeats);
-			TestSupport.Set(tWheel, "mDisplayedSprites", new List<UI2DSprite>());
-			List<Sprite> tInsults = Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i)).ToList();
-			TestSupport.Set(tWheel, "mInsultEmojis", tInsults);
-			tWheelGo.SetActive(true);
-			EngineLoop.RunFrame();
+			List<UIWidget> tSeats	= NewEmojiWheel();
 
 			Input.SetKey(KeyCode.Alpha2, true);
 			EngineLoop.RunFrame();
 
 			FloatEmoji[] tShown = tSeats[3].GetComponentsInChildren<FloatEmoji>();
 			Assert.Equal(3, tShown.Length);
-			Assert.All(tShown, aEmoji => Assert.Contains(aEmoji.mSpriteComp.sprite2D, tInsults));
+			Assert.All(tShown, aEmoji => Assert.Contains(aEmoji.mSpriteComp.sprite2D, Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i))));
 		}
 		finally
 		{
 			UnityEngine.Networking.NetworkManager.Shutdown();
 		}
+	}
+
+	// In Each mode local player 1's pad places an emoji at that player's seat.
+	[Fact]
+	public void InEachModeLocalPlayerOnesPadFloatsAnEmojiAtTheirSeat()
+	{
+		OnlineTests.NewHost();
+		try
+		{
+			List<UIWidget> tSeats = NewEmojiWheel();
+
+			// Blue is local player 1 in Each mode, as the setup screen leaves it; pad 1 is that player's.
+			TestSupport.Set(GeneralManager.Instance, "mPlayersLocalNumbers", new Dictionary<EPlayerColor, int>());
+			GeneralManager.Instance.RegisterLocalPlayer(EPlayerColor.Blue);
+			GeneralManager.Instance.CurrentInputControlMode = EInputControlMode.Each;
+			Input.SetAxis("Triggers_P1", 1f);
+			Input.SetAxis("RHorizontal_P1", 1f);
+			EngineLoop.RunFrame();
+			Input.SetAxis("Triggers_P1", 0f);
+			EngineLoop.RunFrame();
+			Assert.Equal(1, tSeats[0].transform.childCount);
+		}
+		finally
+		{
+			UnityEngine.Networking.NetworkManager.Shutdown();
+		}
+	}
+
+	// The emoji wheel as the game scene holds it, with its four seats.
+	static List<UIWidget> NewEmojiWheel()
+	{
+		GameObject tWheelParent = new GameObject("EmojiWheel");
+		tWheelParent.AddComponent<TweenAlpha>();
+		GameObject tWheelGo = new GameObject("Wheel");
+		tWheelGo.SetActive(false);
+		tWheelGo.transform.parent = tWheelParent.transform;
+		EmojiWheel tWheel = tWheelGo.AddComponent<EmojiWheel>();
+		FloatEmoji tFloat = new GameObject("FloatEmoji").AddComponent<FloatEmoji>();
+		TestSupport.Link(tFloat, "mAlphaTween", "mPositionTween", "mSpriteComp");
+		TestSupport.Set(tWheel, "mFloatPrefab", tFloat);
+		TestSupport.Set(tWheel, "mEmojiPoolSize", 4);
+		TestSupport.Link(tWheel, "mEmojiPoolWidget", "mParent", "mCenterWidget", "HighlightUiSprite", "CenterUiSprite");
+		List<UIWidget> tSeats = Enumerable.Range(0, 4).Select(i => new GameObject("Seat" + i).AddComponent<UIWidget>()).ToList();
+		TestSupport.Set(tWheel, "mAnchors", tSeats);
+		TestSupport.Set(tWheel, "mDisplayedSprites", new List<UI2DSprite>());
+		TestSupport.Set(tWheel, "mInsultEmojis", Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i)).ToList());
+		tWheelGo.SetActive(true);
+		EngineLoop.RunFrame();
+		return tSeats;
 	}
 
 	// Online, input is cut at once but given back only after a short hold.
