@@ -83,7 +83,7 @@ public class PauseEmojiInputTests
 
 			FloatEmoji[] tShown = tSeats[3].GetComponentsInChildren<FloatEmoji>();
 			Assert.Equal(3, tShown.Length);
-			Assert.All(tShown, aEmoji => Assert.Contains(aEmoji.mSpriteComp.sprite2D, Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i))));
+			Assert.All(tShown, aEmoji => Assert.Contains(aEmoji.mSpriteComp.sprite2D, InsultEmojis()));
 		}
 		finally
 		{
@@ -134,10 +134,15 @@ public class PauseEmojiInputTests
 		List<UIWidget> tSeats = Enumerable.Range(0, 4).Select(i => new GameObject("Seat" + i).AddComponent<UIWidget>()).ToList();
 		TestSupport.Set(tWheel, "mAnchors", tSeats);
 		TestSupport.Set(tWheel, "mDisplayedSprites", new List<UI2DSprite>());
-		TestSupport.Set(tWheel, "mInsultEmojis", Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i)).ToList());
+		TestSupport.Set(tWheel, "mInsultEmojis", InsultEmojis());
 		tWheelGo.SetActive(true);
 		EngineLoop.RunFrame();
 		return tSeats;
+	}
+
+	static List<Sprite> InsultEmojis()
+	{
+		return Enumerable.Range(0, 4).Select(i => Resources.Load<Sprite>("Emojis/insult" + i)).ToList();
 	}
 
 	// Online, input is cut at once but given back only after a short hold.
