@@ -33,7 +33,7 @@ public class EventDatabaseTests
 		return mChecker.mEventManager;
 	}
 
-	static string Logged(Action aAction)
+	internal static string Logged(Action aAction)
 	{
 		TextWriter tOut = Console.Out, tError = Console.Error;
 		StringWriter tLog = new StringWriter();

@@ -77,10 +77,12 @@ public class OnlineTests
 	// Each clicks ready at its slot, and the match starts; each machine's copy of the loading scene
 	// starts online mode there, the joiner's, then the host's. In Prologue_Start the joiner reports
 	// the scene as its own GeneralManager does (this process holds the host's), and the setup's
-	// preparation sets the players. Gives the host and the joiner, the host acting.
+	// preparation sets the players. The game's trace of its online requests is on. Gives the host
+	// and the joiner, the host acting.
 	static NetworkClient[] MatchOfTwo(bool aKickAThird = false)
 	{
 		LobbyManager_Specific tLobby = NewLobby();
+		TestSupport.Set(GeneralManager.Instance, "iDebug_PrintOnlineRpcRequests", true);
 		tLobby.CreateMatchWithNameId();
 		EngineLoop.Run(2);
 		NetworkClient[] tMachines = { tLobby.client, tLobby.StartClient() };
@@ -166,13 +168,15 @@ public class OnlineTests
 	}
 
 	// Each machine acknowledges the preparation's call to set the players, so its RPC fence comes
-	// down and the setup goes on with two players.
+	// down and the setup goes on with two players to the game modes. The server's steps are asked
+	// for once, by the host, not once more as each machine runs their RPCs.
 	[Fact]
 	public void TwoMachinesMeetInAMatchAndStartThePrologueWithAPlayerEach()
 	{
 		try
 		{
-			NetworkClient[] tMachines = MatchOfTwo();
+			NetworkClient[] tMachines = null;
+			string tTrace = EventDatabaseTests.Logged(() => tMachines = MatchOfTwo());
 
 			Assert.Equal("Prologue_Start", SceneManager.GetActiveScene().name);
 			OnlinePlayer[] tPlayers = Object.FindObjectsOfType<OnlinePlayer>();
@@ -181,6 +185,8 @@ public class OnlineTests
 			Assert.Equal(2, GeneralManager.Instance.GetNumberOfUniqueOnlinePlayers());
 			Assert.False(TestSupport.Get<ControlledRpcTracker>(tPlayers[0], "tracker").IsRPCFenceActive());
 			Assert.Equal(2, PlayerPrefs.GetInt("Players"));
+			Assert.True(PrepareGameManager.Instance.GameModesParent.activeSelf);
+			Assert.Equal(new[] { ">>R>> Send RESET callback (0)", ">>R>> Send RESET callback (ONLY SERVER) (0)" }, tTrace.Split('\n').Select(aLine => aLine.TrimEnd('\r')).Where(aLine => aLine.StartsWith(">>R>>")));
 			Assert.Empty(EngineLoop.Exceptions);
 		}
 		finally

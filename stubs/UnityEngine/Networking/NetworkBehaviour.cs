@@ -2,7 +2,8 @@
 // server's copy of an object and each machine's copy of it are the same object, found by netId.
 // A player is local to the machine the process acts as (the manager's client). Commands and RPCs
 // are encoded by the caller into a NetworkWriter; the send decodes those bytes and runs the
-// delegate registered for the message's hash on the object the netId names.
+// delegate registered for the message's hash on the object the netId names. While an RPC runs as a
+// machine other than the host's, the object is that machine's copy and is not the server's.
 using System;
 using System.Collections.Generic;
 
@@ -15,10 +16,11 @@ namespace UnityEngine.Networking
 
 		private NetworkInstanceId mNetId;
 		internal NetworkConnection mConnectionToClient;
+		internal static bool mInClientRpc;
 
 		public NetworkInstanceId netId { get { return mNetId; } }
 
-		internal bool isServer			{ get { return NetworkServer.active && mNetId.Value != 0; } }
+		internal bool isServer			{ get { return NetworkServer.active && mNetId.Value != 0 && !mInClientRpc; } }
 		internal bool hasAuthority		{ get { return isLocalPlayer || (isServer && mConnectionToClient == null); } }
 
 		internal bool isLocalPlayer
@@ -177,12 +179,16 @@ namespace UnityEngine.Networking
 
 		/// <summary>
 		/// Runs the message as aMachine, then acts again as the machine before, if it still is one.
+		/// An RPC run as another machine than the host's sees no server's copy.
 		/// </summary>
 		private static void DispatchAs(NetworkManager aManager, NetworkClient aMachine, NetworkWriter aWriter, short aMsgType, Dictionary<(Type, int), CmdDelegate> aTable, string aName)
 		{
 			NetworkClient tActing = aManager.client;
+			bool tInClientRpc = NetworkIdentity.mInClientRpc;
 			aManager.client = aMachine;
+			NetworkIdentity.mInClientRpc = aMsgType == MsgType.Rpc && aMachine != aManager.mClients[0];
 			NetworkIdentity.Dispatch(aWriter, aMsgType, aTable, aName);
+			NetworkIdentity.mInClientRpc = tInClientRpc;
 			if (aManager.mClients.Contains(tActing))
 			{
 				aManager.client = tActing;
