@@ -77,7 +77,7 @@ public class AssetSelectPanel : MonoBehaviour {
         string name = button.name.Substring(11);
         int buttonIdx = int.Parse(name);
         int elementIdx = buttonIdx + (currPageIdx * ELEMENTS_PER_PAGE);
-        actionSelect(elementIdx, loadedNames[elementIdx]);
+        actionSelect(elementIdx, loadedNames != null ? loadedNames[elementIdx] : null);
         // The select callback runs before the panel hides.
         this.gameObject.SetActive(false);
     }
@@ -191,9 +191,9 @@ public class AssetSelectPanel : MonoBehaviour {
                 else keyNav.onDown = createBtnGo;
             }
             else { // Get the button at the same column in the row below
-                // With a partial second row, i + 5 can be a hidden slot beyond lastActiveIdx; its
-                // isEnabled flag is kept from an earlier page.
-                if (uiButtons[i + buttonsPerRow].isEnabled) keyNav.onDown = buttons[i + buttonsPerRow];
+                // With a partial second row, i + 5 can be a hidden slot beyond lastActiveIdx, whose
+                // isEnabled flag is kept from an earlier page, so only shown slots are taken.
+                if (i + buttonsPerRow <= lastActiveIdx && uiButtons[i + buttonsPerRow].isEnabled) keyNav.onDown = buttons[i + buttonsPerRow];
                 else if (prevPageBtn.isEnabled) keyNav.onDown = prevPage;
                 else if (nextPageBtn.isEnabled) keyNav.onDown = nextPage;
                 else keyNav.onDown = createBtnGo;
