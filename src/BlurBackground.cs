@@ -12,6 +12,7 @@ public class BlurBackground : MonoBehaviour {
 
 	Camera mThisCamera;
 	UIPanel mPanel;
+	RenderTexture mBlurRenderTexture;
 
 	/// <summary>
 	/// The object starts inactive and is switched on only while a build or fade coroutine is
@@ -52,7 +53,15 @@ public class BlurBackground : MonoBehaviour {
 			yield break;
 
 		// The render target is sized to the root panel, so the capture matches the UI resolution.
+		if (mBlurRenderTexture != null) {
+			mThisCamera.enabled = false;
+			if (mThisCamera.targetTexture == mBlurRenderTexture)
+				mThisCamera.targetTexture = null;
+			mBlurRenderTexture.Release ();
+			Destroy (mBlurRenderTexture);
+		}
 		RenderTexture lTexture = new RenderTexture ((int)mPanel.width, (int)mPanel.height, 0);
+		mBlurRenderTexture = lTexture;
 		BlurMaterial.SetTexture ("_MainTex", lTexture);
 		BlurTexture.mainTexture = lTexture;
 
@@ -140,5 +149,9 @@ public class BlurBackground : MonoBehaviour {
 	void OnDestroy () 
 	{
 		Instance = null;
+		if (mBlurRenderTexture != null) {
+			mBlurRenderTexture.Release ();
+			Destroy (mBlurRenderTexture);
+		}
 	}
 }

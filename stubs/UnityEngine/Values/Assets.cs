@@ -137,6 +137,9 @@ namespace UnityEngine
 			width = aWidth;
 			height = aHeight;
 		}
+
+		// No GPU memory stands behind the stand-in's texture.
+		public void Release() { }
 	}
 
 	public class Sprite : Object
