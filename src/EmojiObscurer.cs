@@ -4,6 +4,8 @@ public class EmojiObscurer : MonoBehaviour {
 
 	public EmojiWheel EmojiWheel;
 
+	private bool referenced;
+
 	/// <summary>
 	/// Active only in online mode; while enabled it holds one reference on the emote wheel,
 	/// released in OnDisable.
@@ -18,14 +20,16 @@ public class EmojiObscurer : MonoBehaviour {
 		if(EmojiWheel != null)
 		{
 			EmojiWheel.ChangeReferenceUp();
+			referenced = true;
 		}
 	}
 
 	void OnDisable()
 	{
-		if(EmojiWheel != null)
+		if(referenced && EmojiWheel != null)
 		{
 			EmojiWheel.ChangeReferenceDown();
 		}
+		referenced = false;
 	}
 }
