@@ -101,7 +101,7 @@ public class EmojiWheel : MonoBehaviour
 
 	/// <summary>
 	/// Lowest local colour index, used as the anchor and emoji set for shared, mouse and keyboard
-	/// input. Only ever decreases, because Min is taken against the current value.
+	/// input. Recomputed on each call to GetControllerNumbers; stays 3 when no colour is local.
 	/// </summary>
 	private int mSharePlayer = 3;
 
@@ -330,6 +330,7 @@ public class EmojiWheel : MonoBehaviour
 
 	private void GetControllerNumbers()
 	{
+		mSharePlayer = 3;
 		for (int i = 0; i <= 3; i++)
 		{
 			int playerLocalNumber = GeneralManager.Instance.GetPlayerLocalNumber((NGameConstants.EPlayerColor)i, true);
