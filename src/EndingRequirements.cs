@@ -102,6 +102,7 @@ public class EndingRequirements : MonoBehaviour
 	internal void OnEventSelect(string eventName)
 	{
 		SelectEvent(eventName);
+		ReloadContinuityButtons(eventName);
 	}
 	#endregion
 
@@ -164,7 +165,7 @@ public class EndingRequirements : MonoBehaviour
 
 			// Characters are stored by uppercase id; "NONE" stands for the player choosing no
 			// companion ("myself").
-			string[] requiredCharacters = requirements.cNpcsChosenForProm;
+			string[] requiredCharacters = requirements.cNpcsChosenForProm ?? new string[0];
 			if(requiredCharacters != null)
 			{
 				List<string> charNames = new List<string>(requiredCharacters);
