@@ -80,11 +80,11 @@ public partial class EventManager : MonoBehaviour {
 			case "CURRENTPLAYERNAME":
 				// Replacements run from the last match to the first, so changing the length of the
 				// text never shifts the start indexes still waiting to be processed.
-				aText = aText.Substring(0, tmpWordBeginningIndexes[tmpWordIndex]) + GameConstants.GetColorTagForPlayer(aForceCurrentPlayer ? aForcedPlayer : GameManager.Instance.CurrentPlayerColor) + GameManager.Instance.GetCurrentPlayerName() + "[-]" + aText.Substring(tmpWordBeginningIndexes[tmpWordIndex] + tmpWordLengths[tmpWordIndex] + 2);
+				aText = aText.Substring(0, tmpWordBeginningIndexes[tmpWordIndex]) + GameConstants.GetColorTagForPlayer(aForceCurrentPlayer ? aForcedPlayer : GameManager.Instance.CurrentPlayerColor) + (aForceCurrentPlayer ? GameManager.Instance.GetPlayerNameByColor(aForcedPlayer) : GameManager.Instance.GetCurrentPlayerName()) + "[-]" + aText.Substring(tmpWordBeginningIndexes[tmpWordIndex] + tmpWordLengths[tmpWordIndex] + 2);
 				break;
 			//Change name of current player depending on game manager, this all caps version is used for rpc variables
 			case "CURRENTPLAYERNAMECAPS":
-				aText = aText.Substring(0, tmpWordBeginningIndexes[tmpWordIndex]) + GameConstants.GetColorTagForPlayer(aForceCurrentPlayer ? aForcedPlayer : GameManager.Instance.CurrentPlayerColor) + GameManager.Instance.GetCurrentPlayerName().ToUpper() + "[-]" + aText.Substring(tmpWordBeginningIndexes[tmpWordIndex] + tmpWordLengths[tmpWordIndex] + 2);
+				aText = aText.Substring(0, tmpWordBeginningIndexes[tmpWordIndex]) + GameConstants.GetColorTagForPlayer(aForceCurrentPlayer ? aForcedPlayer : GameManager.Instance.CurrentPlayerColor) + (aForceCurrentPlayer ? GameManager.Instance.GetPlayerNameByColor(aForcedPlayer) : GameManager.Instance.GetCurrentPlayerName()).ToUpper() + "[-]" + aText.Substring(tmpWordBeginningIndexes[tmpWordIndex] + tmpWordLengths[tmpWordIndex] + 2);
 				break;
 			//Change name of any random player depending on game manager depending on active players
 			case "ANYPLAYERNAME":
