@@ -606,6 +606,13 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                         allGood = false;
                     }
 
+                    if( lIsRestrictionValid == true && lTempArray.Length < 2 )
+                    {
+                        Debug.LogError( "ERROR restriction has no value : " + cells[1] + " in " + lLocation );
+                        allGood = false;
+                        lIsRestrictionValid = false;
+                    }
+
                     if( lIsRestrictionValid == true )
                     {
                         bool lIsEqual = true;
@@ -1209,6 +1216,8 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                 else
                 {
                     Debug.LogWarning( "Warning, scene does not have dialogue. In " + lLocation + " -> " + cells[0] );
+                    Array.Resize( ref cells, 3 );
+                    cells[2] = string.Empty;
                 }
 
                 // Speaker rows produce one scene each. NARRATOR may speak with any layout,
