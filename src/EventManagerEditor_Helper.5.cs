@@ -523,8 +523,8 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
     /// <summary>
     /// Links events into chains from mContinuitiesBuffer, which maps an event name to up to four
     /// "Name:bool" entries. Entry position 0–3 selects the Option1Success, Option1Failure,
-    /// Option2Success or Option2Failure slot. Returns false if any link cannot be resolved or if
-    /// branches from one start differ in length.
+    /// Option2Success or Option2Failure slot. Returns false if any link cannot be resolved, if the
+    /// links form a loop or if branches from one start differ in length.
     /// </summary>
     private bool CheckAndSetContinuities(EventManager aEventManager)
     {
@@ -690,8 +690,8 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
                 while (!finishedInSearch)
                 {
                     // A parent is any event whose initialized continuity slots point at the
-                    // current event. Every parent found is queued, so branching chains are
-                    // explored one path at a time.
+                    // current event. Every parent found is queued once per step, so branching
+                    // chains are explored one path at a time.
                     noParent = true;
                     for (int t = 0; t < continuityAll.Count; t++)
                     {
@@ -705,6 +705,27 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
 
 
                                 noParent = false;
+                                // A valid chain cannot be longer than the number of linked events,
+                                // so a longer walk means the links form a loop.
+                                if (step + 1 > continuityAll.Count)
+                                {
+                                    processWithoutErrors = false;
+                                    Debug.LogError("ERROR! Continuity loop found at event: " + aEventManager.Events[continuityAll[t]].EventName);
+                                    continue;
+                                }
+                                bool alreadyQueued = false;
+                                for (int h = 0; h < parentsHistory.Count; h++)
+                                {
+                                    if (parentsHistory[h] == continuityAll[t] && parentsHistorySteps[h] == step + 1)
+                                    {
+                                        alreadyQueued = true;
+                                        break;
+                                    }
+                                }
+                                if (alreadyQueued)
+                                {
+                                    continue;
+                                }
                                 parentsToTalkAbout.Add(continuityAll[t]);
                                 parentsStepsToTalkAbout.Add(step + 1);
 
