@@ -330,7 +330,7 @@ public partial class EventManagerEditor_Helper : MonoBehaviour
 						l_name_in_db = l_name_in_db.Substring( 6 );
 					}
 
-					if ( l_name_in_db == txt_[1].ToUpper() )
+					if ( l_name_in_db.Replace( " ", string.Empty ) == txt_[1].ToUpper() )
 					{
 						l_event_found_in_db_index = j;
 						break;
