@@ -100,6 +100,10 @@ public class FaderManager : MonoBehaviour
                 // single client is not wanted there.
                 Time.timeScale = 0.001f;
             }
+            else
+            {
+                aAlsoStopTimeScale = false;
+            }
         }
 
         float lAlpha = mFader.alpha;
@@ -169,6 +173,10 @@ public class FaderManager : MonoBehaviour
             if(GeneralManager.Instance == null || GeneralManager.Instance.IsInOnlineMode == false)
             {
                 Time.timeScale = 0.001f;
+            }
+            else
+            {
+                aAlsoStopTimeScale = false;
             }
         }
 
@@ -298,6 +306,10 @@ public class FaderManager : MonoBehaviour
             {
                 Time.timeScale = 0.001f;
             }
+            else
+            {
+                aAlsoStopTimeScale = false;
+            }
         }
 
         float lAlpha = mFader.alpha;
@@ -377,6 +389,10 @@ public class FaderManager : MonoBehaviour
             if(GeneralManager.Instance == null || GeneralManager.Instance.IsInOnlineMode == false)
             {
                 Time.timeScale = 0.001f;
+            }
+            else
+            {
+                aAlsoStopTimeScale = false;
             }
         }
 
