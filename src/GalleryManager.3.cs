@@ -136,8 +136,8 @@ public partial class GalleryManager : MonoBehaviour
         }
 
 
-        // Each thumbnail snaps to the slot with the same child index.
-        for (int i = 0; i < GalleryImagesAdjusts.Length; i++)
+        // Each thumbnail that has a slot snaps to the slot with the same child index.
+        for (int i = 0; i < GalleryImagesReferences.Length; i++)
             GalleryImagesAdjusts[i].SetReferenceWidget(GalleryImagesReferences[i], false, false);
 
         // Transition images start hidden.
