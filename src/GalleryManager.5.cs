@@ -259,8 +259,8 @@ public partial class GalleryManager : MonoBehaviour
         }
         // The underline goes under the label for the current page, found by reversing the index:
         // with 3 pages, page 0 maps to label 2. It is skipped when that label index is past the
-        // label array.
-        if (mMaxPages - mCurrentPage - 1 < PageLabels.Length)
+        // label array or below zero.
+        if (mMaxPages - mCurrentPage - 1 >= 0 && mMaxPages - mCurrentPage - 1 < PageLabels.Length)
             PageLabelsLine.localPosition = PageLabels[mMaxPages - mCurrentPage - 1].transform.localPosition - Vector3.up * PageLabels[mCurrentPage].height * 0.3f;
 
         PageNavigationUp.height = PageNavigationDown.height;
