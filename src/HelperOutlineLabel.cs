@@ -3,7 +3,7 @@ using UnityEngine;
 public class HelperOutlineLabel : MonoBehaviour
 {
 	UILabel mLabel;
-	bool mIsListening;
+	bool mIsListening = true;
 	void OnEnable()
 	{
 		if(mLabel == null)
