@@ -172,10 +172,11 @@ public class InputManager : MonoBehaviour
 
 	private void Awake()
 	{
-		// A duplicate returns before it can overwrite Instance. It is not destroyed here, so it
-		// stays in the scene and keeps running Update and LateUpdate.
+		// A duplicate returns before it can overwrite Instance. Its component is destroyed here so
+		// it never runs Update or LateUpdate.
 		if (FindObjectsOfType<InputManager>().Length > 1)
 		{
+			Destroy(this);
 			return;
 		}
 
