@@ -94,6 +94,9 @@ public class LocalizationBundleLoader
                 // swapped in later by PrepareGameManager.
                 PrepareGameManager.Instance.Bg_LoveInterests = ab.LoadAsset("PROLOGUE3_background" + suffix, typeof(Sprite)) as Sprite;
                 PrepareGameManager.Instance.BgSprite.transform.Find("LoveInterests").Find("Liam").GetComponent<UI2DSprite>().sprite2D = ab.LoadAsset("PROLOGUE3_liam" + suffix, typeof(Sprite)) as Sprite;
+
+                // Release the bundle but keep the sprites already taken from it
+                ab.Unload(false);
             }
             else
             {
@@ -145,6 +148,7 @@ public class LocalizationBundleLoader
                 // The cover is found by object name, so it must be active in the scene when this
                 // runs. GameObject.Find does not see inactive objects.
                 GameObject.Find("QuizCover").GetComponent<UI2DSprite>().sprite2D = ab.LoadAsset("Monster Prom UI_PopQuiz_Magazine" + suffix, typeof(Sprite)) as Sprite;
+                ab.Unload(false);
             }
             else
             {
@@ -207,6 +211,7 @@ public class LocalizationBundleLoader
                         ui2DSprite.sprite2D = spriteToSet;
                     }
                 }
+                ab.Unload(false);
             }
             else
             {
@@ -424,6 +429,9 @@ public class LocalizationBundleLoader
                 GameManager.Instance.Loc_Library_Scam_Red_BG_CH = ab.LoadAsset("library_scam_red" + suffix, typeof(Sprite)) as Sprite;
                 GameManager.Instance.Loc_Library_Scam_Yellow_BG_CH = ab.LoadAsset("library_scam_yellow" + suffix, typeof(Sprite)) as Sprite;
                 GameManager.Instance.Loc_secretending_liam_promking_CH = ab.LoadAsset("secretending_liam_promking" + suffix, typeof(Sprite)) as Sprite;
+
+                // Release the bundle but keep the sprites already taken from it
+                ab.Unload(false);
             }
             else
             {
@@ -476,6 +484,7 @@ public class LocalizationBundleLoader
                 // This repeats the Find for the same object instead of reusing creditsGO. Both
                 // lines need CreditsAnimationSprite to be active.
                 GameObject.Find("CreditsAnimationSprite").transform.Find("Detail").GetComponent<UI2DSprite>().sprite2D = ab.LoadAsset("0_Detail" + suffix, typeof(Sprite)) as Sprite;
+                ab.Unload(false);
             }
             else
             {

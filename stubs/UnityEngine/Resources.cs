@@ -110,5 +110,7 @@ namespace UnityEngine
 		}
 
 		public T LoadAsset<T>(string aName) where T : Object { return (T)LoadAsset(aName, typeof(T)); }
+
+		public void Unload(bool aUnloadAllLoadedObjects) { }
 	}
 }
