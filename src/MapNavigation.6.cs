@@ -547,6 +547,11 @@ public partial class MapNavigation : MonoBehaviour {
       lPresentItem = CalculatePresentItemToGet( GeneralManager.Instance.IsPresentBonestormUnlocked, GeneralManager.Instance.IsPresentValerieUnlocked );
     }
     if( lPresentItem == string.Empty ) {
+      if( mAnimatedPresentSprite != null ) {
+        DestroyImmediate( mAnimatedPresentSprite );
+        mAnimatedPresentSprite = null;
+      }
+      mShopPresentOpened = true;
       mShopWaitingForAction = true;
       mShopFinalAction = true;
       yield break;
