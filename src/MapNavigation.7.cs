@@ -7,8 +7,8 @@ public partial class MapNavigation : MonoBehaviour
 {
 	/// <summary>
 	/// Picks a random present from ShopChristmasPresentItems. Left out are items already given this
-	/// run, valeriedate near the end of the game, items whose unlock flag is false, and valeriedate
-	/// while any player holds lorecoupon.
+	/// run, valeriedate, drawing, caganer and mindcontrol near the end of the game, items whose
+	/// unlock flag is false, and valeriedate while any player holds lorecoupon.
 	/// </summary>
 	public string CalculatePresentItemToGet(bool aIsBonestormUnlocked, bool aIsValerieDateUnlocked)
 	{
@@ -25,7 +25,7 @@ public partial class MapNavigation : MonoBehaviour
 		{
 			if (lPresentItemList.Contains("valeriedate")) lPresentItemList.Remove("valeriedate");
 		}
-		else if (GameManager.Instance.CurrentTurn >= GameManager.Instance.TurnsCount - 4)
+		if (GameManager.Instance.CurrentTurn >= GameManager.Instance.TurnsCount - 4)
 		{
 			if (lPresentItemList.Contains("drawing")) lPresentItemList.Remove("drawing");
 			if (lPresentItemList.Contains("caganer")) lPresentItemList.Remove("caganer");
