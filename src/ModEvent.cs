@@ -245,7 +245,7 @@ public class ModEvent : EventManager.CEventFlow
 		}
 		else
 		{
-			for(int i = 1; i < this.continuations.Length; i++)
+			for(int i = 0; i < this.continuations.Length; i++)
 			{
 				if(this.continuations[i] == eventName)
 				{
@@ -332,13 +332,12 @@ public class ModEvent : EventManager.CEventFlow
 		this.EventScenes = prevEventScenes.ToArray();
 
 		// Branch starts at or after the insertion point shift up by one so they still point at the
-		// same scenes. A 9999 sentinel also becomes 10000, which still compares unequal to the
-		// real scenes but no longer equals 9999.
+		// same scenes. A 9999 sentinel is left as it is.
 		if (this.IndexSceneOfOption1Success >= sceneIdx)
 		{
 			this.IndexSceneOfOption1Success++;
 		}
-		if (this.IndexSceneOfOption1Failure >= sceneIdx)
+		if (this.IndexSceneOfOption1Failure >= sceneIdx && this.IndexSceneOfOption1Failure != 9999)
 		{
 			this.IndexSceneOfOption1Failure++;
 		}
@@ -346,7 +345,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			this.IndexSceneOfOption2Success++;
 		}
-		if (this.IndexSceneOfOption2Failure >= sceneIdx)
+		if (this.IndexSceneOfOption2Failure >= sceneIdx && this.IndexSceneOfOption2Failure != 9999)
 		{
 			this.IndexSceneOfOption2Failure++;
 		}
@@ -418,20 +417,20 @@ public class ModEvent : EventManager.CEventFlow
 
 
 		// Mirrors the shift in InsertSceneAtIndex. Removing the first scene of a branch makes its
-		// start point at the scene that followed it. A 9999 sentinel drifts to 9998.
-		if (this.IndexSceneOfOption1Success >= sceneIdx)
+		// start point at the scene that followed it. A 9999 sentinel is left as it is.
+		if (this.IndexSceneOfOption1Success > sceneIdx)
 		{
 			this.IndexSceneOfOption1Success--;
 		}
-		if (this.IndexSceneOfOption1Failure >= sceneIdx)
+		if (this.IndexSceneOfOption1Failure > sceneIdx && this.IndexSceneOfOption1Failure != 9999)
 		{
 			this.IndexSceneOfOption1Failure--;
 		}
-		if (this.IndexSceneOfOption2Success >= sceneIdx)
+		if (this.IndexSceneOfOption2Success > sceneIdx)
 		{
 			this.IndexSceneOfOption2Success--;
 		}
-		if (this.IndexSceneOfOption2Failure >= sceneIdx)
+		if (this.IndexSceneOfOption2Failure > sceneIdx && this.IndexSceneOfOption2Failure != 9999)
 		{
 			this.IndexSceneOfOption2Failure--;
 		}
@@ -468,10 +467,10 @@ public class ModEvent : EventManager.CEventFlow
 	internal void RenameItem(string from, string to)
 	{
 		NGameConstants.EEventRestrictionType refType = NGameConstants.EEventRestrictionType.Item;
-		// The item is replaced only when the event does not already have a restriction for the old
-		// name. Renaming to null or empty removes every restriction.
+		// The item is replaced only when the event has a restriction for the old name. Renaming
+		// to null or empty removes every restriction.
 		bool hasAlreadyRestriction = HasRestriction(refType, from);
-        if (hasAlreadyRestriction == false)
+        if (hasAlreadyRestriction == true)
 		{
 			if(String.IsNullOrEmpty(to) == false)
 			{
@@ -564,7 +563,7 @@ public class ModEvent : EventManager.CEventFlow
 				modScene.isClosure = false;
 				// Scenes that leave the closure get the default background back, so the closure
 				// image does not stay on normal scenes.
-				if(oldClosureStartIdx <= sceneIdx)
+				if(0 <= oldClosureStartIdx && oldClosureStartIdx <= sceneIdx)
 				{
 					modScene.backgroundId = "GENERIC_BG_BRIGHT";
 				}
@@ -1269,8 +1268,8 @@ public class ModEvent : EventManager.CEventFlow
 		List<ModEvent> modEvents = ModController.instance.GetEvents();
 		for(int i = 0; i < modEvents.Count; i++)
 		{
-			// The private overload matches the name against the same slots the public
-			// HasContinuation considers.
+			// The private overload matches the name against every follow-up slot the event
+			// type uses.
 			bool hasContinuation = modEvents[i].HasContinuation(EventName);
 			if(hasContinuation == true)
 			{
