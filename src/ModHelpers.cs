@@ -375,7 +375,7 @@ public static class ModHelpers
         internal static void RemoveCharacter(List<ModCharacterData> layout, string characterName)
         {
             var charIndex = layout.FindIndex(x => x.name == characterName);
-            if (0 < charIndex)
+            if (0 <= charIndex)
             {
                 var newData = new ModCharacterData();
                 layout[charIndex] = newData;
@@ -522,6 +522,8 @@ public static class ModHelpers
                 var distances = new List<int>();
                 nodesToProcess.Add(uninitializedContinuityEvents[i]);
                 distances.Add(1);
+                var path = new HashSet<int> { uninitializedContinuityEvents[i] };
+                var leafNodesPaths = new List<HashSet<int>>();
 
                 var bDone = false;
                 while (!bDone)
@@ -538,9 +540,12 @@ public static class ModHelpers
                             evt.Option2Success_ContinuityIndex == currentLeafNode || evt.Option2Failure_ContinuityIndex == currentLeafNode)
                         {
                             isLeafNode = false;
+                            if (path.Contains(arbitraryIndex))
+                                continue;
                             // Good to follow
                             leafNodesToProcess.Add(arbitraryIndex);
                             leafNodesDistances.Add(currentLength + 1);
+                            leafNodesPaths.Add(new HashSet<int>(path) { arbitraryIndex });
                             nodesToProcess.Add(arbitraryIndex);
                             distances.Add(currentLength + 1);
                         }
@@ -578,6 +583,8 @@ public static class ModHelpers
                         leafNodesToProcess.RemoveAt(0);
                         currentLength = leafNodesDistances[0];
                         leafNodesDistances.RemoveAt(0);
+                        path = leafNodesPaths[0];
+                        leafNodesPaths.RemoveAt(0);
                     }
                     else
                     {
