@@ -93,7 +93,7 @@ using Object = UnityEngine.Object;
                     return null;
                 }
 
-                if (maxWeight < fileSize)
+                if (0 < maxWeight && maxWeight < fileSize)
                 {
                     PopupOk.Instance.ShowPopup(requirementsMessage, NGUIText.Alignment.Center);
                     return null;
