@@ -251,8 +251,8 @@ public class ModParser
                 // OPTION are matched on cols[0] as written, so they must be upper case.
                 string tag = cols[0].ToLower();
 
-                // The header check runs on the raw column. A header must have a second column, or
-                // cols[1] throws.
+                // The header check runs on the raw column. A header without a second column is
+                // treated as an error, so its event is dropped.
                 bool lineIsHeader = cols[0].Contains(">>>");
                 if (skipUntilNewEvent && !lineIsHeader)
                 {
@@ -266,9 +266,17 @@ public class ModParser
                     currEvent = new ModEvent();
                     modEvents.Add(currEvent);
 
-                    rawEventName = cols[1];
-                    currEvent.EventName = eventNamePrefix + rawEventName;
-                    currEvent.eventNameUpperCase = rawEventName.ToUpper();
+                    if (cols.Length < 2)
+                    {
+                        Debug.LogError("ERROR: Syntax error found at line: " + currLineNumber + " text: " + string.Join("\t", cols));
+                        errorDetected = true;
+                    }
+                    else
+                    {
+                        rawEventName = cols[1];
+                        currEvent.EventName = eventNamePrefix + rawEventName;
+                        currEvent.eventNameUpperCase = rawEventName.ToUpper();
+                    }
                 }
                 else if (cols[0].StartsWith("CHOICE_OPTION"))
                 {
@@ -452,9 +460,17 @@ public class ModParser
             {
                 // Next event, restart everything
                 ResetEverything();
-                string secName = secNamePrefix + cols[1];
-                currCondition = new ModSEC(secName);
-                modSECs.Add(currCondition);
+                if (cols.Length < 2)
+                {
+                    Debug.LogError("ERROR: Syntax error found at line: " + currLineNumber + " text: " + string.Join("\t", cols));
+                    errorDetected = true;
+                }
+                else
+                {
+                    string secName = secNamePrefix + cols[1];
+                    currCondition = new ModSEC(secName);
+                    modSECs.Add(currCondition);
+                }
             }
             else if (tag.StartsWith(">event"))
             {
@@ -721,15 +737,16 @@ public class ModParser
 
         currBackground = "NORMAL";
         currLayout = NGameConstants.EEventLayoutType.None;
+        previousCharacters = new List<ModCharacterData>();
 
         // Serialize
         for (int i = 0; i < scenes.Length; i++)
         {
-            // The cast throws if a scene is not a ModScene; the catch below turns that into an
-            // event error.
-            ModScene modScene = (ModScene)scenes[i];
             try
             {
+                // The cast throws if a scene is not a ModScene; the catch below turns that into an
+                // event error.
+                ModScene modScene = (ModScene)scenes[i];
                 int numNpcs = ModHelpers.GetNumberOfNpcs(modScene.SceneLayout);
                 string sceneSpeaker = modScene.WhoSpeaksNPC.ToUpper();
                 bool optionHeaderDetected = SerializeOptionHeadersIfApply(sb, modEvent, i);
