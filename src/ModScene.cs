@@ -236,10 +236,11 @@ public class ModScene : EventManager.CEventFlow.CEventScene {
             }
         }
 
-        // The speaker is renamed even when no layout slot matched, but the dirty flag is set only
-        // when a slot changed.
+        // The speaker is renamed even when no layout slot matched, and that rename also sets the
+        // dirty flag.
         if (this.WhoSpeaksNPC.ToUpper() == fromUpper) {
             this.WhoSpeaksNPC = toUpper;
+            anyChange = true;
         }
         if (anyChange) {
             ModController.instance.SetDirtyEventsFlag();
