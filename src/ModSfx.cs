@@ -24,12 +24,10 @@ public class ModSfx {
     }
 
     /// <summary>
-    /// Returns the part after the first '_', so a mod id or name that itself holds '_' gives the
-    /// wrong part.
+    /// Returns the display name that was stored for this sound.
     /// </summary>
     internal string GetDisplayName() {
-        string[] codenameParts = this.codename.Split ('_');
-        return codenameParts [1];
+        return this.displayName;
     }
 
     internal void Play() {
