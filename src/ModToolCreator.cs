@@ -15,10 +15,18 @@ public class ModToolCreator : MonoBehaviour
 
     void Start()
     {
-        // Callbacks stay registered until WorkshopManager shuts down; UnregisterCallbacks also
-        // removes this handler.
+        // Callbacks stay registered until WorkshopManager shuts down or this component is destroyed;
+        // UnregisterCallbacks also removes this handler.
         WorkshopManager.instance.OnShutdown += UnregisterCallbacks;
         RegisterCallbacks();
+    }
+
+    void OnDestroy()
+    {
+        if (WorkshopManager.instance != null)
+        {
+            UnregisterCallbacks();
+        }
     }
 
     void LateUpdate()
