@@ -45,6 +45,8 @@ public class MoveVertical : MonoBehaviour
         else if (ResetOnEnable)
         {
             mOffset = mOriginalOffset;
+            if (mTransform != null)
+                mTransform.localPosition = new Vector3(mTransform.localPosition.x, mOffset, 0f);
         }
     }
 }
