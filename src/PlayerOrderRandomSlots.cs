@@ -298,6 +298,11 @@ public class PlayerOrderRandomSlots : MonoBehaviour
   #region Callback
   void OnDisable()
   {
+    if(mIsSpinning)
+    {
+      mIsSpinning = false;
+      AudioController.Stop("Game_Slots_loop");
+    }
     mSlotUiSprites.Clear();
     mDarkerUiSprites.Clear();
     mLabels.Clear();
