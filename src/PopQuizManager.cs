@@ -823,7 +823,7 @@ public class PopQuizManager : MonoBehaviour
         // Players answer in mPlayersPlaying order. The last player's answer ends the question.
         if (this.mPlayerIndex < this.mPlayersPlaying.Count - 1)
         {
-            if (GeneralManager.Instance.IsInOnlineMode)
+            if (GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.LocalOnlinePlayer != null)
             {
                 GeneralManager.Instance.LocalOnlinePlayer.Online_InputLockWaitAction_ReachStartPoint();
             }
@@ -967,7 +967,7 @@ public class PopQuizManager : MonoBehaviour
         //Options step show, if not shown before
         if (!this.mShowedOptions)
         {
-            if (GeneralManager.Instance.IsInOnlineMode)
+            if (GeneralManager.Instance.IsInOnlineMode && GeneralManager.Instance.LocalOnlinePlayer != null)
             {
                 GeneralManager.Instance.LocalOnlinePlayer.Online_InputLockWaitAction_ReachStartPoint();
             }
