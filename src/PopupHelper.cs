@@ -19,6 +19,7 @@ public class PopupHelper : MonoBehaviour
 						
 	private YesNoCallbackFunction mYesFunction	= null;
 	private YesNoCallbackFunction mNoFunction	= null;
+	private YesNoCallbackFunction mPendingCallback	= null;
 	
 	private bool mInitialized 				= false;
 	
@@ -155,7 +156,7 @@ public class PopupHelper : MonoBehaviour
 	{
 		if (mYesFunction != null)
 		{
-			mYesFunction();
+			mPendingCallback											= mYesFunction;
 			mYesFunction												= null;
 		}
 		
@@ -165,7 +166,7 @@ public class PopupHelper : MonoBehaviour
 	{
 		if (mNoFunction != null)
 		{
-			mNoFunction();
+			mPendingCallback											= mNoFunction;
 			mNoFunction													= null;
 		}
 		
@@ -192,6 +193,13 @@ public class PopupHelper : MonoBehaviour
 		mIsPopupShowed													= false;
 		
 		this.gameObject.SetActive(false);
+		
+		if (mPendingCallback != null)
+		{
+			YesNoCallbackFunction callback								= mPendingCallback;
+			mPendingCallback											= null;
+			callback();
+		}
 		
 		if (LogoMosaicManager.Instance != null)
 		{
@@ -359,6 +367,6 @@ public class PopupHelper : MonoBehaviour
 	
     void OnDestroy()
     {
-        Instance = null;
+        if (Instance == this) { Instance = null; }
     }
 }
