@@ -91,15 +91,27 @@ public class PopupOkCancel : MonoBehaviour
 
     internal void ShowPopup(string message, System.Action OnConfirm, System.Action OnCancel)
     {
+        bool wasHiding = this.isHiding;
         this.OnConfirm = OnConfirm;
         this.OnCancel = OnCancel;
         this.isHiding = false;
         this.popupMessageLabel.text = message;
 
-        // When already open, the text and callbacks are swapped and the running animation is left
-        // alone.
+        // When already open, the text and callbacks are swapped and a running slide-in is left
+        // alone; a running slide-out is stopped and the box slides back in.
         if (this.gameObject.activeInHierarchy)
+        {
+            if (wasHiding)
+            {
+                StopAllCoroutines();
+                this.popupTween.from = this.popupTween.transform.localPosition;
+                this.popupTween.to = this.screenReference.transform.localPosition;
+                this.popupTween.ResetAndPlayForward();
+                EnableOrDisablePopupButtons(false);
+                StartCoroutine(CoWaitAndEnablePopupButtons(popupTween.duration));
+            }
             return;
+        }
 
         this.defaultNavObject = UICamera.defaultNavigationObject;
         this.hoveredObject = UICamera.hoveredObject;
