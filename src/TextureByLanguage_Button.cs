@@ -18,7 +18,7 @@ public class TextureByLanguage_Button : MonoBehaviour {
 	}
 	UIButton button=GetComponent<UIButton>();
 	// A hover sprite is only expected when the button already uses hover or pressed sprites.
-	if(button.hoverSprite2D!=null || button.pressedSprite2D!=null)
+	if(button!=null && (button.hoverSprite2D!=null || button.pressedSprite2D!=null))
 	{
 		if(ChineseTexture_Hover==null)
 		{
@@ -26,6 +26,7 @@ public class TextureByLanguage_Button : MonoBehaviour {
 		}
 	}
 	NGameConstants.ELanguage curLang=GeneralManager.Instance.GameLanguage;
+	if(button!=null)
 	switch(curLang)
 	{
 	case NGameConstants.ELanguage.Chinese:
@@ -75,6 +76,8 @@ public class TextureByLanguage_Button : MonoBehaviour {
 		if(textureByLanguageHelper!=null)
 		{
 			UIButton button=GetComponent<UIButton>();
+			if(button!=null)
+			{
 			button.normalSprite2D=textureByLanguageHelper.OriginalTexture;
 			button.hoverSprite2D=textureByLanguageHelper.OriginalTexture_Hover;
 			// Pressed and disabled sprites are only overwritten when currently set, so a button
@@ -86,6 +89,7 @@ public class TextureByLanguage_Button : MonoBehaviour {
 			if(button.disabledSprite2D!=null)
 			{
 				button.disabledSprite2D=textureByLanguageHelper.OriginalTexture;
+			}
 			}
 
 			UI2DSprite sprite=GetComponent<UI2DSprite>();
