@@ -59,9 +59,9 @@ public class UIInputSync : MonoBehaviour
 
 	private void OnValidate()
 	{
-		// Runs only while the id is still null, so an id stays fixed once serialized; duplicated
+		// Runs only while the id is still null or empty, so an id stays fixed once serialized; duplicated
 		// objects keep the same id and will sync together.
-		if(mOnlineGuid == null)
+		if(mOnlineGuid == null || mOnlineGuid.Length == 0)
 		{
 			//Generate a guid and store it in 4 ints so it can be serialized
 			byte[] bytes = System.Guid.NewGuid().ToByteArray();
