@@ -23,11 +23,11 @@ public class WorkshopData {
 
         sfxs.AddRange(data.sfxs);
 
-        // Dictionary.Add throws on a key that already exists, so two mods sharing a
-        // speaking-sprite key stop the merge part-way. database is not merged.
+        // A speaking-sprite key that already exists takes the sprite of the mod
+        // merged later. database is not merged.
         data.speakingSprites.ToList().ForEach(x =>
         {
-            speakingSprites.Add(x.Key, x.Value);
+            speakingSprites[x.Key] = x.Value;
         });
     }
 
