@@ -388,7 +388,7 @@ public class WorkshopLoader
 		for( int i = 0; i < secs.Count; ++i ) {
 			// Names are compared in upper case, so matching ignores case.
 			string endingName = secs[i].cSecretEndingName.ToUpper();
-			int eventIndex = events.FindIndex( x => x.EventName.ToUpper().Substring( 6 ) == endingName );
+			int eventIndex = events.FindIndex( x => x.EventName.Length >= 6 && x.EventName.ToUpper().Substring( 6 ) == endingName );
 
 			string revt = secs[i].requiredEvent.ToUpper();
 			int requiredEventIndex = events.FindIndex( x => x.EventName.ToUpper() == revt );
