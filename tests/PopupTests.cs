@@ -30,4 +30,29 @@ public class PopupTests
 		tPopup.ShowPopupId("matchfull");
 		Assert.Equal("对局已满。", tPopup.PopupMessageLabel.text);
 	}
+
+	// A confirm box asked for while the last one slides out waits for its own answer.
+	[Fact]
+	public void AConfirmAskedForWhileTheLastSlidesOutWaitsForItsAnswer()
+	{
+		TestSupport.NewEngine();
+		new GameObject("Input").AddComponent<InputManager>();
+		GameObject tPanel = new GameObject("PopupOkCancel");
+		tPanel.SetActive(false);
+		PopupOkCancel tPopup = tPanel.AddComponent<PopupOkCancel>();
+		TestSupport.Link(tPopup, "screenReference", "boxReference", "popupTween", "popupSprite", "popupButtons", "popupDefaultButton", "popupMessageLabel", "popupPanel");
+		tPanel.SetActive(true);
+		bool tDeleted = false;
+
+		tPopup.ShowPopup("Go to the background editor?", () => { });
+		EngineLoop.Run(90);
+		tPopup.ConfirmOk();
+		tPopup.ShowPopup("Delete this event?", () => tDeleted = true);
+		EngineLoop.Run(90);
+		Assert.False(tDeleted);
+		Assert.True(tPanel.activeSelf);
+		tPopup.ConfirmOk();
+		EngineLoop.Run(90);
+		Assert.True(tDeleted);
+	}
 }
