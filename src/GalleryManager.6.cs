@@ -72,7 +72,7 @@ public partial class GalleryManager : MonoBehaviour {
 		Vector3 lMoveVector = aIsAdvance ? Vector3.up : Vector3.down;
 		for(int i=0;i<GalleryImages.Length;i++)
 		{
-			if(i < GalleryImages.Length)
+			if(i < GalleryImagesReferences.Length)
 			{
 				// The new page starts one container height on the far side of the slide. For
 				// example, advancing with a height of 600 puts it 600 below its reference, and it
@@ -90,7 +90,7 @@ public partial class GalleryManager : MonoBehaviour {
 			GalleryTransitionImagesTweenP[i].to = GalleryImagesReferences[i].transform.localPosition + lMoveVector * GalleryImagesContainer.height;
 			GalleryTransitionImagesTweenP[i].ResetAndPlayForward();
 		}
-		for(int i=0;i<GalleryImagesTweenP.Length;i++)
+		for(int i=0;i<GalleryImagesTweenP.Length && i<GalleryImagesReferences.Length;i++)
 		{
 			GalleryImagesTweenP[i].from = GalleryImagesReferences[i].transform.localPosition - lMoveVector * GalleryImagesContainer.height;
 			GalleryImagesTweenP[i].to = GalleryImagesReferences[i].transform.localPosition;
@@ -105,7 +105,7 @@ public partial class GalleryManager : MonoBehaviour {
 		{
 			GalleryTransitionImages[i].gameObject.SetActive(false);
 		}
-		for(int i=0;i<GalleryImagesAdjusts.Length;i++)
+		for(int i=0;i<GalleryImagesAdjusts.Length && i<GalleryImagesReferences.Length;i++)
 		{
 			GalleryImagesAdjusts[i].SetReferenceWidget(GalleryImagesReferences[i], false, false);
 		}
