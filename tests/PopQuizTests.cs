@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using NGameConstants;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using Question = PopQuizManager.CPopQuizEvent;
 using Answer = PopQuizManager.CPopQuizQuestion;
@@ -64,6 +66,31 @@ public class PopQuizTests
 		Assert.Equal(11, PlayerPrefs.GetInt("BlueSmarts"));
 		Assert.Equal(17, new[] { "Boldness", "Creativity", "Charm", "Fun" }.Sum(s => PlayerPrefs.GetInt("Blue" + s)));
 		Assert.Equal(5, PlayerPrefs.GetInt("BlueMoney"));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	// In Chinese the intro's cover comes from the localization bundle, in every game of a session.
+	[Fact]
+	public void ChineseCoverShowsAgainInASecondGame()
+	{
+		PlayerStage.Managers().ChangeLanguageChinese();
+		string tBundle = Path.Combine(Application.streamingAssetsPath, "localization_ch_popquizintro");
+		File.WriteAllText(tBundle, "");
+		for (int tGame = 0; tGame < 2; tGame++)
+		{
+			SceneManager.LoadScene("PopQuiz_IntroScene");
+			PlayerStage.Child<UI2DSprite>("Fader");
+			UI2DSprite tCover = PlayerStage.Child<UI2DSprite>("QuizCover");
+			PlayerStage.Make<PopQuizManager_Intro>(i =>
+			{
+				i.EventTextLabel = PlayerStage.Child<UILabel>("EventText");
+				i.EventTextLabel.gameObject.AddComponent<TypewriterEffect>();
+				PlayerStage.Fill(i);
+			});
+			EngineLoop.RunFrame();
+			Assert.Equal("Monster Prom UI_PopQuiz_Magazine_CH", tCover.sprite2D?.name);
+		}
+		File.Delete(tBundle);
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 }

@@ -103,6 +103,7 @@ namespace UnityEngine
 			sDestroyQueue.Clear();
 			Resources.sPrefabs.Clear();
 			Resources.sLoaded.Clear();
+			AssetBundle.sOpen.Clear();
 			SceneManager.Reset();
 			Time.Reset();
 			Input.Reset();

@@ -94,9 +94,22 @@ namespace UnityEngine
 	}
 
 	// A bundle file cannot be read here: a bundle that exists yields placeholders for art and no text.
+	// As in Unity, a file loaded as a bundle cannot be loaded again until that bundle is unloaded.
 	public class AssetBundle : Object
 	{
-		public static AssetBundle LoadFromFile(string aPath) { return File.Exists(aPath) ? new AssetBundle { mName = Path.GetFileName(aPath) } : null; }
+		internal static readonly HashSet<string> sOpen = new HashSet<string>();
+		string mPath;
+
+		public static AssetBundle LoadFromFile(string aPath)
+		{
+			if (!File.Exists(aPath)) { return null; }
+			if (!sOpen.Add(Path.GetFullPath(aPath)))
+			{
+				Debug.LogError("The AssetBundle '" + aPath + "' can't be loaded because it is already loaded.");
+				return null;
+			}
+			return new AssetBundle { mName = Path.GetFileName(aPath), mPath = Path.GetFullPath(aPath) };
+		}
 
 		public Object LoadAsset(string aName, Type aType)
 		{
@@ -111,6 +124,6 @@ namespace UnityEngine
 
 		public T LoadAsset<T>(string aName) where T : Object { return (T)LoadAsset(aName, typeof(T)); }
 
-		public void Unload(bool aUnloadAllLoadedObjects) { }
+		public void Unload(bool aUnloadAllLoadedObjects) { sOpen.Remove(mPath); }
 	}
 }
