@@ -78,6 +78,15 @@ public class EventDatabaseTests
 	}
 
 	[Fact]
+	public void SpeakerRowWithoutTextIsWarnedAndStillWritten()
+	{
+		EventManager tEvents = Prepare(cScript + ">>>\t0003__Quiet\n>EVENT_TYPE\tSpecial\n>LOCATION\tGym\nNARRATOR\t\n");
+		Assert.Contains("scene does not have dialogue", Logged(mChecker.CheckEvents));
+		mChecker.mEventChecker.Safe_CheckAndWriteEvents(tEvents, "events", false, true);
+		Assert.Equal(4, tEvents.Events.Length);
+	}
+
+	[Fact]
 	public void StatisticsReportCountsTheEventsByTypeAndNpc()
 	{
 		EventManager tEvents	= Prepare(cScript + ">>>\t0003__Table\n>EVENT_TYPE\tCafeteria\n>LOCATION\tANY\n>LAYOUT\tSolo:VERA\nVERA\t\tHi.\nCHOICE_OPTION1\t\tSit.\n"
