@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -84,6 +85,19 @@ public class EventDatabaseTests
 		Assert.Contains("scene does not have dialogue", Logged(mChecker.CheckEvents));
 		mChecker.mEventChecker.Safe_CheckAndWriteEvents(tEvents, "events", false, true);
 		Assert.Equal(4, tEvents.Events.Length);
+	}
+
+	// An event that continues into itself on one path and into a last event on the other.
+	[Fact]
+	public void ContinuityLoopIsReportedNotWalkedForever()
+	{
+		Prepare(cScript + ">>>\t0003__Loop\n>EVENT_TYPE\tCafeteria\n>LOCATION\tANY\n>LAYOUT\tSolo:VERA\nVERA\t\tHi.\nCHOICE_OPTION1\t\tSit.\n"
+			+ "CHOICE_OPTION2\t\tLeave.\nOPTION1_SUCCESS\t\n>CONTINUITY\t0003__Loop\nNARRATOR\t\tAgain.\nOPTION2_SUCCESS\t\n>CONTINUITY\t0002__Bye\nNARRATOR\t\tBye.\n");
+		string tLog = null;
+		Thread tCheck = new Thread(() => tLog = Logged(mChecker.CheckEvents)) { IsBackground = true };
+		tCheck.Start();
+		Assert.True(tCheck.Join(20000));
+		Assert.Contains("Continuity loop found at event: 0003__Loop", tLog);
 	}
 
 	[Fact]
