@@ -154,4 +154,30 @@ public class ModToolEventTests
 		// The missing body and icon images are what the character lacks.
 		Assert.Equal(new[] { ErrorType.CharacterMissingTexture, ErrorType.CharacterMissingSpeakerTexture }, ModController.instance.GetCharacter("Ann").Validate().ConvertAll(x => x.code).ToArray());
 	}
+
+	[Fact]
+	public void EventThatFollowsAnOption1FailureIsReachable()
+	{
+		Open();
+		EventEditor tEditor = new GameObject("Editor").AddComponent<EventEditor>();
+		tEditor.AddNewEvent("Prank");
+		tEditor.AddNewEvent("Detention");
+		ModController.instance.GetEvent("Prank").SetContinuityOption1Fail("Detention");
+		Assert.DoesNotContain(ErrorType.EventReachabilityErrors, ModController.instance.GetEvent("Detention").Validate().ConvertAll(x => x.code));
+	}
+
+	[Fact]
+	public void RenamedItemFollowsOnlyTheEventsThatNeedIt()
+	{
+		Open();
+		new GameObject("Items").AddComponent<ItemEditor>().AddNewItem("Rose");
+		EventEditor tEditor = new GameObject("Editor").AddComponent<EventEditor>();
+		tEditor.AddNewEvent("Gift");
+		tEditor.AddNewEvent("Prank");
+		ModController.instance.GetEvent("Gift").SetItemRestriction("Rose");
+		ModController.instance.GetItem("Rose").SetItemName("Lily");
+		Assert.Equal("Lily", ModController.instance.GetEvent("Gift").GetItem());
+		Assert.Equal(ModText.NOT_SET, ModController.instance.GetEvent("Prank").GetItem());
+	}
+
 }
