@@ -180,4 +180,31 @@ public class ModToolEventTests
 		Assert.Equal(ModText.NOT_SET, ModController.instance.GetEvent("Prank").GetItem());
 	}
 
+	[Fact]
+	public void OutfitsOfEveryEventAreReadBack()
+	{
+		ModToolCreator tCreator	= Open();
+		EventEditor tEditor		= new GameObject("Editor").AddComponent<EventEditor>();
+		tEditor.AddNewEvent("Party");
+		tEditor.AddNewEvent("Prom");
+		foreach (ModScene tScene in new[] { ModController.instance.GetEvent("Party").GetSceneAtIndex(5), ModController.instance.GetEvent("Prom").GetSceneAtIndex(0) })
+		{
+			tScene.SetSceneLayout(EEventLayoutType.Solo);
+			tScene.SetLayoutCharacter(0, new ModCharacterData("VERA", "01", "happy"));
+		}
+		EngineLoop.RunFrame();
+		tCreator.LoadMod(ModController.instance.modId);
+		Assert.Equal("01", ModController.instance.GetEvent("Prom").GetSceneAtIndex(0).layoutCharacters[0].outfit);
+	}
+
+	[Fact]
+	public void HeaderWithoutANameDropsOnlyItsEvent()
+	{
+		ModToolCreator tCreator = Open();
+		File.WriteAllText(ModPath.GetEventsFile(ModController.instance.modBasePath),
+			">>>\n>event_type\tNormal\tNone\nNARRATOR\t\tOne.\n\n>>>\tBeta\n>event_type\tNormal\tNone\n>location\tAny\n>layout\tnone\nNARRATOR\t\tTwo.\n");
+		tCreator.LoadMod(ModController.instance.modId);
+		Assert.Equal(1, ModController.instance.GetNumOfEvents());
+		Assert.NotNull(ModController.instance.GetEvent("Beta"));
+	}
 }
