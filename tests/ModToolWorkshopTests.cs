@@ -13,6 +13,21 @@ public class ModToolWorkshopTests
 		return ModController.instance.GetEvent(aName);
 	}
 
+	// The publisher screen, as the user fills it in and presses publish.
+	static void Publish(string aTitle, string aDescription)
+	{
+		ModPublisher tPublisher		= new GameObject("Publisher").AddComponent<ModPublisher>();
+		TestSupport.Link(tPublisher, "uploadModOverlay", "modNameLabel", "lastUpdateLabel", "publishButtonLabel", "modTitleInput", "modDescriptionInput", "modChangeNotesInput",
+			"modVisibilityLabel", "modVisibilityPopupList", "seeMyModButton", "previewSprite", "backButtonNav", "seeMyModButtonNav", "publishButtonNav");
+		TestSupport.Link(tPublisher.uploadModOverlay, "uiCamera", "uploadText");
+		EngineLoop.RunFrame();
+		tPublisher.Show();
+		tPublisher.SetModTitle(tPublisher.modTitleInput.value = aTitle);
+		tPublisher.SetModDescription(tPublisher.modDescriptionInput.value = aDescription);
+		tPublisher.OnClickPublishMod();
+		ModToolSupport.Wait(0.5f);
+	}
+
 	[Fact]
 	public void ModIsPublishedSubscribedAndInstalled()
 	{
@@ -20,17 +35,7 @@ public class ModToolWorkshopTests
 		ModToolSupport.Managers();
 		ModToolCreator tCreator		= ModToolSupport.Creator("Shared");
 		Event("Prank");
-		ModPublisher tPublisher		= new GameObject("Publisher").AddComponent<ModPublisher>();
-		TestSupport.Link(tPublisher, "uploadModOverlay", "modNameLabel", "lastUpdateLabel", "publishButtonLabel", "modTitleInput", "modDescriptionInput", "modChangeNotesInput",
-			"modVisibilityLabel", "modVisibilityPopupList", "seeMyModButton", "previewSprite", "backButtonNav", "seeMyModButtonNav", "publishButtonNav");
-		TestSupport.Link(tPublisher.uploadModOverlay, "uiCamera", "uploadText");
-		EngineLoop.RunFrame();
-		tPublisher.Show();
-		tPublisher.SetModTitle(tPublisher.modTitleInput.value = "Shared prank");
-		tPublisher.SetModDescription(tPublisher.modDescriptionInput.value = "One prank.");
-
-		tPublisher.OnClickPublishMod();
-		ModToolSupport.Wait(0.5f);
+		Publish("Shared prank", "One prank.");
 
 		Assert.Equal(ModText.MOD_UPLOAD_OK, ModToolSupport.Popup());
 		ModDescriptor tMod = ModHelpers_IO.ReadDescriptorFromJSON(ModPath.GetModDescriptorFile(ModController.instance.modId.ToString()));
@@ -42,6 +47,28 @@ public class ModToolWorkshopTests
 		WorkshopItemData tItem = WorkshopManager.instance.loader.GetSubscribedMods().Find(x => x.publishedId == tMod.publishedId);
 		Assert.Equal("Shared prank", tItem.title);
 		Assert.True(WorkshopItemState.ShouldBeEnabled(tItem.state));
+		Assert.Empty(EngineLoop.Exceptions);
+	}
+
+	[Fact]
+	public void PublishedModDeletedAfterTheCreatorIsEnteredAgainStaysDeleted()
+	{
+		TestSupport.NewEngine();
+		ModToolSupport.Managers();
+		ModToolSupport.Creator("Prom");
+		Publish("Prom", "A dance.");
+		Assert.Equal(ModText.MOD_UPLOAD_OK, ModToolSupport.Popup());
+
+		// Back to the menu and into the creator again, where the mod is deleted.
+		string tId = ModController.instance.modId.ToString();
+		UnityEngine.SceneManagement.SceneManager.LoadScene("ModTool_MainMenu");
+		EngineLoop.RunFrame();
+		ModToolCreator tAgain			= ModToolSupport.Creator(null);
+		List<PagedListRowData> tRows	= new List<PagedListRowData>();
+		tAgain.GetAvailableMods(ref tRows);
+		tAgain.RemoveMod(ulong.Parse(tId));
+		ModToolSupport.Wait(0.5f);
+		Assert.False(File.Exists(ModPath.GetModDescriptorFile(tId)));
 		Assert.Empty(EngineLoop.Exceptions);
 	}
 
