@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 
 /// <summary>
-/// The weaver-style glue the other pieces use: the command and RPC ids that OnlinePlayer.7.cs
+/// The weaver-style glue the other pieces use: the command and RPC ids that OnlinePlayer.Registration.cs
 /// assigns, the CallCmd* senders, the InvokeCmdCmd* handlers missing from OnlinePlayer_Modified.cs
 /// and InvokeRpcRpcCallFunc. A sender writes the same frame as the CallRpc* senders, with the
 /// command message type and this command's hash; its handler reads the arguments back in the
