@@ -1787,8 +1787,8 @@ public class LogoMosaicManager : MonoBehaviour
 
         // This assumes the camera is centred on the world origin, so the visible width is twice
         // |x|. The same holds for the height.
-        float lTotalWidth = Mathf.Abs((float)lPositionStart.x) * 2.0f;
-        float lTotalHeight = Mathf.Abs((float)lPositionStart.y) * 2.0f;
+        float lTotalWidth = Mathf.Abs(lPositionStart.x) * 2.0f;
+        float lTotalHeight = Mathf.Abs(lPositionStart.y) * 2.0f;
 
         Vector2 lPositionCurrent = Vector2.zero;
         // Counts columns until the running x passes the width plus one cell. For example, with

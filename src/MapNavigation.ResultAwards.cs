@@ -38,7 +38,7 @@ public partial class MapNavigation : MonoBehaviour
             // "said" suffix goes after the name. Languages not listed here leave the suffix empty.
             if (aNpcAward[0] == '"')
             {
-                switch((NGameConstants.ELanguage)GeneralManager.Instance.GameLanguage)
+                switch(GeneralManager.Instance.GameLanguage)
                 {
                     case NGameConstants.ELanguage.English:
                         auxNpcQuoted = "'s quote:";
@@ -54,7 +54,7 @@ public partial class MapNavigation : MonoBehaviour
 
         // Set npc sticker
         String auxCharacterNameForced = aNpc.Substring(0, 1) + aNpc.Substring(1).ToLower();     // All letters to lowercase except the initial one
-        string npcDisplayName = NGameConstants.GameConstants.GetCharacterNameInLanguage((NGameConstants.ELanguage)GeneralManager.Instance.GameLanguage, auxCharacterNameForced);
+        string npcDisplayName = NGameConstants.GameConstants.GetCharacterNameInLanguage(GeneralManager.Instance.GameLanguage, auxCharacterNameForced);
         Results_NpcAwardName.text = npcDisplayName + auxNpcQuoted;
 
         // The switch still uses the raw upper-case key. A key not listed leaves the previous NPC

@@ -124,10 +124,10 @@ public partial class MapNavigation : MonoBehaviour {
       if( GeneralManager.Instance.IsInOnlineMode ) {
         if( GeneralManager.Instance.IsOnlineServer ) {
           var lPlayersToChallengeCount = mChallengePlayerOrder.Count;
-          var lPlayerToChallenge_1 = ( (EPlayerColor)mChallengePlayerOrder[ 0 ] );
-          var lPlayerToChallenge_2 = ( (EPlayerColor)( mChallengePlayerOrder.Count > 1 ? mChallengePlayerOrder[ 1 ] : EPlayerColor.Blue ) );
-          var lPlayerToChallenge_3 = ( (EPlayerColor)( mChallengePlayerOrder.Count > 2 ? mChallengePlayerOrder[ 2 ] : EPlayerColor.Blue ) );
-          var lPlayerToChallenge_4 = ( (EPlayerColor)( mChallengePlayerOrder.Count > 3 ? mChallengePlayerOrder[ 3 ] : EPlayerColor.Blue ) );
+          var lPlayerToChallenge_1 = mChallengePlayerOrder[ 0 ];
+          var lPlayerToChallenge_2 = ( mChallengePlayerOrder.Count > 1 ? mChallengePlayerOrder[ 1 ] : EPlayerColor.Blue );
+          var lPlayerToChallenge_3 = ( mChallengePlayerOrder.Count > 2 ? mChallengePlayerOrder[ 2 ] : EPlayerColor.Blue );
+          var lPlayerToChallenge_4 = ( mChallengePlayerOrder.Count > 3 ? mChallengePlayerOrder[ 3 ] : EPlayerColor.Blue );
           GeneralManager.Instance.LocalOnlinePlayer.N_ConfirmFinishPlayerOrderChallenge( lPlayersToChallengeCount,
                                                                                          (int)lPlayerToChallenge_1,
                                                                                          (int)lPlayerToChallenge_2,

@@ -1290,7 +1290,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			for(int restrictionIdx = 0; restrictionIdx < this.EventRestrictions.Length; restrictionIdx++)
 			{ 
-				EventManager.CEventFlow.CEventRestriction restriction = (EventManager.CEventFlow.CEventRestriction)this.EventRestrictions[restrictionIdx];
+				EventManager.CEventFlow.CEventRestriction restriction = this.EventRestrictions[restrictionIdx];
 				if(restriction.RestrictionType == type
 				&& restriction.RestrictionData == name)
 				{

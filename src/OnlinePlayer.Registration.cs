@@ -13,9 +13,8 @@ public partial class OnlinePlayer : NetworkBehaviour
 	/// </summary>
 	public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        // Stays false on every path, so no dirty state is ever reported for this object.
-        bool flag = default;
-        return flag;
+        // No dirty state is ever reported for this object.
+        return false;
     }
 
     /// <summary>

@@ -593,7 +593,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdCallFunc called on client.");
+            Debug.LogError("Command CmdCallFunc called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdCallFunc(reader.ReadString());
@@ -603,7 +603,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdCallFuncOnallClients called on client.");
+            Debug.LogError("Command CmdCallFuncOnallClients called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdCallFuncOnallClients(reader.ReadString());
@@ -613,7 +613,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdCallFuncOnAllClientsQueue called on client.");
+            Debug.LogError("Command CmdCallFuncOnAllClientsQueue called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdCallFuncOnAllClientsQueue(reader.ReadString(), reader.ReadString());
@@ -623,7 +623,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdStartOnlineMode called on client.");
+            Debug.LogError("Command CmdStartOnlineMode called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdStartOnlineMode(reader.ReadString(), reader.ReadBoolean());
@@ -633,7 +633,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnlineError_EndOnlineMode called on client.");
+            Debug.LogError("Command CmdOnlineError_EndOnlineMode called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnlineError_EndOnlineMode();
@@ -643,7 +643,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdActualRpcCallback called on client.");
+            Debug.LogError("Command CmdActualRpcCallback called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdActualRpcCallback(reader.ReadString(), reader.ReadString());
@@ -653,7 +653,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnline_NotifyPlayerFocusChangeAction called on client.");
+            Debug.LogError("Command CmdOnline_NotifyPlayerFocusChangeAction called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnline_NotifyPlayerFocusChangeAction();
@@ -663,7 +663,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnline_ChangeFocusToPlayerColor called on client.");
+            Debug.LogError("Command CmdOnline_ChangeFocusToPlayerColor called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnline_ChangeFocusToPlayerColor((int)reader.ReadPackedUInt32());
@@ -673,7 +673,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnline_ChangeFocusToServer called on client.");
+            Debug.LogError("Command CmdOnline_ChangeFocusToServer called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnline_ChangeFocusToServer();
@@ -683,7 +683,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnline_RestoreControlToPlayerOnFocus called on client.");
+            Debug.LogError("Command CmdOnline_RestoreControlToPlayerOnFocus called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnline_RestoreControlToPlayerOnFocus();
@@ -693,7 +693,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdRpcLoadedSceneCallback called on client.");
+            Debug.LogError("Command CmdRpcLoadedSceneCallback called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdRpcLoadedSceneCallback(reader.ReadString());
@@ -703,7 +703,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdInputLockWaitAction_ReachStartPoint called on client.");
+            Debug.LogError("Command CmdInputLockWaitAction_ReachStartPoint called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdInputLockWaitAction_ReachStartPoint(reader.ReadString());
@@ -713,7 +713,7 @@ public partial class OnlinePlayer : NetworkBehaviour
     {
         if (!NetworkServer.active)
         {
-            Debug.LogError((object)"Command CmdOnline_InputLockWaitAction_Unlock called on client.");
+            Debug.LogError("Command CmdOnline_InputLockWaitAction_Unlock called on client.");
             return;
         }
         ((OnlinePlayer)obj).CmdOnline_InputLockWaitAction_Unlock();
