@@ -112,11 +112,11 @@ public class EmojiWheel : MonoBehaviour
 	private void Awake()
 	{
 		// Needs a TweenAlpha on the parent object; Start and Update use it without a null check.
-		mTweenAlpha = ((Component)base.transform.parent).GetComponent<TweenAlpha>();
+		mTweenAlpha = base.transform.parent.GetComponent<TweenAlpha>();
 		mEmojiPool = new FloatEmoji[mEmojiPoolSize];
 		for (int i = 0; i < mEmojiPoolSize; i++)
 		{
-			mEmojiPool[i] = UnityEngine.Object.Instantiate(mFloatPrefab, ((Component)mEmojiPoolWidget).transform);
+			mEmojiPool[i] = UnityEngine.Object.Instantiate(mFloatPrefab, mEmojiPoolWidget.transform);
 			mEmojiPool[i].SetEmojiWheel(this);
 		}
 		// Each of the 4 player slots gets a random emoji per direction, chosen once per Awake.
@@ -147,7 +147,7 @@ public class EmojiWheel : MonoBehaviour
 		}
 		mIsShowingFlag = false;
 		mTweenAlpha.Sample(0f, true);
-		((Behaviour)mTweenAlpha).enabled = false;
+		mTweenAlpha.enabled = false;
 	}
 
 	/// <summary>
@@ -197,36 +197,36 @@ public class EmojiWheel : MonoBehaviour
 	{
 		mFirstFree--;
 		mEmojiPool[mFirstFree] = toReturn;
-		((Component)mEmojiPool[mFirstFree]).transform.parent = ((Component)mEmojiPoolWidget).transform;
+		mEmojiPool[mFirstFree].transform.parent = mEmojiPoolWidget.transform;
 	}
 
 	private bool CheckInput(int player, ref InputManager.AnalogDirection directionToShow, out Vector3 aArrowVector)
 	{
 		aArrowVector = Vector3.zero;
 		directionToShow = InputManager.AnalogDirection.Neutral;
-		int num = mLocalPlayerControllers[player];
-		if (num == -1)
+		int controller = mLocalPlayerControllers[player];
+		if (controller == -1)
 		{
 			return false;
 		}
-		string text = mPostfixes[num];
-		bool flag = Input.GetAxis("Triggers" + text) > 0f;
-		InputManager.AnalogDirection rightDirectionPressed = InputManager.Instance.GetRightDirectionPressed(num);
-		if (flag && rightDirectionPressed != InputManager.AnalogDirection.Neutral)
+		string axisPostfix = mPostfixes[controller];
+		bool triggersHeld = Input.GetAxis("Triggers" + axisPostfix) > 0f;
+		InputManager.AnalogDirection rightDirectionPressed = InputManager.Instance.GetRightDirectionPressed(controller);
+		if (triggersHeld && rightDirectionPressed != InputManager.AnalogDirection.Neutral)
 		{
 			directionToShow = rightDirectionPressed;
-			aArrowVector = InputManager.Instance.GetRightDirectionVector(num);
+			aArrowVector = InputManager.Instance.GetRightDirectionVector(controller);
 		}
 		// Fires on trigger release while a direction is still held. Uses the previous-frame state,
 		// so it fires once per release.
-		if (!flag && mWasShowing[num] && rightDirectionPressed != InputManager.AnalogDirection.Neutral)
+		if (!triggersHeld && mWasShowing[controller] && rightDirectionPressed != InputManager.AnalogDirection.Neutral)
 		{
 			// The shared controller (slot 4) shows at the share player's anchor.
-			int num2 = ((player == 4) ? mSharePlayer : player);
-			ShowLocal((int)rightDirectionPressed, mEmojisToUse[num2][(int)rightDirectionPressed], num2);
+			int emojiPlayer = ((player == (int)ShowMethod.CONTROLLER_SHARE) ? mSharePlayer : player);
+			ShowLocal((int)rightDirectionPressed, mEmojisToUse[emojiPlayer][(int)rightDirectionPressed], emojiPlayer);
 		}
-		mWasShowing[num] = flag;
-		return flag;
+		mWasShowing[controller] = triggersHeld;
+		return triggersHeld;
 	}
 
 	private bool CheckMouseInput(ref InputManager.AnalogDirection directionToShow, out Vector3 aArrowVector)
@@ -250,12 +250,12 @@ public class EmojiWheel : MonoBehaviour
 			if (Vector3.Distance(Input.mousePosition, mouseStartPos) > 7f)
 			{
 				aArrowVector = ((Vector3)vector).normalized;
-				float num = Vector2.Dot(vector, Vector2.up);
-				if (num > 0.7071f)
+				float upDot = Vector2.Dot(vector, Vector2.up);
+				if (upDot > 0.7071f)
 				{
 					analogDirection = InputManager.AnalogDirection.Up;
 				}
-				else if (num < -0.7071f)
+				else if (upDot < -0.7071f)
 				{
 					analogDirection = InputManager.AnalogDirection.Down;
 				}
@@ -322,7 +322,7 @@ public class EmojiWheel : MonoBehaviour
 		{
 			return;
 		}
-		((Component)mEmojiPool[mFirstFree]).transform.parent = ((Component)mAnchors[anchor]).transform;
+		mEmojiPool[mFirstFree].transform.parent = mAnchors[anchor].transform;
 		// Matches the floating sprite's width to its anchor.
 		mEmojiPool[mFirstFree].mSpriteComp.width = mAnchors[anchor].width;
 		mEmojiPool[mFirstFree++].Float(toShow);
@@ -347,11 +347,11 @@ public class EmojiWheel : MonoBehaviour
 	{
 		// Controller methods 0-3 use their own emoji set; every later method, including NONE, uses
 		// the share player's set.
-		int num = (int)((showMethod < ShowMethod.CONTROLLER_SHARE) ? showMethod : ((ShowMethod)mSharePlayer));
+		int emojiSetPlayer = (int)((showMethod < ShowMethod.CONTROLLER_SHARE) ? showMethod : ((ShowMethod)mSharePlayer));
 		for (int i = 0; i < mDisplayedSprites.Count; i++)
 		{
 			// Assumes mDisplayedSprites has no more than 4 entries, one per direction list.
-			mDisplayedSprites[i].sprite2D = mEmojiLists[i][mEmojisToUse[num][i]];
+			mDisplayedSprites[i].sprite2D = mEmojiLists[i][mEmojisToUse[emojiSetPlayer][i]];
 		}
 	}
 
@@ -386,7 +386,7 @@ public class EmojiWheel : MonoBehaviour
 			mParent.SetActive(false);
 			return;
 		}
-		bool flag = false;
+		bool inputFound = false;
 		GetControllerNumbers();
 		// Starts from the last non-neutral direction, so the highlight stays where it was when the
 		// current input gives no direction.
@@ -399,18 +399,18 @@ public class EmojiWheel : MonoBehaviour
 		case ShowMethod.CONTROLLER_2:
 		case ShowMethod.CONTROLLER_3:
 		case ShowMethod.CONTROLLER_SHARE:
-			flag = CheckInput((int)mShowMethod, ref directionToShow, out aArrowVector);
+			inputFound = CheckInput((int)mShowMethod, ref directionToShow, out aArrowVector);
 			break;
 		case ShowMethod.KEYBOARD:
-			flag = CheckKeyboardInput(ref directionToShow, out aArrowVector);
+			inputFound = CheckKeyboardInput(ref directionToShow, out aArrowVector);
 			break;
 		case ShowMethod.MOUSE:
-			flag = CheckMouseInput(ref directionToShow, out aArrowVector);
+			inputFound = CheckMouseInput(ref directionToShow, out aArrowVector);
 			break;
 		}
 		// Keeps the active input method while it remains held. Otherwise polls for a new one in
 		// this order: controllers, mouse, keyboard.
-		if (!flag)
+		if (!inputFound)
 		{
 			mShowMethod = ShowMethod.NONE;
 			if (GeneralManager.Instance.CurrentInputControlMode == NGameConstants.EInputControlMode.Each)
@@ -418,8 +418,8 @@ public class EmojiWheel : MonoBehaviour
 				// Each mode polls slot 4 too, so the unsuffixed axes also work there.
 				for (int i = 0; i < mLocalPlayerControllers.Length; i++)
 				{
-					flag = CheckInput(i, ref directionToShow, out aArrowVector);
-					if (flag && mShowMethod == ShowMethod.NONE)
+					inputFound = CheckInput(i, ref directionToShow, out aArrowVector);
+					if (inputFound && mShowMethod == ShowMethod.NONE)
 					{
 						mShowMethod = (ShowMethod)i;
 						break;
@@ -428,31 +428,31 @@ public class EmojiWheel : MonoBehaviour
 			}
 			else
 			{
-				flag = CheckInput(4, ref directionToShow, out aArrowVector);
-				if (flag)
+				inputFound = CheckInput((int)ShowMethod.CONTROLLER_SHARE, ref directionToShow, out aArrowVector);
+				if (inputFound)
 				{
 					mShowMethod = ShowMethod.CONTROLLER_SHARE;
 				}
 			}
-			if (!flag)
+			if (!inputFound)
 			{
-				flag = CheckMouseInput(ref directionToShow, out aArrowVector);
-				if (flag)
+				inputFound = CheckMouseInput(ref directionToShow, out aArrowVector);
+				if (inputFound)
 				{
 					mShowMethod = ShowMethod.MOUSE;
 				}
 			}
-			if (!flag)
+			if (!inputFound)
 			{
-				flag = flag || CheckKeyboardInput(ref directionToShow, out aArrowVector);
-				if (flag)
+				inputFound = inputFound || CheckKeyboardInput(ref directionToShow, out aArrowVector);
+				if (inputFound)
 				{
 					mShowMethod = ShowMethod.KEYBOARD;
 				}
 			}
 		}
 		SetSpritesTo(mShowMethod);
-		if (flag)
+		if (inputFound)
 		{
 			if (!mIsShowingFlag)
 			{
@@ -488,39 +488,39 @@ public class EmojiWheel : MonoBehaviour
 		{
 		case InputManager.AnalogDirection.Up:
 		{
-			((Behaviour)HighlightUiSprite).enabled = true;
+			HighlightUiSprite.enabled = true;
 			// Needs mCenterWidget to be set here, although the block above checks it for null.
 			Quaternion rotation2 = mCenterWidget.rotation;
 			rotation2.SetLookRotation(Vector3.forward, Vector3.up);
-			((Component)HighlightUiSprite).transform.rotation = rotation2;
+			HighlightUiSprite.transform.rotation = rotation2;
 			break;
 		}
 		case InputManager.AnalogDirection.Down:
 		{
-			((Behaviour)HighlightUiSprite).enabled = true;
+			HighlightUiSprite.enabled = true;
 			Quaternion rotation4 = mCenterWidget.rotation;
 			rotation4.SetLookRotation(Vector3.forward, Vector3.down);
-			((Component)HighlightUiSprite).transform.rotation = rotation4;
+			HighlightUiSprite.transform.rotation = rotation4;
 			break;
 		}
 		case InputManager.AnalogDirection.Right:
 		{
-			((Behaviour)HighlightUiSprite).enabled = true;
+			HighlightUiSprite.enabled = true;
 			Quaternion rotation3 = mCenterWidget.rotation;
 			rotation3.SetLookRotation(Vector3.forward, Vector3.right);
-			((Component)HighlightUiSprite).transform.rotation = rotation3;
+			HighlightUiSprite.transform.rotation = rotation3;
 			break;
 		}
 		case InputManager.AnalogDirection.Left:
 		{
-			((Behaviour)HighlightUiSprite).enabled = true;
+			HighlightUiSprite.enabled = true;
 			Quaternion rotation5 = mCenterWidget.rotation;
 			rotation5.SetLookRotation(Vector3.forward, Vector3.left);
-			((Component)HighlightUiSprite).transform.rotation = rotation5;
+			HighlightUiSprite.transform.rotation = rotation5;
 			break;
 		}
 		default:
-			((Behaviour)HighlightUiSprite).enabled = false;
+			HighlightUiSprite.enabled = false;
 			break;
 		}
 		if (directionToShow != InputManager.AnalogDirection.Neutral)
