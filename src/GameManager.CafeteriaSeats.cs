@@ -105,7 +105,7 @@ public partial class GameManager : MonoBehaviour
 						EventManager.Instance.IsIndexModEvent(lModEventIndex))
 					{
 						//this is a mod event and mod speaker! make sure they have a special avatar
-						string lSpeakerPrefix = EventManager.Instance.EventsToUseRuntime[lModEventIndex].EventName.Substring(6, EventManager.Instance.EventsToUseRuntime[lModEventIndex].EventName.IndexOf('_') - 6); //"SCRIPT_CORTEX_EVENT_KNOTSR_01"
+						string lSpeakerPrefix = EventManager.Instance.EventsToUseRuntime[lModEventIndex].EventName.Substring(6, EventManager.Instance.EventsToUseRuntime[lModEventIndex].EventName.IndexOf('_') - 6); //"9999: 42_Party" gives the mod id "42"
 						// Mod speaker sprites are looked up by prefix and name, for example "ABC"
 						// and "POLLY" give "ABC_POLLY".
 						string lPotentialSpeakerName = lSpeakerPrefix + "_" + aNpc;
