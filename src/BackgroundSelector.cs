@@ -74,7 +74,7 @@ public class BackgroundSelector : PagedListHandler
 		int currNumBackgrounds = ModController.instance.GetNumOfBackgrounds();
 
 		// Creation is capped at 50 backgrounds.
-		if (currNumBackgrounds >= 50)
+		if (currNumBackgrounds >= ModConsts.MAX_NUM_BACKGROUNDS)
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_BACKGROUNDS_REACHED);
 			return;

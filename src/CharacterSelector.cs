@@ -82,7 +82,7 @@ public class CharacterSelector : PagedListHandler
 		int currNumCharacters = ModController.instance.GetNumOfCharacters();
 
 		// Creation is capped at 30 characters.
-		if (currNumCharacters >= 30)
+		if (currNumCharacters >= ModConsts.MAX_NUM_CHARACTERS)
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_CHARACTERS_REACHED);
 			return;

@@ -221,7 +221,7 @@ public class CharacterSettings : MonoBehaviour
 		int currCount = currOutfit.GetNumOfMoods();
 		// Up to 20 moods per outfit; the keyboard limits names to 16 characters and rejects empty
 		// names or names already in moodIds.
-		if (currCount >= 20)
+		if (currCount >= ModConsts.MAX_NUM_MOODS)
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_MOODS_REACHED);
 			return;
@@ -270,7 +270,7 @@ public class CharacterSettings : MonoBehaviour
 	{
 		int currCount = currCharacter.GetNumOfOutfits();
 		// Up to 15 outfits per character.
-		if (currCount >= 15)
+		if (currCount >= ModConsts.MAX_NUM_OUTFITS)
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_OUTFITS_REACHED);
 			return;

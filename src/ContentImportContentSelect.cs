@@ -90,7 +90,7 @@ public class ContentImportContentSelect : PagedListHandler
     List<ModBackground> alreadyImportedBg = ModController.instance.GetBackgrounds();
     int count = alreadyImportedBg.Count;
 
-    if (count >= 50)
+    if (count >= ModConsts.MAX_NUM_BACKGROUNDS)
     {
       return CanImportType.NoTooMany;
     }
@@ -111,7 +111,7 @@ public class ContentImportContentSelect : PagedListHandler
     List<ModCharacter> alreadyImportedCharacters = ModController.instance.GetCharacters();
     int count = alreadyImportedCharacters.Count;
 
-    if (count >= 30)
+    if (count >= ModConsts.MAX_NUM_CHARACTERS)
     {
       return CanImportType.NoTooMany;
     }
@@ -132,7 +132,7 @@ public class ContentImportContentSelect : PagedListHandler
     List<ModItem> alreadyImportedItems = ModController.instance.GetItems();
     int count = alreadyImportedItems.Count;
 
-    if (count >= 20)
+    if (count >= ModConsts.MAX_NUM_ITEMS)
     {
       return CanImportType.NoTooMany;
     }
@@ -153,7 +153,7 @@ public class ContentImportContentSelect : PagedListHandler
     List<ModSfx> alreadyImportedSfxs = ModController.instance.GetSfxs();
     int count = alreadyImportedSfxs.Count;
 
-    if (count >= 100)
+    if (count >= ModConsts.MAX_NUM_SFXS)
     {
       return CanImportType.NoTooMany;
     }

@@ -55,7 +55,7 @@ public class EndingSceneNavigationPanel : MonoBehaviour
     int numConvs = currEvent.GetNumOfScenes();
 
     // Scene count is capped at 200.
-    if (numConvs >= 200)
+    if (numConvs >= ModConsts.MAX_NUM_SCENES)
     {
       PopupOk.Instance.ShowPopup(ModText.MAX_NUM_SCENES_REACHED);
       return;

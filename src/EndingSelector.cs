@@ -40,7 +40,7 @@ public class EndingSelector : PagedListHandler
 	{
 		int currEndings = ModController.instance.GetNumOfEndings();
 		// At most 50 endings. Names are checked against all event names, not only endings.
-		bool isListFull = currEndings >= 50;
+		bool isListFull = currEndings >= ModConsts.MAX_NUM_ENDINGS;
 		if (isListFull) // max 50 endings
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_ENDINGS_REACHED);

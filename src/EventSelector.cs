@@ -22,7 +22,7 @@ public class EventSelector : PagedListHandler
     {
         int numOfEvents = ModController.instance.GetNumOfEvents();
         // Hard cap of 450 events. At the cap, creation is refused before the name keyboard opens.
-        if (numOfEvents >= 450)
+        if (numOfEvents >= ModConsts.MAX_NUM_EVENTS)
         {
             PopupOk.Instance.ShowPopup(ModText.MAX_NUM_EVENTS_REACHED);
         }

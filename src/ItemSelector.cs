@@ -84,7 +84,7 @@ public class ItemSelector : PagedListHandler
         // At most 20 items per mod; creation stops before the keyboard opens.
         int numOfItems = ModController.instance.GetNumOfItems();
 
-        if (numOfItems >= 20) {
+        if (numOfItems >= ModConsts.MAX_NUM_ITEMS) {
             PopupOk.Instance.ShowPopup(ModText.MAX_NUM_ITEMS_REACHED);
             return;
         }

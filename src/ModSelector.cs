@@ -41,7 +41,7 @@ public class ModSelector : PagedListHandler
         int numOfMods = modToolCreator.GetNumOfMods();
 
         // At most 50 mods; creation stops before the keyboard opens.
-        if(numOfMods >= 50) {
+        if(numOfMods >= ModConsts.MAX_NUM_MODS) {
             PopupOk.Instance.ShowPopup(ModText.MAX_NUM_MODS_REACHED);
             return;
         }

@@ -46,7 +46,7 @@ public class SceneNavigationPanel : MonoBehaviour
 		int totalScenes = modEvent.GetNumOfScenes();
 
 		// Hard cap of 200 scenes per event; the new scene is only inserted below it.
-		if (totalScenes >= 200)
+		if (totalScenes >= ModConsts.MAX_NUM_SCENES)
 		{
 			PopupOk.Instance.ShowPopup(ModText.MAX_NUM_SCENES_REACHED);
 		}

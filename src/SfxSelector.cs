@@ -76,7 +76,7 @@ public class SfxSelector : PagedListHandler {
     public void OnClickCreateNewSfx() {
         int numOfSfxs = ModController.instance.GetNumOfSfxs();
         // At most 100 sfxs per mod; at the limit a popup is shown and no name is asked for.
-        if (numOfSfxs >= 100) {
+        if (numOfSfxs >= ModConsts.MAX_NUM_SFXS) {
             PopupOk.Instance.ShowPopup(ModText.MAX_NUM_SFX_REACHED);
         }
         else modVirtualKeyboard.Show(string.Empty, ModText.SFX_NAME_TOOLTIP, 16, ModText.VAL_SFX_NAME_EMPTY, ModText.VAL_SFX_NAME_REPEATED, modDataManager.GetSfxDisplayNames(), OnSfxNameSubmit);

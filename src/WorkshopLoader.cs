@@ -210,7 +210,7 @@ public class WorkshopLoader
 
 					// Caps the total at 500 events. With 480 loaded, a mod with 30 events gives
 					// 510 and is force-disabled.
-					if( potentialTotalNumEvents <= 500 ) {
+					if( potentialTotalNumEvents <= ModConsts.MAX_NUM_ACTIVEEVENTS ) {
 						enabledModsData.Add( item.data );
 						numEventsLoaded += item.data.events.Count;
 						modsEnabledTitles.Add( item.title );
