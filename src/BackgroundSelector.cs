@@ -51,7 +51,7 @@ public class BackgroundSelector : PagedListHandler
 		string currName = rowData.title;
 		// 16 is the maximum name length; existing names are passed so the keyboard can reject
 		// duplicates.
-		modVirtualKeyboard.Show(currName, ModText.BACKGROUND_NAME_TOOLTIP, 16, ModText.VAL_BACKGROUND_NAME_EMPTY,ModText.VAL_BACKGROUND_NAME_REPEATED, modDataManager.GetBackgroundNames(), OnChangeBackgroundName);
+		modVirtualKeyboard.Show(currName, ModText.BACKGROUND_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_BACKGROUND, ModText.VAL_BACKGROUND_NAME_EMPTY,ModText.VAL_BACKGROUND_NAME_REPEATED, modDataManager.GetBackgroundNames(), OnChangeBackgroundName);
 	}
 
 	internal override void OnClickErase(ulong elementId)
@@ -80,7 +80,7 @@ public class BackgroundSelector : PagedListHandler
 			return;
 		}
 
-		modVirtualKeyboard.Show(string.Empty, ModText.BACKGROUND_NAME_TOOLTIP, 16, ModText.VAL_BACKGROUND_NAME_EMPTY, ModText.VAL_BACKGROUND_NAME_REPEATED, modDataManager.GetBackgroundNames(), OnBackgroundNameSubmit);
+		modVirtualKeyboard.Show(string.Empty, ModText.BACKGROUND_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_BACKGROUND, ModText.VAL_BACKGROUND_NAME_EMPTY, ModText.VAL_BACKGROUND_NAME_REPEATED, modDataManager.GetBackgroundNames(), OnBackgroundNameSubmit);
 	}
 
 	public void OnClickImportBackground()

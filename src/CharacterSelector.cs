@@ -47,7 +47,7 @@ public class CharacterSelector : PagedListHandler
 	{
 		var rowData = rowsData[(int) elementId];
 		string currName = rowData.title;
-		modVirtualKeyboard.Show(currName, ModText.CHARACTER_NAME_TOOLTIP, 16, ModText.VAL_CHARACTER_NAME_EMPTY, ModText.VAL_CHARACTER_NAME_REPEATED, modDataManager.GetCharacterNames(), OnChangeCharacterName);
+		modVirtualKeyboard.Show(currName, ModText.CHARACTER_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_CHARACTER, ModText.VAL_CHARACTER_NAME_EMPTY, ModText.VAL_CHARACTER_NAME_REPEATED, modDataManager.GetCharacterNames(), OnChangeCharacterName);
 	}
 
 	internal override void OnClickErase(ulong elementId)
@@ -88,7 +88,7 @@ public class CharacterSelector : PagedListHandler
 			return;
 		}
 
-		modVirtualKeyboard.Show(string.Empty, ModText.CHARACTER_NAME_TOOLTIP, 16, ModText.VAL_CHARACTER_NAME_EMPTY, ModText.VAL_CHARACTER_NAME_REPEATED, modDataManager.GetCharacterNames(), OnCharacterNameSubmit);
+		modVirtualKeyboard.Show(string.Empty, ModText.CHARACTER_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_CHARACTER, ModText.VAL_CHARACTER_NAME_EMPTY, ModText.VAL_CHARACTER_NAME_REPEATED, modDataManager.GetCharacterNames(), OnCharacterNameSubmit);
 	}
 
 	public void OnClickImportCharacter()

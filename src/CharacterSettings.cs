@@ -228,7 +228,7 @@ public class CharacterSettings : MonoBehaviour
 		}
 
 		modVirtualKeyboard.Show(string.Empty, ModText.MOOD_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_MOOD,
 			ModText.VAL_MOOD_NAME_EMPTY, ModText.VAL_MOOD_NAME_REPEATED,
 			currCharacter.moodIds, OnSubmitAddMood);
 	}
@@ -236,7 +236,7 @@ public class CharacterSettings : MonoBehaviour
 	public void OnClickMoodEditName()
 	{
 		modVirtualKeyboard.Show(currMood.name, ModText.MOOD_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_MOOD,
 			ModText.VAL_MOOD_NAME_EMPTY, ModText.VAL_MOOD_NAME_REPEATED,
 			currCharacter.moodIds, OnChangeMoodName);
 	}
@@ -277,7 +277,7 @@ public class CharacterSettings : MonoBehaviour
 		}
 
 		modVirtualKeyboard.Show(string.Empty, ModText.OUTFIT_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_OUTFIT,
 			ModText.VAL_OUTFIT_NAME_EMPTY, ModText.VAL_OUTFIT_NAME_REPEATED,
 			currCharacter.outfitIds, OnSubmitAddOutfit);
 	}
@@ -285,7 +285,7 @@ public class CharacterSettings : MonoBehaviour
 	public void OnClickOutfitEditName()
 	{
 		modVirtualKeyboard.Show(currOutfit.name, ModText.OUTFIT_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_OUTFIT,
 			ModText.VAL_OUTFIT_NAME_EMPTY, ModText.VAL_OUTFIT_NAME_REPEATED,
 			currCharacter.outfitIds, OnChangeOutfitName);
 	}

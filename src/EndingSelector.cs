@@ -48,7 +48,7 @@ public class EndingSelector : PagedListHandler
 		}
 
 		modVirtualKeyboard.Show(string.Empty, ModText.ENDING_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_ENDING,
 			ModText.VAL_ENDING_NAME_EMPTY, ModText.VAL_ENDING_NAME_REPEATED,
 			ModController.instance.GetEventNames(), OnEndingNameSubmit);
 	}
@@ -63,7 +63,7 @@ public class EndingSelector : PagedListHandler
 	{
 		string title = rowsData[(int)elementId].title;
 		modVirtualKeyboard.Show(title, ModText.ENDING_NAME_TOOLTIP,
-			16,
+			ModConsts.MAX_NAME_LENGTH_ENDING,
 			ModText.VAL_ENDING_NAME_EMPTY, ModText.VAL_ENDING_NAME_REPEATED,
 			ModController.instance.GetEventNames(), OnChangeEventName);
 	}

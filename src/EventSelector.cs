@@ -29,7 +29,7 @@ public class EventSelector : PagedListHandler
         else
         {
             // 16 is the maximum name length. Existing names are passed so duplicates are rejected.
-            this.modVirtualKeyboard.Show(string.Empty, ModText.EVENT_NAME_TOOLTIP, 16,
+            this.modVirtualKeyboard.Show(string.Empty, ModText.EVENT_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_EVENT,
                 ModText.VAL_EVENT_NAME_EMPTY, ModText.VAL_EVENT_NAME_REPEATED,
                 ModController.instance.GetEventNames(),
                 this.OnEventNameSubmit);
@@ -47,7 +47,7 @@ public class EventSelector : PagedListHandler
     internal override void OnClickEditName(ulong elementId)
     {
         string eventName = this.rowsData[(int)elementId].title;
-        this.modVirtualKeyboard.Show(eventName, ModText.EVENT_NAME_TOOLTIP, 16,
+        this.modVirtualKeyboard.Show(eventName, ModText.EVENT_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_EVENT,
             ModText.VAL_EVENT_NAME_EMPTY, ModText.VAL_EVENT_NAME_REPEATED,
             ModController.instance.GetEventNames(),
             this.OnChangeEventName);

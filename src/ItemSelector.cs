@@ -54,7 +54,7 @@ public class ItemSelector : PagedListHandler
         System.Action<string, string> callback         = OnChangeItemName;
 
         // The name is capped at 16 characters and must differ from every existing item name.
-        modVirtualKeyboard.Show(selectedItemName, ModText.ITEM_NAME_TOOLTIP, 16, ModText.VAL_ITEM_NAME_EMPTY, ModText.VAL_ITEM_NAME_REPEATED, itemsName, callback);
+        modVirtualKeyboard.Show(selectedItemName, ModText.ITEM_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_ITEM, ModText.VAL_ITEM_NAME_EMPTY, ModText.VAL_ITEM_NAME_REPEATED, itemsName, callback);
     }
 
     internal override void OnClickErase(ulong elementId)
@@ -92,7 +92,7 @@ public class ItemSelector : PagedListHandler
         List<string>  itemsName = ModController.instance.GetItemNames();
         System.Action<string, string> callback  = OnItemNameSubmit;
 
-        modVirtualKeyboard.Show(string.Empty, ModText.ITEM_NAME_TOOLTIP, 16, ModText.VAL_ITEM_NAME_EMPTY, ModText.VAL_ITEM_NAME_REPEATED, itemsName, callback);
+        modVirtualKeyboard.Show(string.Empty, ModText.ITEM_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_ITEM, ModText.VAL_ITEM_NAME_EMPTY, ModText.VAL_ITEM_NAME_REPEATED, itemsName, callback);
     }
 
     public void OnClickImportSfx()

@@ -50,7 +50,7 @@ public class ModSelector : PagedListHandler
         System.Action<string, string> callback = OnModNameSubmit;
 
         // Mod names are capped at 16 characters and must be unique.
-        modVirtualKeyboard.Show(string.Empty, ModText.MOD_NAME_TOOLTIP, 16, ModText.VAL_MOD_NAME_EMPTY, ModText.VAL_MOD_NAME_REPEATED, existingModNames, callback);
+        modVirtualKeyboard.Show(string.Empty, ModText.MOD_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_MOD, ModText.VAL_MOD_NAME_EMPTY, ModText.VAL_MOD_NAME_REPEATED, existingModNames, callback);
     }
 
     internal override void OnClickEdit(ulong elementId) {
@@ -66,7 +66,7 @@ public class ModSelector : PagedListHandler
         List<string>  existingModNames = modToolCreator.GetModNames();
         System.Action<string, string> callback = OnChangeModName;
 
-        modVirtualKeyboard.Show(selectedModName, ModText.MOD_NAME_TOOLTIP, 16, ModText.VAL_MOD_NAME_EMPTY, ModText.VAL_MOD_NAME_REPEATED, existingModNames, callback);
+        modVirtualKeyboard.Show(selectedModName, ModText.MOD_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_MOD, ModText.VAL_MOD_NAME_EMPTY, ModText.VAL_MOD_NAME_REPEATED, existingModNames, callback);
     }
 
     internal override void OnClickErase(ulong elementId)

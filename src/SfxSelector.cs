@@ -51,7 +51,7 @@ public class SfxSelector : PagedListHandler {
         string oldName = rowsData[(int)elementId].title;
         // Names are limited to 16 characters, must not be empty and must not repeat an existing
         // sfx display name.
-        modVirtualKeyboard.Show(oldName, ModText.SFX_NAME_TOOLTIP, 16, ModText.VAL_SFX_NAME_EMPTY, ModText.VAL_SFX_NAME_REPEATED, modDataManager.GetSfxDisplayNames(), OnChangeSfxName);
+        modVirtualKeyboard.Show(oldName, ModText.SFX_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_SFX, ModText.VAL_SFX_NAME_EMPTY, ModText.VAL_SFX_NAME_REPEATED, modDataManager.GetSfxDisplayNames(), OnChangeSfxName);
     }
 
     internal override void OnClickErase(ulong elementId) {
@@ -79,7 +79,7 @@ public class SfxSelector : PagedListHandler {
         if (numOfSfxs >= ModConsts.MAX_NUM_SFXS) {
             PopupOk.Instance.ShowPopup(ModText.MAX_NUM_SFX_REACHED);
         }
-        else modVirtualKeyboard.Show(string.Empty, ModText.SFX_NAME_TOOLTIP, 16, ModText.VAL_SFX_NAME_EMPTY, ModText.VAL_SFX_NAME_REPEATED, modDataManager.GetSfxDisplayNames(), OnSfxNameSubmit);
+        else modVirtualKeyboard.Show(string.Empty, ModText.SFX_NAME_TOOLTIP, ModConsts.MAX_NAME_LENGTH_SFX, ModText.VAL_SFX_NAME_EMPTY, ModText.VAL_SFX_NAME_REPEATED, modDataManager.GetSfxDisplayNames(), OnSfxNameSubmit);
     }
 
     public void OnClickImportSfx() {
