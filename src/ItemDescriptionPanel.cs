@@ -31,7 +31,7 @@ public class ItemDescriptionPanel : MonoBehaviour
     dialogDepth = dialogSprite.depth;
     dialogTextDepth = textLabel.depth;
     dialogTooltipDepth = tooltipLabel.depth;
-    textInput.characterLimit = 200;
+    textInput.characterLimit = ModConsts.MAX_LENGTH_ITEM_NARRATIVE_DESCRIPTION;
   }
 
   void Update()

@@ -30,7 +30,7 @@ public class ItemNamePanel : MonoBehaviour
     dialogDepth = dialogSprite.depth;
     dialogTextDepth = textLabel.depth;
     dialogTooltipDepth = tooltipLabel.depth;
-    textInput.characterLimit = 50;
+    textInput.characterLimit = ModConsts.MAX_LENGTH_ITEM_NARRATIVE_NAME;
   }
 
   void Update()

@@ -36,7 +36,7 @@ public class SceneDialogPanel : MonoBehaviour
         this.dialogTooltipDepth = this.dialogTooltip.depth;
 
         // Caps dialogue length at 440 characters.
-        this.sceneTextInput.characterLimit = 440;
+        this.sceneTextInput.characterLimit = ModConsts.MAX_LENGTH_DIALOG;
     }
 
     void Update()

@@ -71,8 +71,8 @@ public class SceneOptionsPanel : MonoBehaviour
 		optionTooltipDepth	= option1TooltipLabel.depth;
 		optionNameDepth		= option1NameLabel.depth;
 
-		sceneOption1Input.characterLimit = 220;
-		sceneOption2Input.characterLimit = 220;
+		sceneOption1Input.characterLimit = ModConsts.MAX_LENGTH_OPTION;
+		sceneOption2Input.characterLimit = ModConsts.MAX_LENGTH_OPTION;
 	}
 
 	private void Update()
