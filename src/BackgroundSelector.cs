@@ -105,8 +105,8 @@ public class BackgroundSelector : PagedListHandler
 
 		// Images must be exactly 1276 by 1076 pixels. The same values appear in the dialog hint
 		// text and in BackgroundSettings and must stay in step.
-		int expectedWidth = 1276;
-		int expectedHeight = 1076;
+		int expectedWidth = ModConsts.BACKGROUND_IMAGE_WIDTH;
+		int expectedHeight = ModConsts.BACKGROUND_IMAGE_HEIGHT;
 		var sprite = ModHelpers_IO.ReadSprite(path, expectedWidth, expectedHeight, -1, -1, errorMessage);
 
 		if (sprite == null)

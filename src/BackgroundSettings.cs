@@ -54,8 +54,8 @@ public class BackgroundSettings : MonoBehaviour
 
 		string errorMessage = ModText.GetBackgroundFormatMessage();
 
-		int expectedWidth = 1276;
-		int expectedHeight = 1076;
+		int expectedWidth = ModConsts.BACKGROUND_IMAGE_WIDTH;
+		int expectedHeight = ModConsts.BACKGROUND_IMAGE_HEIGHT;
 		// Same size rules as on creation; a null sprite means the image was rejected and nothing
 		// is changed.
 		var sprite = ModHelpers_IO.ReadSprite(path, expectedWidth, expectedHeight, -1, -1, errorMessage);

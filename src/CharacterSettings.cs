@@ -152,7 +152,7 @@ public class CharacterSettings : MonoBehaviour
 		string errorMsg = ModText.GetCharacterBodyFormatMessage();
 
 		// Body images must be 568x1080, matching the size hint passed to the file dialog.
-		Sprite texture = ModHelpers_IO.ReadSprite(path, 568, 1080, -1, -1, errorMsg);
+		Sprite texture = ModHelpers_IO.ReadSprite(path, ModConsts.CHARACTER_BODY_IMAGE_WIDTH, ModConsts.CHARACTER_BODY_IMAGE_HEIGHT, -1, -1, errorMsg);
 		if (texture == null) return; // unable to find sprite
 
 		characterSprite.sprite2D = texture;
@@ -173,7 +173,7 @@ public class CharacterSettings : MonoBehaviour
 		string errorMsg = ModText.GetCharacterIconFormatMessage();
 
 		// Speaker icons must be 512x512, matching the dialog hint.
-		Sprite texture = ModHelpers_IO.ReadSprite(path, 512, 512, -1, -1, errorMsg);
+		Sprite texture = ModHelpers_IO.ReadSprite(path, ModConsts.CHARACTER_ICON_IMAGE_SIZE, ModConsts.CHARACTER_ICON_IMAGE_SIZE, -1, -1, errorMsg);
 		if (texture == null) return; // unable to find sprite
 
 		iconSprite.sprite2D = texture;

@@ -68,7 +68,7 @@ public class ItemSettings : MonoBehaviour
         string message   = ModText.GetItemSmallFormatMessage();
         // The image must be exactly 300 by 300; ReadSprite returns null and shows the message
         // otherwise.
-        Sprite iconImage = ModHelpers_IO.ReadSprite(path, 300, 300, -1, -1, message);
+        Sprite iconImage = ModHelpers_IO.ReadSprite(path, ModConsts.ITEM_SML_IMAGE_SIZE, ModConsts.ITEM_SML_IMAGE_SIZE, -1, -1, message);
 
         if(null == iconImage) { return; }
 
@@ -87,7 +87,7 @@ public class ItemSettings : MonoBehaviour
 
         string message   = ModText.GetItemBigFormatMessage();
         // The image must be exactly 600 by 600.
-        Sprite iconImage = ModHelpers_IO.ReadSprite(path, 600, 600, -1, -1, message);
+        Sprite iconImage = ModHelpers_IO.ReadSprite(path, ModConsts.ITEM_BIG_IMAGE_SIZE, ModConsts.ITEM_BIG_IMAGE_SIZE, -1, -1, message);
 
         if(null == iconImage) { return; }
 

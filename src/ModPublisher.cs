@@ -72,7 +72,7 @@ public class ModPublisher : MonoBehaviour
 
         string message = ModText.GetPreviewFormatMessage();
         // Preview size is not fixed; 16 and 1048576 are the remaining limits passed to ReadSprite.
-        Sprite previewImage = ModHelpers_IO.ReadSprite(path, -1, -1, 16, 1048576, message);
+        Sprite previewImage = ModHelpers_IO.ReadSprite(path, ModConsts.PREVIEW_IMAGE_SIZE, ModConsts.PREVIEW_IMAGE_SIZE, ModConsts.PREVIEW_IMG_MIN_WEIGHT, ModConsts.PREVIEW_IMG_MAX_WEIGHT, message);
 
         if(null == previewImage) { return; }
 

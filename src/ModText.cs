@@ -379,38 +379,38 @@ public static class ModText
 	{
 		// Requires a height of 1076 px and a width of 1276 px, because the builder reads height
 		// first.
-		return GetImageFileFormatMessage(ModText.WRONG_BACKGROUND_IMAGE, ".png", 1076, 1276);
+		return GetImageFileFormatMessage(ModText.WRONG_BACKGROUND_IMAGE, ".png", ModConsts.BACKGROUND_IMAGE_HEIGHT, ModConsts.BACKGROUND_IMAGE_WIDTH);
 	}
 
 	internal static string GetCharacterIconFormatMessage()
 	{
 		// Icons are square, so the height-first order does not matter here.
-		return GetImageFileFormatMessage(ModText.WRONG_CHARACTER_ICON_IMAGE, ".png", 512, 512);
+		return GetImageFileFormatMessage(ModText.WRONG_CHARACTER_ICON_IMAGE, ".png", ModConsts.CHARACTER_ICON_IMAGE_SIZE, ModConsts.CHARACTER_ICON_IMAGE_SIZE);
 	}
 
 	internal static string GetCharacterBodyFormatMessage()
 	{
 		// Requires a height of 1080 px and a width of 568 px, so outfit images are taller than
 		// they are wide.
-		return GetImageFileFormatMessage(ModText.WRONG_CHARACTER_BODY_IMAGE, ".png", 1080, 568);
+		return GetImageFileFormatMessage(ModText.WRONG_CHARACTER_BODY_IMAGE, ".png", ModConsts.CHARACTER_BODY_IMAGE_HEIGHT, ModConsts.CHARACTER_BODY_IMAGE_WIDTH);
 	}
 
 	internal static string GetItemBigFormatMessage()
 	{
 		// Square, so argument order does not matter.
-		return GetImageFileFormatMessage(ModText.WRONG_ITEM_BIG_IMAGE, ".png", 600, 600);
+		return GetImageFileFormatMessage(ModText.WRONG_ITEM_BIG_IMAGE, ".png", ModConsts.ITEM_BIG_IMAGE_SIZE, ModConsts.ITEM_BIG_IMAGE_SIZE);
 	}
 
 	internal static string GetItemSmallFormatMessage()
 	{
 		// Square, so argument order does not matter.
-		return GetImageFileFormatMessage(ModText.WRONG_ITEM_SML_IMAGE, ".png", 300, 300);
+		return GetImageFileFormatMessage(ModText.WRONG_ITEM_SML_IMAGE, ".png", ModConsts.ITEM_SML_IMAGE_SIZE, ModConsts.ITEM_SML_IMAGE_SIZE);
 	}
 
 	internal static string GetPreviewFormatMessage()
 	{
 		// 1 MB = 1048576 bytes
-		return GetImageFileFormatMessage(ModText.WRONG_PREVIEW_IMAGE, ".png", -1, -1, 16, 1048576);
+		return GetImageFileFormatMessage(ModText.WRONG_PREVIEW_IMAGE, ".png", ModConsts.PREVIEW_IMAGE_SIZE, ModConsts.PREVIEW_IMAGE_SIZE, ModConsts.PREVIEW_IMG_MIN_WEIGHT, ModConsts.PREVIEW_IMG_MAX_WEIGHT);
 	}
 
 	internal static string GetSfxFormatMessage()
