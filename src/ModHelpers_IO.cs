@@ -34,7 +34,7 @@ using Object = UnityEngine.Object;
                 return null;
             }
 
-            if (4f < result.length)
+            if (ModConsts.MAX_DURATION_SFX < result.length)
             {
                 var sfxMessage = ModText.GetSfxFormatMessage();
                 PopupOk.Instance.ShowPopup(sfxMessage, NGUIText.Alignment.Center);
@@ -42,7 +42,7 @@ using Object = UnityEngine.Object;
             }
 
             var fileSize = FileSystem.GetFileSize(filePath);
-            if (1048576f < fileSize)
+            if (ModConsts.SFX_MAX_WEIGHT < fileSize)
             {
                 var sfxMessage = ModText.GetSfxFormatMessage();
                 PopupOk.Instance.ShowPopup(sfxMessage, NGUIText.Alignment.Center);

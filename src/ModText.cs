@@ -416,7 +416,7 @@ public static class ModText
 	internal static string GetSfxFormatMessage()
 	{
 		// 1 MB = 1048576 bytes
-		return GetFileAudioFormatMessage(ModText.WRONG_AUDIO_FORMAT, ".wav", 4, -1, 1048576);
+		return GetFileAudioFormatMessage(ModText.WRONG_AUDIO_FORMAT, ".wav", ModConsts.MAX_DURATION_SFX, -1, ModConsts.SFX_MAX_WEIGHT);
 	}
 
 	/// <summary>
