@@ -123,7 +123,7 @@ public class ModEvent : EventManager.CEventFlow
 
 	internal int GetNumOfScenesOpt1Fail()
 	{
-		if(IndexSceneOfOption1Failure == 9999)
+		if(IndexSceneOfOption1Failure == ModConsts.NOTSET_SCENE_IDX)
 		{
 			return 0;
 		}
@@ -135,7 +135,7 @@ public class ModEvent : EventManager.CEventFlow
 
 	internal int GetNumOfScenesOpt2Fail()
 	{
-		if(IndexSceneOfOption2Failure == 9999)
+		if(IndexSceneOfOption2Failure == ModConsts.NOTSET_SCENE_IDX)
 		{
 			return 0;
 		}
@@ -337,7 +337,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			this.IndexSceneOfOption1Success++;
 		}
-		if (this.IndexSceneOfOption1Failure >= sceneIdx && this.IndexSceneOfOption1Failure != 9999)
+		if (this.IndexSceneOfOption1Failure >= sceneIdx && this.IndexSceneOfOption1Failure != ModConsts.NOTSET_SCENE_IDX)
 		{
 			this.IndexSceneOfOption1Failure++;
 		}
@@ -345,7 +345,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			this.IndexSceneOfOption2Success++;
 		}
-		if (this.IndexSceneOfOption2Failure >= sceneIdx && this.IndexSceneOfOption2Failure != 9999)
+		if (this.IndexSceneOfOption2Failure >= sceneIdx && this.IndexSceneOfOption2Failure != ModConsts.NOTSET_SCENE_IDX)
 		{
 			this.IndexSceneOfOption2Failure++;
 		}
@@ -422,7 +422,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			this.IndexSceneOfOption1Success--;
 		}
-		if (this.IndexSceneOfOption1Failure > sceneIdx && this.IndexSceneOfOption1Failure != 9999)
+		if (this.IndexSceneOfOption1Failure > sceneIdx && this.IndexSceneOfOption1Failure != ModConsts.NOTSET_SCENE_IDX)
 		{
 			this.IndexSceneOfOption1Failure--;
 		}
@@ -430,7 +430,7 @@ public class ModEvent : EventManager.CEventFlow
 		{
 			this.IndexSceneOfOption2Success--;
 		}
-		if (this.IndexSceneOfOption2Failure > sceneIdx && this.IndexSceneOfOption2Failure != 9999)
+		if (this.IndexSceneOfOption2Failure > sceneIdx && this.IndexSceneOfOption2Failure != ModConsts.NOTSET_SCENE_IDX)
 		{
 			this.IndexSceneOfOption2Failure--;
 		}
@@ -682,11 +682,11 @@ public class ModEvent : EventManager.CEventFlow
 				count = IndexSceneOfOption2Success - IndexSceneOfOption1Failure;
 				newModScenes.RemoveRange(sceneIdx, count);
 
-				this.IndexSceneOfOption1Failure = 9999;
+				this.IndexSceneOfOption1Failure = ModConsts.NOTSET_SCENE_IDX;
 				// Option 2 success moves down by the number of option 1 failure scenes just
 				// removed.
 				this.IndexSceneOfOption2Success = this.IndexSceneOfOption2Success - count;
-				this.IndexSceneOfOption2Failure = 9999;
+				this.IndexSceneOfOption2Failure = ModConsts.NOTSET_SCENE_IDX;
 
 				SetContinuityOption1Fail(string.Empty, true);
 				SetContinuityOption2Fail(string.Empty, true);
