@@ -122,7 +122,7 @@ public class ModMainMenu : MonoBehaviour
     private void ShowPublishReminder()
     {
         // Reminders repeat at most every 30 minutes per menu instance.
-        this.nextReminderTime = DateTime.Now.AddMinutes(30);
+        this.nextReminderTime = DateTime.Now.AddMinutes(ModConsts.REMINDER_COOLDOWN);
 
         PopupOkCancel.Instance.ShowPopup(ModText.PUBLISH_REMINDER, OnConfirmPublishNow, OnCancelPublishNow);
     }
