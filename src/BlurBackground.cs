@@ -92,7 +92,7 @@ public class BlurBackground : MonoBehaviour {
 		while (lAlpha < 1) 
 		{
 			// Speed is 3 per second, so the fade takes about a third of a second.
-			lAlpha += (Time.deltaTime * 3);
+			lAlpha += (Time.deltaTime * NGameConstants.GameConstants.BlurSpeed_BlurBg);
 			BlurTexture.alpha = lAlpha;
 
 			yield return null;

@@ -92,7 +92,7 @@ public partial class EventManager : MonoBehaviour
 					{
 						// Blur mode dims lightly to 0.25 because the blurred texture gives the
 						// contrast. Plain mode dims to 0.49. Hiding always fades to 0 over 1.5.
-						FaderManager.Instance.FadeToAlpha(0.25f,1f,0f);
+						FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_BlurBg,NGameConstants.GameConstants.FaderSpeed_BlurBg,0f);
 						//Create blur texture background
 						BlurBackground.Instance.BuildAndActivateBlurTexture();
 					}
@@ -106,7 +106,7 @@ public partial class EventManager : MonoBehaviour
 				{
 					if (aActive)
 					{
-						FaderManager.Instance.FadeToAlpha(0.49f,1.5f,0f);
+						FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NoBlurBg,NGameConstants.GameConstants.FaderSpeed_NoBlurBg,0f);
 					}
 					else
 					{

@@ -41,7 +41,7 @@ public partial class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(aDelay);
 
-        FaderManager.Instance.FadeToAlpha(0.5f, 2.0f, 0.0f, 1);
+        FaderManager.Instance.FadeToAlpha(GameConstants.FaderAlpha_NewPlayerTurn, GameConstants.FaderSpeed_NewPlayerTurn, 0.0f, 1);
 
         yield return new WaitForSeconds(0.25f);
 
@@ -167,7 +167,7 @@ public partial class GameManager : MonoBehaviour
             {
                 if (mCurrentTurn != Instance.FirstWeekendTurnIndex && mCurrentTurn != Instance.SecondWeekendTurnIndex)
                 {
-                    FaderManager.Instance.FadeToAlpha(0.75f, 1.50f, 0.0f, 1);
+                    FaderManager.Instance.FadeToAlpha(GameConstants.FaderAlpha_NewGlobalTurn, GameConstants.FaderSpeed_NewGlobalTurn, 0.0f, 1);
                 }
 
                 yield return new WaitForSeconds(0.5f);

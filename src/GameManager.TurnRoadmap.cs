@@ -18,7 +18,7 @@ public partial class GameManager : MonoBehaviour
     private IEnumerator CoNewGlobalTurnCallback(List<NGameConstants.EPlayerColor> aPlayerNewOrder)
     {
         yield return new WaitForSeconds(1.0f); //Wait for the round end text the last player was watching to disappear
-        FaderManager.Instance.FadeToAlpha(1.0f, 0.5f, 0, 4);
+        FaderManager.Instance.FadeToAlpha(1.0f, NGameConstants.GameConstants.FaderSpeed_NewGlobalTurnTotalFade, 0, 4);
         // Advance the roadmap index before both roadmaps are drawn, because both read it to decide
         // which steps are done and where the arrow points.
         mTurnRoadmapForIconsIndex++;

@@ -64,12 +64,12 @@ public partial class MapNavigation : MonoBehaviour
 			GeneralManager.Instance.PlayMusicSong("DoktorFaibsMessage");
 			if (GeneralManager.Instance.UseBlurMode)
 			{
-				FaderManager.Instance.FadeToAlpha(0.25f, 1.0f, 0.0f);
+				FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_BlurBg, NGameConstants.GameConstants.FaderSpeed_BlurBg, 0.0f);
 				BlurBackground.Instance.BuildAndActivateBlurTexture();
 			}
 			else
 			{
-				FaderManager.Instance.FadeToAlpha(0.49f, 1.5f, 0.0f);
+				FaderManager.Instance.FadeToAlpha(NGameConstants.GameConstants.FaderAlpha_NoBlurBg, NGameConstants.GameConstants.FaderSpeed_NoBlurBg, 0.0f);
 			}
 			DisableAllLocationButtons();
 			TimeContainer.SetActive(false);
