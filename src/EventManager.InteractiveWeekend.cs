@@ -644,7 +644,7 @@ public partial class EventManager : MonoBehaviour
         }
 
         // Optimization, events after the mod events not included in play if no expansion.
-        if (aEventIndex > LastModEvent && (int)GeneralManager.Instance.ActiveExpansion == 0)
+        if (aEventIndex > LastModEvent && GeneralManager.Instance.ActiveExpansion == NGameConstants.EExpansionActive.Vanilla)
         {
             return false;
         }
