@@ -217,7 +217,7 @@ public partial class GameManager : MonoBehaviour
         // A run needs 1 to 4 players, and the uniqueness loop below also rejects a color appearing
         // twice. Either failure logs the list and returns before any turn coroutine starts,
         // leaving the game reset but not running.
-        if (ActivePlayers.Count <= 0 || ActivePlayers.Count > 4)
+        if (ActivePlayers.Count <= 0 || ActivePlayers.Count > GameConstants.UniquePlayersCount)
         {
             lIsDataValid = false;
         }
