@@ -124,7 +124,7 @@ public class BlurBackground : MonoBehaviour {
 
 		while (lAlpha > 0) 
 		{
-			lAlpha -= (Time.deltaTime * 3);
+			lAlpha -= (Time.deltaTime * NGameConstants.GameConstants.BlurSpeed_BlurBg);
 			BlurTexture.alpha = lAlpha;
 
 			yield return null;
