@@ -166,19 +166,16 @@ public class EndingRequirements : MonoBehaviour
 			// Characters are stored by uppercase id; "NONE" stands for the player choosing no
 			// companion ("myself").
 			string[] requiredCharacters = requirements.cNpcsChosenForProm ?? new string[0];
-			if(requiredCharacters != null)
-			{
-				List<string> charNames = new List<string>(requiredCharacters);
-				myselfToggle.value = charNames.Contains("NONE");
-				calculesterToggle.value = charNames.Contains("CALCULESTER");
-				damienToggle.value = charNames.Contains("DAMIEN");
-				liamToggle.value = charNames.Contains("LIAM");
-				mirandaToggle.value = charNames.Contains("MIRANDA");
-				pollyToggle.value = charNames.Contains("POLLY");
-				scottToggle.value = charNames.Contains("SCOTT");
-				veraToggle.value = charNames.Contains("VERA");
-				zoeToggle.value = charNames.Contains("ZOE");
-			}
+			List<string> charNames = new List<string>(requiredCharacters);
+			myselfToggle.value = charNames.Contains("NONE");
+			calculesterToggle.value = charNames.Contains("CALCULESTER");
+			damienToggle.value = charNames.Contains("DAMIEN");
+			liamToggle.value = charNames.Contains("LIAM");
+			mirandaToggle.value = charNames.Contains("MIRANDA");
+			pollyToggle.value = charNames.Contains("POLLY");
+			scottToggle.value = charNames.Contains("SCOTT");
+			veraToggle.value = charNames.Contains("VERA");
+			zoeToggle.value = charNames.Contains("ZOE");
 
 			ReloadContinuityButtons(requirements.requiredEvent);
 		}
