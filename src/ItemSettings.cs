@@ -119,8 +119,9 @@ public class ItemSettings : MonoBehaviour
 
     internal void SetPrice(string text)
     {
-        // int.Parse throws on empty or non-numeric text, so the price panel must pass digits only.
-        int price = int.Parse(text);
+        // Text that is not a whole number an int holds is read as 0, as the mod file's reader does.
+        int price;
+        int.TryParse(text, out price);
         currItem.SetPrice(price);
         this.ReloadValidation();
     }

@@ -1827,7 +1827,8 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
     }
     
     /// <summary>
-    /// Someone leaving during the countdown stops the start on every client and gives input back.
+    /// Someone leaving during the countdown stops the start on every client, gives input back and
+    /// leaves the game not in progress.
     /// This runs only if the starting label is showing.
     /// </summary>
     public void CheckStartingMatch()
@@ -1844,6 +1845,7 @@ public partial class LobbyManager_Specific : NetworkLobbyManager
             // the same string.
             StopCoroutine("CoStartMatch");
             InputManager.Instance.IsFullyDisabled = false;
+            mInGame = false;
         }
     }
 

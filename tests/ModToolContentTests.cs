@@ -73,7 +73,20 @@ public class ModToolContentTests
 		TestSupport.Set(tSettings, "currItem", ModController.instance.GetItem("Rose"));
 		tSettings.SetItemName("A rose");
 		tSettings.SetItemDescription("Red.");
-		tSettings.SetPrice("7");
+		// The price field, focused and submitted: text that is no whole number is read as 0 and
+		// the field lets go of its focus.
+		GameObject tPriceGo			= new GameObject("Price");
+		tPriceGo.SetActive(false);
+		ItemPricePanel tPrice		= tPriceGo.AddComponent<ItemPricePanel>();
+		tPrice.itemSettings			= tSettings;
+		TestSupport.Link(tPrice, "tooltipGO", "overlayGO", "textInput", "overlaySprite", "dialogSprite", "textLabel", "tooltipLabel");
+		tPriceGo.SetActive(true);
+		foreach (string tTyped in new[] { "7a", "7" })
+		{
+			tPrice.OnGainFocus();
+			tPrice.OnSubmitDialogText(tTyped);
+			Assert.False(tPrice.overlayGO.activeSelf);
+		}
 		Pick(ModToolSupport.Png("big.png", 600, 600), tSettings.OnClickBigItem);
 		Assert.False(tSettings.validationPanel.validationOK.activeSelf);
 		Pick(ModToolSupport.Png("small.png", 300, 300), tSettings.OnClickSmallItem);

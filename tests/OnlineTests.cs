@@ -71,35 +71,47 @@ public class OnlineTests
 		return UIRoot.list[0].transform.Find("OnMatch/" + aPath).GetComponent<UIButton>();
 	}
 
-	// The host makes a match and a second machine of this process joins it: its manager starts a
-	// client of the match, as its own lobby does once let in (this process shows one lobby screen,
-	// the host's). With aKickAThird a third machine joins too and the host kicks it at its slot.
-	// Each clicks ready at its slot, and the match starts; each machine's copy of the loading scene
-	// starts online mode there, the joiner's, then the host's. In Prologue_Start the joiner reports
-	// the scene as its own GeneralManager does (this process holds the host's), and the setup's
-	// preparation sets the players. The game's trace of its online requests is on. Gives the host
-	// and the joiner, the host acting.
-	static NetworkClient[] MatchOfTwo(bool aKickAThird = false)
+	// The host makes a match and aMachines - 1 more machines of this process join it, one by one:
+	// the manager starts a client of the match for each, as its own lobby does once let in (this
+	// process shows one lobby screen, the host's). With aKickTheLast the host kicks the last at its
+	// slot. Each machine left clicks ready at its slot, which starts the countdown. The game's trace
+	// of its online requests is on. Gives the machines left, the last acting.
+	static NetworkClient[] ReadyInAMatch(int aMachines, bool aKickTheLast)
 	{
 		LobbyManager_Specific tLobby = NewLobby();
 		TestSupport.Set(GeneralManager.Instance, "iDebug_PrintOnlineRpcRequests", true);
 		tLobby.CreateMatchWithNameId();
 		EngineLoop.Run(2);
-		NetworkClient[] tMachines = { tLobby.client, tLobby.StartClient() };
-		EngineLoop.Run(2);
-		if (aKickAThird)
+		List<NetworkClient> tMachines = new List<NetworkClient> { tLobby.client };
+		while (tMachines.Count < aMachines)
 		{
-			tLobby.StartClient();
-			EngineLoop.Run(2);
-			tLobby.client = tMachines[0];
-			LobbyButton("PlayersList/Player3/KickButton").OnClick();
+			tMachines.Add(tLobby.StartClient());
 			EngineLoop.Run(2);
 		}
-		for (int i = 0; i < 2; i++)
+		if (aKickTheLast)
+		{
+			tLobby.client = tMachines[0];
+			LobbyButton("PlayersList/Player" + aMachines + "/KickButton").OnClick();
+			EngineLoop.Run(2);
+			tMachines.RemoveAt(aMachines - 1);
+		}
+		for (int i = 0; i < tMachines.Count; i++)
 		{
 			tLobby.client = tMachines[i];
 			LobbyButton("PlayersList/Player" + (i + 1) + "/ReadyButton").OnClick();
 		}
+		return tMachines.ToArray();
+	}
+
+	// A match of two ready as above (with aKickAThird a third machine joins and is kicked), and the
+	// match starts: each machine's copy of the loading scene starts online mode there, the joiner's,
+	// then the host's. In Prologue_Start the joiner reports the scene as its own GeneralManager does
+	// (this process holds the host's), and the setup's preparation sets the players. Gives the host
+	// and the joiner, the host acting.
+	static NetworkClient[] MatchOfTwo(bool aKickAThird = false)
+	{
+		NetworkClient[] tMachines = ReadyInAMatch(aKickAThird ? 3 : 2, aKickAThird);
+		LobbyManager_Specific tLobby = LobbyManager_Specific.Instance;
 		EngineLoop.Run(240);
 		Assert.Equal("LoadingScene_Online", SceneManager.GetActiveScene().name);
 		tLobby.client = tMachines[0];
@@ -212,6 +224,34 @@ public class OnlineTests
 			tSign.OnClick();
 
 			Assert.Equal(new[] { "0", "1" }, tClicks);
+		}
+		finally
+		{
+			NetworkManager.Shutdown();
+		}
+	}
+
+	// Of three machines, the second leaves during the countdown as its lobby does (its slot removed,
+	// then a frame later its connection closed): the start stops and the host hosts on in the lobby.
+	[Fact]
+	public void APlayerLeavingDuringTheCountdownStopsTheStartAndTheHostHostsOn()
+	{
+		try
+		{
+			NetworkClient[] tMachines = ReadyInAMatch(3, false);
+			EngineLoop.Run(2);
+			GameObject tCountdown = UIRoot.list[0].transform.Find("OnMatch/StartingMatchMessage").gameObject;
+			Assert.True(tCountdown.activeSelf);
+
+			Object.FindObjectsOfType<LobbyPlayer_Specific>().Single(aPlayer => aPlayer.connectionToClient == tMachines[1].connection).PropagateRemovePlayerId();
+			EngineLoop.Run(1);
+			tMachines[1].connection.Disconnect();
+			EngineLoop.Run(240);
+
+			Assert.Equal("OnlineLobby", SceneManager.GetActiveScene().name);
+			Assert.False(tCountdown.activeSelf);
+			Assert.True(NetworkServer.active);
+			Assert.False(PopupHelper.Instance.IsPopupShowed());
 		}
 		finally
 		{
