@@ -73,8 +73,8 @@ public class ModToolContentTests
 		TestSupport.Set(tSettings, "currItem", ModController.instance.GetItem("Rose"));
 		tSettings.SetItemName("A rose");
 		tSettings.SetItemDescription("Red.");
-		// The price field, focused and submitted: text that is no whole number is read as 0 and
-		// the field lets go of its focus.
+		// The price field, focused and submitted: text that is no whole number is taken without a
+		// fault, and the field lets go of its focus each time.
 		GameObject tPriceGo			= new GameObject("Price");
 		tPriceGo.SetActive(false);
 		ItemPricePanel tPrice		= tPriceGo.AddComponent<ItemPricePanel>();
